@@ -1,0 +1,4 @@
+/// <summary>
+/// Parameterless event callback with no return value.
+/// </summary>
+public delegate void EventHandlerFunction();
