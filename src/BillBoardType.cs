@@ -7,4 +7,5 @@ public enum BillBoardType
 {
 	None,
 	XZ_Plan,
+	Camera_Object,
 }

@@ -212,9 +212,7 @@ public class Desk_manager : cBasic
 			m_Ant_Spawner_Script.Min_Spawn_Time = Convert.ToSingle(node_spawner.GetAttribute("min_spawner"));
 			m_Ant_Spawner_Script.Max_Spawn_Time = Convert.ToSingle(node_spawner.GetAttribute("max_spawner"));
 			
-			// Both min_move and max_move are written to Max_Move_Time, so max_move is the one that
-			// stays.
-			m_Ant_Spawner_Script.Max_Move_Time = Convert.ToSingle(node_spawner.GetAttribute("min_move"));
+			m_Ant_Spawner_Script.Min_Move_Time = Convert.ToSingle(node_spawner.GetAttribute("min_move"));
 			m_Ant_Spawner_Script.Max_Move_Time = Convert.ToSingle(node_spawner.GetAttribute("max_move"));
 			
 			m_Ant_Spawner_Script.Move_Speed = Convert.ToSingle(node_spawner.GetAttribute("move_speed"));

@@ -253,11 +253,13 @@ public class MAG_GM : GM {
 		Amoeba,
 		Homo_sapiens,
 		Border_Collie,
+		Max_Num,
 	}
 		
 	public enum Play_Style_Enum {
 		FPS,
 		Instinct,
+		Max_Num,
 	}
 
 

@@ -78,9 +78,9 @@ public class Player : cBasic
     { // ChangeHP()
         if (num < 0)
         {
-            // Damage is scaled to 40% on Snake and 60% on Homo_sapiens and truncated toward zero,
-            // e.g. -25 becomes -10 on Snake.
-            if (MAG_GM.Game_Difficulty == MAG_GM.Difficulty_Enum.Snake)
+            // Damage is scaled to 40% on Amoeba and 60% on Homo_sapiens and truncated toward zero,
+            // e.g. -25 becomes -10 on Amoeba.
+            if (MAG_GM.Game_Difficulty == MAG_GM.Difficulty_Enum.Amoeba)
                 num = (int)((float)num * 0.4f);
             else if (MAG_GM.Game_Difficulty == MAG_GM.Difficulty_Enum.Homo_sapiens)
                 num = (int)((float)num * 0.6f);

@@ -204,7 +204,7 @@ public class cCock : cHitable {
 		// Every rooster hears every projectile hit; the handler filters by distance. The matching
 		// unsubscribe in OnDestroy keeps destroyed roosters from being called.
 		cProjectile.Projectile_Hit_Event +=
-			new Projectile_Hit_Handler (Projectile_Hit_Something);
+			new cProjectile.Projectile_Hit_Handler (Projectile_Hit_Something);
 	}
 
 	protected override void Start ()
@@ -231,7 +231,7 @@ public class cCock : cHitable {
 		Hostile_Num--;
 
 		cProjectile.Projectile_Hit_Event -=
-			new Projectile_Hit_Handler (Projectile_Hit_Something);
+			new cProjectile.Projectile_Hit_Handler (Projectile_Hit_Something);
 	}
 
 	#endregion
@@ -375,7 +375,7 @@ public class cCock : cHitable {
 		base.HandleDamage(damage);
 
 		// Releases the soul after four seconds, before DestroyTime removes the object at five.
-		Add_Uncertain_Event(4f, Soul_Out);
+		Add_Uncertain_Event(4f, Soul_Out, null);
 
 		// Dropping the collider and turning on gravity makes the body fall; the DeadOne layer
 		// keeps it out of later hit checks.

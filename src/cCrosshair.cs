@@ -200,7 +200,7 @@ public class cCrosshair : cBasic
 
 
 
-			if (MAG_GM.Game_Difficulty == MAG_GM.Difficulty_Enum.Newborn_baby)
+			if (MAG_GM.Game_Difficulty == MAG_GM.Difficulty_Enum.Amoeba)
 			{
 				byunh.transform.localScale = Vector3.one * 2;
 			}
@@ -239,7 +239,7 @@ public class cCrosshair : cBasic
 
 	public virtual void Increase_AP()
 	{
-		if (MAG_GM.Game_Difficulty == MAG_GM.Difficulty_Enum.Newborn_baby)
+		if (MAG_GM.Game_Difficulty == MAG_GM.Difficulty_Enum.Amoeba)
 		{
 			m_iAP += 9;
 		}

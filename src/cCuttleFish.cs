@@ -1,5 +1,4 @@
 using UnityEngine;
-using DF;
 
 /// <summary>
 /// Mini-boss built on cFighterA that charges and releases energy balls at the camera in place of
@@ -33,24 +32,24 @@ public class cCuttleFish : cFighterA
 
         //---巡逻状态
         m_Patrol_Phase = new cFA_Patrol_Phase(this);
-        m_AI_MainPhase.AddSubPhase((int)cFA_AI.MainPhaseEnum.Patrol_Phase, m_Patrol_Phase);
+        m_AI_MainPhase.AddSubPhase((int)PhaseEnum.Patrol, m_Patrol_Phase);
 
         //---攻击状态
         m_Cuttle_Attack_Phase = new cCuttle_Attack_Phase(this);
         // The next key is none: after the last attack the main phase gets no follow-up from here,
         // and Attack_Finish is raised instead.
-        m_Cuttle_Attack_Phase.Next_Phase_Key = (int)cFA_AI.MainPhaseEnum.none;
-        m_AI_MainPhase.AddSubPhase((int)cFA_AI.MainPhaseEnum.Attack_Phase, m_Cuttle_Attack_Phase);
+        m_Cuttle_Attack_Phase.Next_Phase_Key = (int)PhaseEnum.none;
+        m_AI_MainPhase.AddSubPhase((int)PhaseEnum.Attack_Phase, m_Cuttle_Attack_Phase);
 
         //---攻击准备
         m_Ready_Phase = new cFA_Ready_Phase(this);
-        m_Ready_Phase.Next_Phase_Key = (int)cFA_AI.MainPhaseEnum.Patrol_Phase;
-        m_AI_MainPhase.AddSubPhase((int)cFA_AI.MainPhaseEnum.Ready_Phase, m_Ready_Phase);
+        m_Ready_Phase.Next_Phase_Key = (int)PhaseEnum.Patrol;
+        m_AI_MainPhase.AddSubPhase((int)PhaseEnum.Ready_Phase, m_Ready_Phase);
 
         m_AI_MainPhase.Init();
 
         // Init leaves no current sub-phase chosen, so Patrol is set explicitly afterwards.
-        m_AI_MainPhase.Set_CurrentSubPhase((int)cFA_AI.MainPhaseEnum.Patrol_Phase);
+        m_AI_MainPhase.Set_CurrentSubPhase((int)PhaseEnum.Patrol);
 
     }
 
@@ -283,7 +282,7 @@ public class cCuttleFish : cFighterA
         // Patrolling is cancelled and the attack is forced, whatever phase the boss is in.
         Ready_To_Patrol = false;
 
-        m_AI_MainPhase.Set_CurrentSubPhase((int)cFA_AI.MainPhaseEnum.Attack_Phase);
+        m_AI_MainPhase.Set_CurrentSubPhase((int)PhaseEnum.Attack_Phase);
     }
     #endregion
 }

@@ -1,5 +1,4 @@
 using UnityEngine;
-using DF;
 
 public class cCuttle_Ball : cBasic {
 

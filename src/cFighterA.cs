@@ -50,12 +50,12 @@ public class cFighterA : cLine_AI {
         base.Awake();
         // Every child named "Gun_Pos" becomes a muzzle; Fire spawns one laser per entry, so no
         // such child means no shots.
-        m_Gun_Trans = WmtTool.GetChildsComponent<Transform>(gameObject, "Gun_Pos");
+        m_Gun_Trans = DalnetraTool.GetChildsComponent<Transform>(gameObject, "Gun_Pos");
         // Phases are built before the flame particle is looked up; nothing here touches m_Particle
         // during construction.
         Set_Main_Phase();
-        m_Mesh_Render = WmtTool.GetChildComponent<Renderer>(gameObject, "mesh");
-        m_Particle = WmtTool.GetChildComponent<ParticleSystem>(gameObject, "Flame");
+        m_Mesh_Render = DalnetraTool.GetChildComponent<Renderer>(gameObject, "mesh");
+        m_Particle = DalnetraTool.GetChildComponent<ParticleSystem>(gameObject, "Flame");
         m_fOrigion_Particle_Speed = m_Particle.playbackSpeed;
         m_Particle.Play();
         // Paired with the decrement in OnDestroy so the hostile count drops whether the fighter is
@@ -141,7 +141,7 @@ public class cFighterA : cLine_AI {
     protected virtual void Fire() {
         // One spread rotation is shared by all guns, so a volley leaves in parallel rather than
         // fanning out per gun.
-        Quaternion Spread_Rotation = WmtTool.Get_Spread_Rotation(transform.rotation, Fire_Spread);
+        Quaternion Spread_Rotation = DalnetraTool.Get_Spread_Rotation(transform.rotation, Fire_Spread);
         for (int i = 0; i < m_Gun_Trans.Count; i++) {
             Instantiate(Laser_Prefab, m_Gun_Trans[i].position, Spread_Rotation);
         }
@@ -238,7 +238,7 @@ public class cFighterA : cLine_AI {
             float temp = 0;
             // Arrival is within 0.1 units; the flame stops and Init resets state so the next visit
             // starts fresh.
-            if (WmtTool.Have_Arrived(m_FA_Script.transform.position, Des_Pos, 0.1f, out temp)) {
+            if (DalnetraTool.Have_Arrived(m_FA_Script.transform.position, Des_Pos, 0.1f, out temp)) {
                 m_FA_Script.m_Particle.Stop();
                 m_bGoToNextPhase = true;
                 Init();

@@ -172,7 +172,7 @@ public class cFly : cHitable
         {
             // On death, gravity, the dead layer and collider removal let the body fall, and the
             // soul is released 4 seconds later.
-            Add_Uncertain_Event(4f,Soul_Out);
+            Add_Uncertain_Event(4f,Soul_Out,null);
             m_Mouth_Trans.audio.clip=DalnetraTool.PickOne(DyingSound_Array);
             m_Mouth_Trans.audio.Play();
             SetTrashWords(DalnetraTool.PickOne(Failed_Words_Tag),3f,-1);

@@ -1,5 +1,4 @@
 using UnityEngine;
-using WmtDll;
 
 public class cFoodInput : MonoBehaviour 
 {
@@ -33,7 +32,7 @@ public class cFoodInput : MonoBehaviour
             // makes no remark.
             if (raw_food.Trash_Word_Tag != null && raw_food.Trash_Word_Tag.Length > 0)
             {
-                cSkull.Skull_Processor_Trash(WmtTool.PickOne(raw_food.Trash_Word_Tag, null));
+                cSkull.Skull_Processor_Trash(DalnetraTool.PickOne(raw_food.Trash_Word_Tag, null));
             }
         }
 

@@ -96,7 +96,7 @@ public class cHitable : cBasic
             return;
         }
 
-        m_TrashWords = UI_Text_Spawner.SpawnTrashText(transform, tag, null,timer);
+        m_TrashWords = UI_Text_Spawner.SpawnTrashText(transform, tag, null,timer, Color.white);
 
     }
 

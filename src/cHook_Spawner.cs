@@ -1,5 +1,4 @@
 using UnityEngine;
-using WmtDll;
 using System.Collections.Generic;
 
 
@@ -58,7 +57,7 @@ public class cHook_Spawner : cBasic
         // seconds.
         m_fStop_Timer = Random.Range(Stop_Time * 0.6f, Stop_Time * 1.4f);
         Hook_Weight_Array = Hook_Weight;
-        m_Curve = WmtTool.GetChildComponent<cBezier_Curve_Maker>(this.gameObject, "Curve");
+        m_Curve = DalnetraTool.GetChildComponent<cBezier_Curve_Maker>(this.gameObject, "Curve");
         m_LineRenderer = GetComponent<LineRenderer>();
         m_fSpawn_Gap = Spawn_Gap;
 
@@ -126,7 +125,7 @@ public class cHook_Spawner : cBasic
 
     private void Spawn()
     {
-        cHook hook = ((GameObject)Instantiate(WmtTool.PickOneWithWeight(Hook_Prefab, Hook_Weight_Array))).GetComponent<cHook>();
+        cHook hook = ((GameObject)Instantiate(DalnetraTool.PickOneWithWeight(Hook_Prefab, Hook_Weight_Array))).GetComponent<cHook>();
         // Every hook gets the same curve point array that the line is drawn from.
         hook.Data_Array = m_Curve.Data_Array;
         hook.Set_Speed(m_fSpeed);

@@ -29,8 +29,8 @@ public class cInstinct_Aim_Sight_Button : cBaseButton
 	{
 		base.Start();
 
-		// Only kept in non-Shoot play styles; in Shoot style this button removes itself.
-		if( MAG_GM.Game_Play_Style == MAG_GM.Play_Style_Enum.Shoot )
+		// Only kept in non-FPS play styles; in FPS style this button removes itself.
+		if( MAG_GM.Game_Play_Style == MAG_GM.Play_Style_Enum.FPS )
 		{
 			Destroy( gameObject );
 		}

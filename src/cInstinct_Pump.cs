@@ -31,7 +31,7 @@ public class cInstinct_Pump : cBasic
 	{
 		base.Start();
 
-		if( MAG_GM.Game_Play_Style == MAG_GM.Play_Style_Enum.Shoot )
+		if( MAG_GM.Game_Play_Style == MAG_GM.Play_Style_Enum.FPS )
 		{
 			Destroy( gameObject );
 		}

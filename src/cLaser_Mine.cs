@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using DF;
 
 /// <summary>
 /// Laser mine: idles spinning until it reaches an attack position, then loops speed-up, fire burst

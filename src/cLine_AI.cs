@@ -1,5 +1,4 @@
 using UnityEngine;
-using DF;
 
 /// <summary>
 /// Base for enemies that spawn in lines from a spawner and travel along Bezier waypoints.

@@ -28,7 +28,7 @@ public class cNinja_Cat : cHitable {
 
 	protected override void Awake() {
 		base.Awake();
-		m_Pipe_trans = WmtTool.GetChildTransform(gameObject, "Pipe");
+		m_Pipe_trans = DalnetraTool.GetChildTransform(gameObject, "Pipe");
 
 		Cat_Num++;
 		Hostile_Num++;
@@ -99,7 +99,7 @@ public class cNinja_Cat : cHitable {
 			animation.Play("Fail");
 			Show_Score_Num(DeathScore);
 			DestroyTime(2);
-			audio.clip = WmtTool.PickOne(DyingSound_Array);
+			audio.clip = DalnetraTool.PickOne(DyingSound_Array);
 			audio.Play();
 		}
 	}
@@ -132,7 +132,7 @@ public class cNinja_Cat : cHitable {
 		m_bHaveAttacked = true;
 
 		if (Dart) {
-			Vector3 Des_Pos = WmtTool.Get_Random_Pos(Camera.main.transform.position, 0.2f);
+			Vector3 Des_Pos = DalnetraTool.Get_Random_Pos(Camera.main.transform.position, 0.2f);
 			Vector3 Direction = (Des_Pos - m_Pipe_trans.position).normalized;
 			// Int overload of Random.Range returns only -1 or 0, giving a small set of
 			// unnormalised rotations for the dart's spin.

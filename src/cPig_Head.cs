@@ -453,8 +453,8 @@ public class cPig_Head : cBasic
 			m_Pig_Head_Script.m_Root.animation.Play("die");
 			// The two lists are read at the same index below, so both must find the "mesh"
 			// children in the same order and number.
-			m_Scale_list = WmtTool.GetChildsComponent<Transform>(m_Pig_Head_Script.gameObject,"mesh");
-			m_Render_list = WmtTool.GetChildsComponent<Renderer>(m_Pig_Head_Script.gameObject,"mesh");
+			m_Scale_list = DalnetraTool.GetChildsComponent<Transform>(m_Pig_Head_Script.gameObject,"mesh");
+			m_Render_list = DalnetraTool.GetChildsComponent<Renderer>(m_Pig_Head_Script.gameObject,"mesh");
 			if (m_Pig_Head_Script.Make_Faneru_Explosde != null) {
 				m_Pig_Head_Script.Make_Faneru_Explosde();
 			}
@@ -513,7 +513,7 @@ public class cPig_Head : cBasic
 				// it.
 				m_Pig_Head_Script.transform.Translate (normal * 8.0f * fixedDeltaTime, Space.World);
 				float temp;
-				m_bIn_Position = WmtTool.Have_Arrived (m_Pig_Head_Script.transform.position, m_Pig_Head_Script.Die_Trans.position, 0.5f,out temp);
+				m_bIn_Position = DalnetraTool.Have_Arrived (m_Pig_Head_Script.transform.position, m_Pig_Head_Script.Die_Trans.position, 0.5f,out temp);
 			}
 			
 			return m_bGoToNextPhase;
@@ -696,7 +696,7 @@ public class cPig_Head : cBasic
 				}
 				else
 				{
-					m_Pig_Head_Script.m_CurrentWP = WmtTool.PickOne(m_Pig_Head_Script.WP);
+					m_Pig_Head_Script.m_CurrentWP = DalnetraTool.PickOne(m_Pig_Head_Script.WP);
 				}
 			}
 			
@@ -771,12 +771,12 @@ public class cPig_Head : cBasic
 			if (m_bUpdateHeadDone) {
 				return;
 			}
-			m_Target = WmtTool.PickOne(m_Pig_Head_Script.WP);
+			m_Target = DalnetraTool.PickOne(m_Pig_Head_Script.WP);
 			// Teleports to Return_Tran, then flies straight at a random waypoint with the charge
 			// pose frozen on its first frame.
 			m_Pig_Head_Script.transform.position = m_Pig_Head_Script.Return_Tran.position;
 			m_Pig_Head_Script.transform.LookAt(m_Target.position);
-			WmtTool.Set_Animation_Frame(m_Pig_Head_Script.m_Root.animation,"charge",0.0f);
+			DalnetraTool.Set_Animation_Frame(m_Pig_Head_Script.m_Root.animation,"charge",0.0f);
 			base.UpdateHead ();
 		}
 		
@@ -843,7 +843,7 @@ public class cPig_Head : cBasic
 			// Keeps a waypoint already chosen. The left phase reuses the same m_CurrentWP.
 			if(m_Pig_Head_Script.m_CurrentWP == null)
 			{
-				m_Pig_Head_Script.m_CurrentWP = WmtTool.PickOne(m_Pig_Head_Script.WP);
+				m_Pig_Head_Script.m_CurrentWP = DalnetraTool.PickOne(m_Pig_Head_Script.WP);
 			}
 			base.UpdateHead ();
 		}
@@ -869,7 +869,7 @@ public class cPig_Head : cBasic
 				}
 				else
 				{
-					m_Pig_Head_Script.m_CurrentWP = WmtTool.PickOne(m_Pig_Head_Script.WP);
+					m_Pig_Head_Script.m_CurrentWP = DalnetraTool.PickOne(m_Pig_Head_Script.WP);
 				}
 			}
 			
@@ -939,12 +939,12 @@ public class cPig_Head : cBasic
 		//静态变量的初始化
 		Pig_Amt++;
 		GameObject Pig_FlySpawner = GameObject.Find("Pig_FlySpawner");
-		m_Root = WmtTool.GetChildComponent<cPig_Root>(this.gameObject,"root");
-		m_Eye_R = WmtTool.GetChildComponent<cEye_Right>(this.gameObject,"eye_r");
-		m_Eye_L = WmtTool.GetChildComponent<cEye_Left>(gameObject,"eye_l");
-		m_Nose = WmtTool.GetChildComponent<cPig_Nose>(gameObject,"nose");
+		m_Root = DalnetraTool.GetChildComponent<cPig_Root>(this.gameObject,"root");
+		m_Eye_R = DalnetraTool.GetChildComponent<cEye_Right>(this.gameObject,"eye_r");
+		m_Eye_L = DalnetraTool.GetChildComponent<cEye_Left>(gameObject,"eye_l");
+		m_Nose = DalnetraTool.GetChildComponent<cPig_Nose>(gameObject,"nose");
 		m_Nose.Head = this;
-		m_Jaw_Trans = WmtTool.GetChildTransform(this.gameObject,"jaw");
+		m_Jaw_Trans = DalnetraTool.GetChildTransform(this.gameObject,"jaw");
 		m_AI_MainPhase = new cPig_Main_Phase(this);
 		Current_Move_Speed = MoveSpeed;
 		
@@ -955,7 +955,7 @@ public class cPig_Head : cBasic
 		// Also lowers the shared hostile count, which is assumed to have been raised for this
 		// enemy.
 		Pig_Amt--;
-		Hostile_Num--;
+		cHitable.Hostile_Num--;
 		base.OnDestroy();
 	}
 	
@@ -1044,16 +1044,16 @@ public class cPig_Head : cBasic
 			// with Right_Hurt_Num 100, four hits of 30 give small, small, small, big.
 			m_iRight_Hurt_Num+=damage;
 			if (m_iRight_Hurt_Num < Right_Hurt_Num) {
-				string RightHurtS = WmtTool.PickOne (Right_Hurt_S_Clip).name;
+				string RightHurtS = DalnetraTool.PickOne (Right_Hurt_S_Clip).name;
 				m_Root.animation.Play (RightHurtS);
-				audio.clip = WmtTool.PickOne (Hurt_Sound);
+				audio.clip = DalnetraTool.PickOne (Hurt_Sound);
 				audio.Play ();
 			} else {
 				m_iRight_Hurt_Num = 0;
-				string RightHurtB = WmtTool.PickOne (Right_Hurt_B_Clip).name;
+				string RightHurtB = DalnetraTool.PickOne (Right_Hurt_B_Clip).name;
 				m_Root.animation.Play (RightHurtB);
 				m_Nose.StopAttack ();
-				audio.clip = WmtTool.PickOne (Hurt_Cry);
+				audio.clip = DalnetraTool.PickOne (Hurt_Cry);
 				audio.Play ();
 			}
 		}
@@ -1079,22 +1079,22 @@ public class cPig_Head : cBasic
 		else if(m_bIsCharging && damage > 50)
 		{
 			m_AI_MainPhase.Left_Phase.Charge_Phase.Break = true;
-			audio.clip = WmtTool.PickOne (Hurt_Cry);
+			audio.clip = DalnetraTool.PickOne (Hurt_Cry);
 			audio.Play ();
 		}
 		else {
 			m_iLeft_Hurt_Num+=damage;
 			if (m_iLeft_Hurt_Num < Left_Hurt_Num) {
-				string LeftHurtS = WmtTool.PickOne (Left_Hurt_S_Clip).name;
+				string LeftHurtS = DalnetraTool.PickOne (Left_Hurt_S_Clip).name;
 				m_Root.animation.Play (LeftHurtS);
-				audio.clip = WmtTool.PickOne (Hurt_Sound);
+				audio.clip = DalnetraTool.PickOne (Hurt_Sound);
 				audio.Play ();
 			} else {
 				m_iLeft_Hurt_Num = 0;
-				string LeftHurtB = WmtTool.PickOne (Left_Hurt_B_Clip).name;
+				string LeftHurtB = DalnetraTool.PickOne (Left_Hurt_B_Clip).name;
 				m_Root.animation.Play (LeftHurtB);
 				m_Nose.StopAttack ();
-				audio.clip = WmtTool.PickOne (Hurt_Cry);
+				audio.clip = DalnetraTool.PickOne (Hurt_Cry);
 				audio.Play ();
 			}
 		}

@@ -1,5 +1,4 @@
 using UnityEngine;
-using WmtDll;
 using System.Collections.Generic;
 
 /// <summary>
@@ -178,7 +177,7 @@ public class cProcessor : cBasic
                 m_fShoot_Timer = 1.0f / m_P_Script.Shoot_Rate;
 
                 GameObject shoot_gb = (GameObject)Instantiate(m_Prefab_Array[m_iIndex], m_P_Script.m_Shoot_Pos_Trans.position, 
-                    WmtTool.Get_Spread_Rotation(m_P_Script.m_Shoot_Pos_Trans.rotation, 10.0f));
+                    DalnetraTool.Get_Spread_Rotation(m_P_Script.m_Shoot_Pos_Trans.rotation, 10.0f));
 
                 // VelocityChange ignores mass, so every product leaves at Shoot_Force units per
                 // second whatever its weight.
@@ -216,7 +215,7 @@ public class cProcessor : cBasic
     {
         base.Awake();
         m_Saw_Array = GetComponentsInChildren<cRoundSaw>();
-        m_Shoot_Pos_Trans = WmtTool.GetChildTransform(this.gameObject, "shoot_pos");
+        m_Shoot_Pos_Trans = DalnetraTool.GetChildTransform(this.gameObject, "shoot_pos");
         m_AI_MainPhase = new cP_Main_Phase(this);
     }
 

@@ -116,7 +116,7 @@ public class cRat : cHitable
         base.HandleDamage(damage);
 
         // The soul is released after a delay rather than on the killing hit.
-        Add_Uncertain_Event(4, Soul_Out);
+        Add_Uncertain_Event(4, Soul_Out, null);
 
         // Moving to DeadOne changes which layers the corpse still collides with, and the HP check
         // in OnCollisionEnter keeps it from being hit again.

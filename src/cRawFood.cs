@@ -1,5 +1,4 @@
 using UnityEngine;
-using WmtDll;
 
 public class cRawFood : MonoBehaviour 
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using DF;
 
 /// <summary>
 /// Drone that follows its waypoint curve while its mesh rolls around its own forward axis.

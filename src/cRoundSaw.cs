@@ -1,5 +1,4 @@
 using UnityEngine;
-using WmtDll;
 
 /// <summary>
 /// Saw blade that spins about its local forward axis while On_Off is set, at Speed degrees per

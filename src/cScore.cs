@@ -37,12 +37,12 @@ public class cScore : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The difficulty scale is applied here, e.g. 100 becomes 30 on Zhou and 50 on Homo_sapiens;
+	/// The difficulty scale is applied here, e.g. 100 becomes 30 on Amoeba and 50 on Homo_sapiens;
 	/// the cast truncates.
 	/// </summary>
 	public static void Change_Score_Num( int score )
 	{
-		if( MAG_GM.Game_Difficulty == MAG_GM.Difficulty_Enum.Zhou )
+		if( MAG_GM.Game_Difficulty == MAG_GM.Difficulty_Enum.Amoeba )
 		{
 			score = (int)( (float)score * 0.3f );
 		}
@@ -65,7 +65,7 @@ public class cScore : MonoBehaviour
 		// below only sets the popup text so it matches the added amount.
 		Change_Score_Num( score );
 
-		if( MAG_GM.Game_Difficulty == MAG_GM.Difficulty_Enum.Zhou )
+		if( MAG_GM.Game_Difficulty == MAG_GM.Difficulty_Enum.Amoeba )
 		{
 			score = (int)( (float)score * 0.3f );
 		}

@@ -451,7 +451,7 @@ public class cSkull : cBasic
                 m_Suck_Tag_Index_List), 2.5f, Color.white,
                 m_iSuck_Tag_Weight);
             }
-            soul.Data_Array = cBezier_Curve_Maker.Count_WP(pointA, m_Nose);
+            soul.Data_Array = cBezier_Curve_Maker.Count_WP(new cBezier_Point[] { pointA, m_Nose });
             soul.transform.position = soul.Data_Array[0].Pos;
             soul.Bind_Skull = this;
             m_iComming_Soul_Amt++;
@@ -465,7 +465,7 @@ public class cSkull : cBasic
             // Rejected souls are sent to a point 20 units above where they were released.
             target_Point.y += 20;
             pointB.transform.position = target_Point;
-            soul.Data_Array = cBezier_Curve_Maker.Count_WP(pointA, pointB);
+            soul.Data_Array = cBezier_Curve_Maker.Count_WP(new cBezier_Point[] { pointA, pointB });
             soul.transform.position = soul.Data_Array[0].Pos;
 
             GameObject.Destroy(pointB.gameObject);

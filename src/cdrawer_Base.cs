@@ -58,11 +58,11 @@ public class cDrawer_Base : cBasic
 	/// </summary>
 	void Drawer_Open()
 	{
-		++Hostile_Num;
+		++cHitable.Hostile_Num;
 	}
 
 	void Drawer_Close()
 	{
-		--Hostile_Num;
+		--cHitable.Hostile_Num;
 	}
 }
