@@ -185,10 +185,20 @@ namespace MAG_Host
 
 		// ---- showing -----------------------------------------------------------------------------
 
+		/// <summary>Active, drawn, and on the screen of the camera that sees it.</summary>
 		static bool Shown(cBMP_Text t)
 		{
 			Renderer r = t.GetComponent<Renderer>();
-			return t.gameObject.activeInHierarchy && (r == null || r.enabled);
+			if (!t.gameObject.activeInHierarchy || (r != null && !r.enabled)) return false;
+			try
+			{
+				Vector2 p = Screen_Point(t.gameObject);
+				return p.x >= 0 && p.x <= Screen.width && p.y >= 0 && p.y <= Screen.height;
+			}
+			catch (ArgumentException)
+			{
+				return false;
+			}
 		}
 
 		/// <summary>Every shown bitmap text with its object name: the screen's words.</summary>

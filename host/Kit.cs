@@ -100,6 +100,18 @@ namespace MAG_Host
 			return s;
 		}
 
+		/// <summary>A 2D animation player reading assets/name.SELTEZA and assets/name.PI.</summary>
+		public static cADV_SELTEZA_Player SELTEZA(GameObject go, string name)
+		{
+			cADV_SELTEZA_Player p = go.AddComponent<cADV_SELTEZA_Player>();
+			p.SELTEZA_File = Asset(name + ".SELTEZA");
+			p.PI_File = Asset(name + ".PI");
+			p.Image = new Texture2D(1, 1);
+			p.SELTEZA_Material = new Material((Shader)null);
+			p.SELTEZA_Name = name;
+			return p;
+		}
+
 		public static GameObject Prefab(GameObject go) { return PlayerLoop.Make_Prefab(go); }
 
 		// ---- shared pieces -----------------------------------------------------------------------
@@ -108,6 +120,7 @@ namespace MAG_Host
 		public static Camera UI_Camera()
 		{
 			GameObject go = Obj("UI_Camera");
+			go.layer = UI_Layer;
 			Camera c = go.AddComponent<Camera>();
 			c.orthographic = true;
 			c.cullingMask = 1 << UI_Layer;

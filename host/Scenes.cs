@@ -17,6 +17,12 @@ namespace MAG_Host
 			Add("First", First);
 			Add("Loading", Loading_Scene);
 			Add("credits", Credits);
+			// Each level has its builder in its own file: the class <Scene>_Scene with a static Build().
+			foreach (string level in new string[] { "Desk", "Kitchen", "Factory", "Space", "Test3D" })
+			{
+				Type builder = typeof(Scenes).Assembly.GetType("MAG_Host." + level + "_Scene");
+				Add(level, builder == null ? null : (Action)Delegate.CreateDelegate(typeof(Action), builder.GetMethod("Build")));
+			}
 		}
 
 		static void Add(string name, Action builder) { PlayerLoop.Scenes.Add(new KeyValuePair<string, Action>(name, builder)); }

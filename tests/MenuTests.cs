@@ -137,7 +137,7 @@ public class MenuTests : Play
 		Start("Main");
 		Run("touch Go_Option_Page", "touch Next_Language");
 		Assert.Contains("Difficulty_Text: 阿米巴原蟲", Game.Texts());
-		Assert.Contains("Space_Label: 太空", Game.Texts());
+		Assert.Contains("Desk_Label: 書桌", Game.Texts());
 		Run("touch Last_Language");
 		Assert.Contains("Difficulty_Text: Amoeba", Game.Texts());
 		Assert.Contains("play_Label: Play", Game.Texts());

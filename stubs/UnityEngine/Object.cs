@@ -31,15 +31,19 @@ namespace UnityEngine
 
 		// ---- Instantiate -------------------------------------------------------------------------
 
-		public static Object Instantiate(Object original)
+		public static Object Instantiate(Object original) { return Copy(original, false, Vector3.zero, Quaternion.identity); }
+
+		/// <summary>The copy is placed before its Awake runs, as in Unity.</summary>
+		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Copy(original, true, position, rotation); }
+
+		static Object Copy(Object original, bool placed, Vector3 position, Quaternion rotation)
 		{
-			if (original is GameObject) return Clone_Hierarchy((GameObject)original, null);
-			if (original is Component)
+			if (original is GameObject || original is Component)
 			{
-				Component c = (Component)original;
 				Dictionary<Object, Object> map = new Dictionary<Object, Object>();
-				Clone_Hierarchy(c.gameObject, map);
-				return map[c];
+				GameObject source = original is GameObject ? (GameObject)original : ((Component)original).gameObject;
+				GameObject root = Clone_Hierarchy(source, map, placed, position, rotation);
+				return original is GameObject ? root : map[original];
 			}
 			Object copy = (Object)original.MemberwiseClone();
 			copy.m_Id = ++s_Next_Id;
@@ -47,23 +51,10 @@ namespace UnityEngine
 			return copy;
 		}
 
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-		{
-			Object copy = Instantiate(original);
-			Transform t = copy is GameObject ? ((GameObject)copy).transform : copy is Component ? ((Component)copy).transform : null;
-			if (t != null)
-			{
-				t.position = position;
-				t.rotation = rotation;
-			}
-			return copy;
-		}
-
 		public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
 
-		static GameObject Clone_Hierarchy(GameObject source, Dictionary<Object, Object> map)
+		static GameObject Clone_Hierarchy(GameObject source, Dictionary<Object, Object> map, bool placed, Vector3 position, Quaternion rotation)
 		{
-			if (map == null) map = new Dictionary<Object, Object>();
 			PlayerLoop.Begin_Build();
 			GameObject root = Clone_Objects(source.transform, map);
 			root.name = source.name + "(Clone)";
@@ -72,6 +63,12 @@ namespace UnityEngine
 			{
 				if (pair.Key is Component) ((Component)pair.Key).Copy_Into((Component)pair.Value, map);
 			}
+			if (placed)
+			{
+				root.transform.position = position;
+				root.transform.rotation = rotation;
+			}
+			PlayerLoop.Wake_Hierarchy(root);
 			PlayerLoop.End_Build();
 			return root;
 		}
@@ -147,7 +144,7 @@ namespace UnityEngine
 				bool engine = t.Assembly == typeof(Object).Assembly;
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (f.IsNotSerialized || f.IsInitOnly) continue;
+					if ((f.Attributes & FieldAttributes.NotSerialized) != 0 || f.IsInitOnly) continue;
 					if (engine ? (t == typeof(Object) || t == typeof(Component)) : !(f.IsPublic || f.IsDefined(typeof(SerializeField), false))) continue;
 					list.Add(f);
 				}

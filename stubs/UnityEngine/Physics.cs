@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: colliders, rigidbodies and Physics queries.
+// Stand-in for the Unity engine: colliders, rigidbodies, their fixed-step simulation with contact messages, and Physics queries.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -236,9 +236,18 @@ namespace UnityEngine
 			int x = a.GetInstanceID(), y = b.GetInstanceID();
 			return x < y ? ((long)x << 32) | (uint)y : ((long)y << 32) | (uint)x;
 		}
+		/// <summary>The project's layer collision matrix: pairs of layers that never touch.</summary>
+		static readonly HashSet<int> s_Ignored_Layers = new HashSet<int>();
+		public static void IgnoreLayerCollision(int layer1, int layer2) { IgnoreLayerCollision(layer1, layer2, true); }
+		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore)
+		{
+			int key = Mathf.Min(layer1, layer2) * 32 + Mathf.Max(layer1, layer2);
+			if (ignore) s_Ignored_Layers.Add(key); else s_Ignored_Layers.Remove(key);
+		}
+		public static bool GetIgnoreLayerCollision(int layer1, int layer2) { return s_Ignored_Layers.Contains(Mathf.Min(layer1, layer2) * 32 + Mathf.Max(layer1, layer2)); }
 		public static void IgnoreCollision(Collider a, Collider b) { IgnoreCollision(a, b, true); }
 		public static void IgnoreCollision(Collider a, Collider b, bool ignore) { if (ignore) s_Ignored.Add(Pair_Key(a, b)); else s_Ignored.Remove(Pair_Key(a, b)); }
-		internal static bool Ignored(Collider a, Collider b) { return s_Ignored.Contains(Pair_Key(a, b)); }
+		internal static bool Ignored(Collider a, Collider b) { return s_Ignored.Contains(Pair_Key(a, b)) || GetIgnoreLayerCollision(a.gameObject.layer, b.gameObject.layer); }
 
 		// ---- simulation ------------------------------------------------------------------------
 
@@ -473,6 +482,6 @@ namespace UnityEngine
 			return n;
 		}
 
-		internal static void Reset() { s_Ignored.Clear(); s_Touching.Clear(); s_Swept.Clear(); gravity = new Vector3(0, -9.81f, 0); }
+		internal static void Reset() { s_Ignored.Clear(); s_Ignored_Layers.Clear(); s_Touching.Clear(); s_Swept.Clear(); gravity = new Vector3(0, -9.81f, 0); }
 	}
 }

@@ -11,6 +11,7 @@ namespace UnityEngine
 	{
 		static readonly List<GameObject> s_Objects = new List<GameObject>();
 		static readonly List<Component> s_Components = new List<Component>();
+		static readonly HashSet<Component> s_Registered = new HashSet<Component>();
 		static readonly HashSet<Component> s_Awoken = new HashSet<Component>();
 		static readonly HashSet<Component> s_Started = new HashSet<Component>();
 		static readonly List<Component> s_Pending_Awake = new List<Component>();
@@ -46,7 +47,7 @@ namespace UnityEngine
 
 		internal static void Component_Added(Component c)
 		{
-			s_Components.Add(c);
+			if (s_Registered.Add(c)) s_Components.Add(c);
 			if (s_Build_Depth > 0) s_Pending_Awake.Add(c);
 			else Try_Awake(c);
 		}
@@ -55,7 +56,7 @@ namespace UnityEngine
 		{
 			foreach (Component c in go.GetComponentsInChildren<Component>())
 			{
-				if (!s_Components.Contains(c)) s_Components.Add(c);
+				if (s_Registered.Add(c)) s_Components.Add(c);
 				if (s_Build_Depth > 0) s_Pending_Awake.Add(c);
 				else Try_Awake(c);
 			}
@@ -73,7 +74,7 @@ namespace UnityEngine
 
 		static void Try_Awake(Component c)
 		{
-			if (!s_Components.Contains(c)) s_Components.Add(c);
+			if (s_Registered.Add(c)) s_Components.Add(c);
 			if (c.m_bDestroyed || s_Awoken.Contains(c) || !c.gameObject.activeInHierarchy) return;
 			s_Awoken.Add(c);
 			if (c is MonoBehaviour) Call(c, "Awake", null);
@@ -148,7 +149,7 @@ namespace UnityEngine
 			if (c is MonoBehaviour && s_Awoken.Contains(c)) Call(c, "OnDestroy", null);
 			c.m_bDestroyed = true;
 			c.gameObject.m_Components.Remove(c);
-			s_Components.Remove(c);
+			if (s_Registered.Remove(c)) s_Components.Remove(c);
 			s_Awoken.Remove(c);
 			s_Started.Remove(c);
 		}
@@ -247,11 +248,12 @@ namespace UnityEngine
 			s_Destroy_Queue.RemoveAll(p => p.Key.m_bDestroyed);
 			Application.m_Loaded_Level_Name = name;
 			Application.m_iLoaded_Level = index;
-			Debug.Log("Loaded scene " + name + (index < 0 ? " (no builder: empty)" : ""));
+			bool built = index >= 0 && Scenes[index].Value != null;
+			Debug.Log("Loaded scene " + name + (built ? "" : " (no builder: empty)"));
 			Begin_Build();
 			try
 			{
-				if (index >= 0) Scenes[index].Value();
+				if (built) Scenes[index].Value();
 			}
 			finally
 			{
@@ -269,6 +271,7 @@ namespace UnityEngine
 			foreach (GameObject go in s_Objects.ToArray()) if (go.transform.parent == null) Destroy_Now(go);
 			s_Objects.Clear();
 			s_Components.Clear();
+			s_Registered.Clear();
 			s_Awoken.Clear();
 			s_Started.Clear();
 			s_Pending_Awake.Clear();

@@ -78,7 +78,7 @@ namespace UnityEngine
 		// ---- local and world values --------------------------------------------------------------
 
 		public Vector3 localPosition { get { return m_Local_Position; } set { m_Local_Position = value; } }
-		public Quaternion localRotation { get { return m_Local_Rotation; } set { m_Local_Rotation = value; } }
+		public Quaternion localRotation { get { return m_Local_Rotation; } set { m_Local_Rotation = Normalized(value); } }
 		public Vector3 localScale { get { return m_Local_Scale; } set { m_Local_Scale = value; } }
 		public Vector3 localEulerAngles { get { return m_Local_Rotation.eulerAngles; } set { m_Local_Rotation = Quaternion.Euler(value); } }
 
@@ -100,7 +100,13 @@ namespace UnityEngine
 		public Quaternion rotation
 		{
 			get { return m_Parent == null ? m_Local_Rotation : m_Parent.rotation * m_Local_Rotation; }
-			set { m_Local_Rotation = m_Parent == null ? value : Quaternion.Inverse(m_Parent.rotation) * value; }
+			set { m_Local_Rotation = Normalized(m_Parent == null ? value : Quaternion.Inverse(m_Parent.rotation) * value); }
+		}
+		/// <summary>As Unity does, a rotation is kept at unit length; a zero one becomes the identity.</summary>
+		static Quaternion Normalized(Quaternion q)
+		{
+			float m = Mathf.Sqrt(q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w);
+			return m < 1e-6f ? Quaternion.identity : new Quaternion(q.x / m, q.y / m, q.z / m, q.w / m);
 		}
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 		public Vector3 lossyScale
