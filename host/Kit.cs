@@ -100,12 +100,12 @@ namespace MAG_Host
 			return s;
 		}
 
-		/// <summary>A 2D animation player reading assets/name.SELTEZA and assets/name.PI.</summary>
+		/// <summary>A 2D animation player reading assets/name_SELTEZA.xml and assets/name_PI.xml, playing the motion called name.</summary>
 		public static cADV_SELTEZA_Player SELTEZA(GameObject go, string name)
 		{
 			cADV_SELTEZA_Player p = go.AddComponent<cADV_SELTEZA_Player>();
-			p.SELTEZA_File = Asset(name + ".SELTEZA");
-			p.PI_File = Asset(name + ".PI");
+			p.SELTEZA_File = Asset(name + "_SELTEZA.xml");
+			p.PI_File = Asset(name + "_PI.xml");
 			p.Image = new Texture2D(1, 1);
 			p.SELTEZA_Material = new Material((Shader)null);
 			p.SELTEZA_Name = name;

@@ -119,6 +119,7 @@ namespace UnityEngine
 		public float Start_Width, End_Width;
 		public void SetVertexCount(int count) { System.Array.Resize(ref m_Positions, count); }
 		public void SetPosition(int index, Vector3 position) { m_Positions[index] = position; }
+		public Vector3 GetPosition(int index) { return m_Positions[index]; }
 		public void SetWidth(float start, float end) { Start_Width = start; End_Width = end; }
 		public void SetColors(Color start, Color end) { }
 	}

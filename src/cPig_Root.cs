@@ -1,0 +1,55 @@
+using UnityEngine;
+
+/// <summary>
+/// The pig's body ("root" child of the head). It carries the body clips; the head moves only
+/// while no clip other than "idle" plays, and two clip events hand the fight on.
+/// </summary>
+public class cPig_Root : cBasic
+{
+	public GameObject	Faneru;
+	/// <summary>
+	/// Where the drone leaves the body; the root itself when not set.
+	/// </summary>
+	public Transform	Launch_Trans;
+	
+	private cPig_Head	m_Head;
+	
+	public bool CanMove {
+		get {
+			return !animation.isPlaying || animation.IsPlaying("idle");
+		}
+	}
+	
+	protected override void Start()
+	{
+		base.Start();
+		
+		Transform t = transform;
+		while(t != null && m_Head == null)
+		{
+			m_Head = t.GetComponent<cPig_Head>();
+			t = t.parent;
+		}
+	}
+	
+	/// <summary>
+	/// Animation event of "launch_missile".
+	/// </summary>
+	void Launch_Missile()
+	{
+		Transform launch = Launch_Trans ? Launch_Trans : transform;
+		GameObject get = (GameObject)Instantiate(Faneru, launch.position, launch.rotation);
+		cFaneru faneru = get.GetComponent<cFaneru>();
+		faneru.Parent_Pig = m_Head;
+		faneru.Nav_Trans = m_Head.Faneru_Nav;
+		m_Head.Make_Faneru_Explosde += faneru.Explosde;
+	}
+	
+	/// <summary>
+	/// Animation event at the end of "lose_right_eye": the right phase is over.
+	/// </summary>
+	void Lose_Right_Eye_End()
+	{
+		m_Head.AI_MainPhase.Right_Phase.Break = true;
+	}
+}

@@ -1,0 +1,180 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Xml;
+using Facebook;
+using MAG_Host;
+using UnityEngine;
+using Xunit;
+
+public class ToolTests : Play
+{
+	static GameObject[] Named(string name) { return UnityEngine.Object.FindObjectsOfType<GameObject>().Where(g => g.name == name).ToArray(); }
+
+	/// <summary>Builds objects as a scene does: Awake waits until the inspector values are set.</summary>
+	static void Built(Action build) { PlayerLoop.Begin_Build(); build(); PlayerLoop.End_Build(); }
+
+	[Fact]
+	public void Test_Scene_Lays_Out_Its_Grids_Spawns_On_The_Ground_And_Restarts()
+	{
+		Start("Test3D");
+		Run("step");
+		GameObject[] samples = Named("Sample(Clone)");
+		Assert.Equal(8, samples.Length);
+		Assert.Contains(samples, s => s.transform.position == new Vector3(-4.5f, 0, -1.5f));
+		Assert.Contains(samples, s => s.transform.position == new Vector3(4.5f, 0, 1.5f));
+		Assert.All(samples, s => Assert.True(s.animation.IsPlaying("idle")));
+		Assert.Equal(8, Named("Clone_B(Clone)").Length);
+		Assert.Contains(Named("Clone_B(Clone)"), c => c.transform.position == new Vector3(-540, -260, 0) && c.transform.localScale == new Vector3(50, 50, 50));
+		Assert.Contains(Named("Jumper(Clone)"), c => c.transform.position == new Vector3(-490, -210, -500));
+		Assert.Equal(2, Named("Sparks(Clone)").Length);
+
+		Run("touch Ground");
+		Assert.Equal(5, Named("Cube(Clone)").Single().transform.position.y, 3);
+		Run("gui Cube (Click For Next)", "gui Ball (Click For Next)", "touch Ground");
+		Assert.Single(Named("Walker(Clone)"));
+		Run("gui Walker (Click For Next)", "touch Ground");
+		Assert.Equal(2, Named("Cube(Clone)").Length);
+
+		Run("gui Restart");
+		Assert.Empty(Named("Cube(Clone)"));
+		Run("touch Ground", "touch Reset");
+		Assert.Empty(Named("Cube(Clone)"));
+		Assert.Equal(3, Game.Output.Count(l => l == "Loaded scene Test3D"));
+	}
+
+	[Fact]
+	public void Old_SELTEZA_Player_Plays_Its_Motion_Loops_Counts_Its_Times_And_Stops()
+	{
+		Start("Test3D");
+		Run("gui Cube (Click For Next)", "gui Ball (Click For Next)", "touch Ground", "step 45");
+		cSELTEZA_Player walker = Named("Walker(Clone)")[0].GetComponent<cSELTEZA_Player>();
+		Assert.True(walker.IsPlaying);
+		Assert.InRange(walker.CurrentTime, 0.4f, 0.6f); // "walk" lasts 1 s and loops
+
+		cSELTEZA_Player jumper = Named("Jumper(Clone)")[0].GetComponent<cSELTEZA_Player>();
+		jumper.SetPlay(0, float.NegativeInfinity, 2, false, 2); // "jump" lasts 2 s: two passes at speed 2
+		Run("step 58");
+		Assert.True(jumper.IsPlaying);
+		Assert.False(jumper.IsEnd);
+		Run("step 3");
+		Assert.True(jumper.IsEnd);
+		Assert.False(jumper.IsPlaying);
+		Assert.Equal(2, jumper.CurrentTime);
+		jumper.SetPlay(0, 1, 1, false, 0);
+		Run("step");
+		Assert.True(jumper.IsEnd);
+
+		cSELTEZA_Player unknown = null;
+		Built(() =>
+		{
+			unknown = new GameObject("Unknown").AddComponent<cSELTEZA_Player>();
+			unknown.SELTEZA_File = walker.SELTEZA_File;
+			unknown.SELTEZA_Name = "fly";
+			unknown.Auto_Play = true;
+		});
+		Run("step 5");
+		Assert.False(unknown.IsPlaying);
+		Assert.Equal(0, unknown.CurrentTime);
+	}
+
+	[Fact]
+	public void G_Sensor_Tester_Counts_Pushes_Past_The_Limits_Its_Sliders_Set()
+	{
+		Start("Test3D");
+		Run("tilt 0 0 -0.4");
+		Assert.True(Printed("xxx: 1"));
+		Run("tilt 0 0 -0.8");
+		Assert.False(Printed("xxx: 2"));
+		Run("tilt 0 0 -0.4", "tilt 0 0 -0.8");
+		Assert.True(Printed("xxx: 2"));
+
+		Run("slider 0 1", "slider 1 -1", "step");
+		Assert.True(Printed("UP: Up : 1.00"));
+		Assert.True(Printed("low: Low : -1.00"));
+		Run("tilt 0 0 -0.4", "tilt 0 0 0.2", "tilt 0 0 -0.6");
+		Assert.False(Printed("xxx: 3"));
+		Run("tilt 0 0 0.8", "tilt 0 0 -0.4");
+		Assert.True(Printed("xxx: 3"));
+	}
+
+	[Fact]
+	public void Stopwatch_Times_Sections_With_Warm_Up_Warnings_Reset_And_Record()
+	{
+		Start("Empty");
+		StopwatchManager sw = StopwatchManager.Instance();
+		sw.SetStopWatch("Draw", 0, 0.02);
+		sw.StartAStopwatch("Draw");
+		Thread.Sleep(30);
+		double slow = sw.StopTheFuckingWatch("Draw");
+		sw.StartAStopwatch("Draw");
+		double fast = sw.StopTheFuckingWatch("Draw");
+		Assert.InRange(slow, 0.029, 1);
+		Assert.InRange(fast, 0, 0.01);
+		Assert.Equal(slow, sw.GetMaxTime("Draw"));
+		Assert.Equal(fast, sw.GetMinTime("Draw"));
+		Assert.Equal(fast, sw.GetLastStopTime("Draw"));
+		Assert.Equal((slow + fast) / 2, sw.GetAvgTime("Draw"), 12);
+
+		// Warm-up of 0.05 s: a stop counts once a skipped stop has noted 0.05 s since the watch was made.
+		sw.SetStopWatch("Load", 0.05, 0);
+		sw.StartAStopwatch("Load");
+		sw.StopTheFuckingWatch("Load");
+		Thread.Sleep(60);
+		sw.StartAStopwatch("Load");
+		sw.StopTheFuckingWatch("Load");
+		Assert.Equal(0, sw.GetMaxTime("Load"));
+		sw.StartAStopwatch("Load");
+		double counted = sw.StopTheFuckingWatch("Load");
+		Assert.Equal(counted, sw.GetMaxTime("Load"));
+
+		string file = Path.Combine(Data_Path, "record.xml");
+		sw.WriteRecord(file);
+		XmlDocument doc = new XmlDocument();
+		doc.Load(file);
+		Assert.Equal("2", doc.DocumentElement["Draw"].GetAttribute("StopTimes"));
+		Assert.Equal("1", doc.DocumentElement["Draw"].GetAttribute("WarringTimes"));
+		Assert.Equal("1", doc.DocumentElement["Load"].GetAttribute("StopTimes"));
+		Assert.False(doc.DocumentElement["Load"].HasAttribute("WarringTimes"));
+
+		sw.ResetRecord("Draw");
+		Assert.Equal(0, sw.GetMaxTime("Draw"));
+		Assert.Equal(double.MaxValue, sw.GetMinTime("Draw"));
+		Assert.Equal(fast, sw.GetLastStopTime("Draw"));
+		Assert.True(double.IsNaN(sw.GetAvgTime("Nothing")));
+		Assert.True(double.IsNaN(sw.StopTheFuckingWatch("Never_Started")));
+		Assert.Equal(0, sw.StopTheFuckingWatch("Never_Started"));
+	}
+
+	[Fact]
+	public void Smooth_Random_Changes_Smoothly_As_Time_Passes()
+	{
+		Start("Empty");
+		Vector3 first = SmoothRandom.GetVector3(30), last = first;
+		float first_f = SmoothRandom.Get(3000);
+		for (int i = 0; i < 60; i++)
+		{
+			Run("step");
+			Vector3 v = SmoothRandom.GetVector3(30);
+			Assert.Equal(v, SmoothRandom.GetVector3(30));
+			Assert.InRange((v - last).magnitude, 1e-6f, 0.05f);
+			last = v;
+		}
+		Assert.True((last - first).magnitude > 0.05f);
+		Assert.NotEqual(last.x, last.y);
+		Assert.NotEqual(first_f, SmoothRandom.Get(3000));
+	}
+
+	[Fact]
+	public void Facebook_Loader_Hands_Its_IOS_Facebook_To_The_SDK_When_It_Starts()
+	{
+		Start("Empty");
+		FB.FacebookImpl = null;
+		new GameObject("Facebook").AddComponent<IOSFacebookLoader>();
+		Assert.Null(FB.FacebookImpl);
+		Run("step");
+		IOSFacebook fb = Assert.IsType<IOSFacebook>(FB.FacebookImpl);
+		Assert.Equal("UnityFacebookSDKPlugin", fb.name);
+	}
+}
