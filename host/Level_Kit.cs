@@ -16,7 +16,10 @@ namespace MAG_Host
 		public static int Layer(string name) { return LayerMask.NameToLayer(name); }
 
 		/// <summary>Everything but the level's own manager, spawners and enemies.</summary>
-		public static Level Build(string bgm)
+		public static Level Build(string bgm) { return Build<cCrosshair>(bgm); }
+
+		/// <summary>The same, with the level's own kind of crosshair (Space uses cCrosshair_Space).</summary>
+		public static Level Build<TCrosshair>(string bgm) where TCrosshair : cCrosshair
 		{
 			Level level = new Level();
 			if (GM.GM_Of_Main == null) Kit.Game_Manager(true);
@@ -41,7 +44,7 @@ namespace MAG_Host
 			Transform ui = level.UI_Camera.transform;
 
 			level.BB_Prefab = BB();
-			level.Crosshair = Crosshair(ui, level.BB_Prefab);
+			level.Crosshair = Crosshair<TCrosshair>(ui, level.BB_Prefab);
 			Controls(ui, level.Crosshair);
 			HUD(ui);
 			level.Pause_Dialog = Pause_Dialog(ui);
@@ -69,11 +72,11 @@ namespace MAG_Host
 			return bb;
 		}
 
-		static GameObject Crosshair(Transform ui, GameObject bb)
+		static GameObject Crosshair<TCrosshair>(Transform ui, GameObject bb) where TCrosshair : cCrosshair
 		{
 			GameObject go = UI("Crosshair", ui, new Vector3(0, 0, 1000));
 			Kit.Audio(go);
-			cCrosshair c = go.AddComponent<cCrosshair>();
+			cCrosshair c = go.AddComponent<TCrosshair>();
 			c.Default_Bullet = bb;
 			c.Bullet_Speed_Factor = 2000;
 			c.Max_Shooting_Rate = 3;

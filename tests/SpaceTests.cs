@@ -1,0 +1,174 @@
+using System.Collections.Generic;
+using System.Linq;
+using MAG_Host;
+using UnityEngine;
+using Xunit;
+
+public class SpaceTests : Play
+{
+	static GameObject Find(string name) { return GameObject.Find(name); }
+	static T[] All<T>() where T : Component { return Object.FindObjectsOfType<T>(); }
+
+	/// <summary>The level from the given wave on (the manager's inspector index), with a fixed dice.</summary>
+	void Start_At(int wave)
+	{
+		UnityEngine.Random.seed = 7;
+		Start("Space");
+		Find("Space_Manager").GetComponent<cSpace_Manager>().Wave_Index = wave;
+		Run("step 70");
+	}
+
+	/// <summary>Puts the sight on the object, as the player's drag would.</summary>
+	static void Aim(GameObject target)
+	{
+		Vector3 s = Camera.main.WorldToScreenPoint(target.transform.position);
+		Vector3 p = SELTEZACameraScript.Camera.ScreenToWorldPoint(new Vector3(s.x, s.y, 1000));
+		Find("Crosshair").transform.position = p;
+	}
+
+	void Shoot(GameObject target)
+	{
+		if (target != null) Aim(target);
+		Run("touch Pump_Button", "touch Shoot_Button", "step 8");
+	}
+
+	static bool End_Shown { get { return Find("End_Dialog").transform.localPosition.y == 0; } }
+
+	static GameObject Pickup(int index, Vector3 pos)
+	{
+		Buff_Spawner.Buff_Weight_Array = new int[] { index == 0 ? 1 : 0, index == 1 ? 1 : 0, index == 2 ? 1 : 0 };
+		return Buff_Spawner.Free_Spawn(pos).gameObject;
+	}
+
+	// ---- jobs ----------------------------------------------------------------------------------
+
+	[Fact]
+	public void Waves_Run_One_After_Another_To_The_End_Dialog()
+	{
+		UnityEngine.Random.seed = 3;
+		Start("Space");
+		Run("step");
+		Assert.Equal("Space - Wave 1", Text("Wave_Text"));
+		Assert.Equal("06:00", Text("WaveTimer"));
+		List<string> waves = new List<string>(), spawners = new List<string>();
+		bool frozen_at_time_up = false;
+		for (int i = 0; i < 400 && !End_Shown; i++)
+		{
+			cHitable target = All<cHitable>().FirstOrDefault(h => h.GetComponent<Collider>() && h.transform.position.z > 0);
+			Shoot(target ? target.gameObject : null);
+			if (!waves.Contains(Text("Wave_Text"))) waves.Add(Text("Wave_Text"));
+			foreach (string s in new[] { "Drone_Line(Clone)", "Fighter_Group(Clone)", "Meteorite_Spawner(Clone)", "Cuttle_Line(Clone)" })
+				if (Find(s) != null && !spawners.Contains(s)) spawners.Add(s);
+			if (Text("WaveTimer") == "00:00" && Find("Meteorite_Spawner(Clone)") == null && All<cLaser_Mine>().Any(m => m.IsFrozen)) frozen_at_time_up = true;
+		}
+		Assert.Equal(new[] { "Space - Wave 1", "Space - Wave 2", "Space - Wave 3" }, waves);
+		Assert.Equal(new[] { "Drone_Line(Clone)", "Fighter_Group(Clone)", "Meteorite_Spawner(Clone)", "Cuttle_Line(Clone)" }, spawners);
+		Assert.True(frozen_at_time_up);
+		Assert.True(End_Shown);
+		Assert.Equal("Level clear!", Text("Dead_Text"));
+	}
+
+	[Fact]
+	public void Lasers_Damage_By_AP_And_A_Whole_Formation_Gives_Its_Bonus_And_Drop()
+	{
+		Start_At(0);
+		Run("touch Pump_Button", "touch Shoot_Button");
+		Assert.Equal(20, Find("Player_Laser(Clone)").GetComponent<cPlayerLaser>().Damage);
+		for (int i = 0; i < 60 && Find("Drone_Line(Clone)") != null; i++)
+		{
+			cRetroA drone = All<cRetroA>().FirstOrDefault();
+			if (drone) Shoot(drone.gameObject); else Run("step");
+		}
+		Assert.Equal((4 * 50 + 500) * 3 / 10, cScore.Score); // four drones and the bonus, at Amoeba's 30 %
+		Assert.Contains(Game.Texts(), t => t.EndsWith("Good Job!"));
+		Assert.NotNull(Find("Gatling_Pickup(Clone)"));
+	}
+
+	[Fact]
+	public void Fighters_Go_To_Battle_Fire_And_Patrol_Again_And_The_Cuttlefish_Throws_Balls()
+	{
+		Start_At(0);
+		List<int> phases = new List<int>();
+		int hp = Player.HP;
+		bool burst = false;
+		for (int i = 0; i < 900 && Find("Fighter_Group(Clone)") == null; i++) Run("step");
+		for (int i = 0; i < 900 && Find("Fighter_Group(Clone)") != null; i++)
+		{
+			Run("step");
+			cFighterA head = All<cFighterA>().FirstOrDefault(f => f.name == "F0" && !(f is cFighterB));
+			if (head && (phases.Count == 0 || phases[phases.Count - 1] != head.AI_MainPhase.Current_Sub_Phase_Key)) phases.Add(head.AI_MainPhase.Current_Sub_Phase_Key);
+			if (All<cFighterB>().Any(f => f.AI_MainPhase.Current_Sub_Phase_Key == (int)cFighterA.PhaseEnum.Attack_Phase) && Find("Enemy_Laser(Clone)")) burst = true;
+		}
+		Assert.Equal(new[] { 1, 2, 3, 2, 4, 0, 1 }, phases);
+		Assert.True(burst);
+		Assert.True(Player.HP < hp);
+
+		Start_At(2);
+		hp = Player.HP;
+		cCuttleFish cuttle = null;
+		bool charged = false;
+		for (int i = 0; i < 300 && Player.HP == hp; i++)
+		{
+			Run("step");
+			cuttle = cuttle ?? All<cCuttleFish>().FirstOrDefault();
+			if (cuttle && cuttle.transform.Find("Cuttle_Ball(Clone)")) charged = true;
+		}
+		Assert.True(charged);
+		Assert.True(Player.HP < hp);
+	}
+
+	[Fact]
+	public void Meteors_Hit_The_Camera_And_Mines_Spin_Up_And_Fire()
+	{
+		Start_At(1);
+		int hp = Player.HP;
+		bool meteor = false, fired = false, said = false;
+		for (int i = 0; i < 240; i++)
+		{
+			Run("step");
+			meteor |= All<cMeteorite>().Any(m => m.transform.parent == Find("meteorite_yard").transform && m.rigidbody.velocity.z < 0);
+			said |= All<cTrashWord>().Length > 0;
+			fired |= All<cLaser_Mine>().Length > 0 && Find("Enemy_Laser(Clone)") != null;
+		}
+		Assert.True(meteor);
+		Assert.True(Player.HP < hp);
+		Assert.True(fired);
+		Assert.True(said);
+	}
+
+	[Fact]
+	public void Pick_Ups_Give_The_Gatling_The_Shield_And_The_Clock_Freeze()
+	{
+		Start_At(0);
+		Shoot(Pickup(0, new Vector3(0, 1, 20)));
+		Run("step 10");
+		Assert.True(Find("Gatling").GetComponent<cGatling>().IsWroking);
+		Assert.Equal("240", Find("Gatling_Buff(Clone)").GetComponentInChildren<cBMP_Text>().Text);
+		Assert.False(Find("Pump_Button").GetComponent<Collider>().enabled);
+		Run("down Shoot_Button", "step 20", "up");
+		int left = cGatling_Buff.Gatling_Buff.Capacity;
+		Assert.InRange(left, 200, 239);
+		Run("step 10");
+		Assert.Equal(left, cGatling_Buff.Gatling_Buff.Capacity);
+
+		Aim(Pickup(1, new Vector3(0, 1, 20)));
+		Run("down Shoot_Button", "step 5", "up", "step 10");
+		Assert.Equal("333", Find("Shield_Buff(Clone)").GetComponentInChildren<cBMP_Text>().Text);
+		int hp = Player.HP;
+		Player.PlayerGetHit(100, new Vector3(0, 1, 0));
+		Assert.Equal(hp, Player.HP);
+		Assert.Equal(233, cShield_Buff.Shield_Buff.Capacity);
+		Material shield = Find("Shield").renderer.material;
+		Run("step 90");
+		Assert.Equal(0, shield.GetFloat("_RadialFactor"));
+		Run("touch Shield");
+		Assert.True(shield.GetFloat("_RadialFactor") > 75);
+
+		Run("step 60");
+		Aim(Pickup(2, new Vector3(0, 1, 20)));
+		Run("down Shoot_Button", "step 5", "up", "step");
+		Assert.NotNull(Find("Freeze_Buff(Clone)"));
+		Assert.NotEmpty(All<cLine_AI>());
+		Assert.All(All<cLine_AI>(), e => Assert.True(e.IsFrozen));
+	}
+}
