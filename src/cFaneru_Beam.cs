@@ -1,8 +1,7 @@
 using UnityEngine;
 
-public class cFaneru_Beam : cBasic
+public class cFaneru_Beam : cHitable
 {
-    public int Damage;
     public float Speed;
     protected override void Awake()
     {

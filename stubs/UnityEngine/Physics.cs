@@ -324,7 +324,7 @@ namespace UnityEngine
 
 			foreach (Rigidbody r in bodies)
 			{
-				if (r.isKinematic || r.m_bSleeping) continue; // slow for Sleep_Delay seconds: asleep
+				if (r.isKinematic || r.m_bSleeping || Held(r)) continue; // slow for Sleep_Delay seconds: asleep (a held body stays awake to fall when let go)
 				if (r.m_Velocity.sqrMagnitude > Sleep_Speed2 || r.m_Angular_Velocity.sqrMagnitude > Sleep_Speed2) r.m_fSlow_Time = 0;
 				else if ((r.m_fSlow_Time += dt) >= Sleep_Delay) r.Sleep();
 			}
@@ -391,8 +391,8 @@ namespace UnityEngine
 		{
 			GameObject go = to.gameObject;
 			Rigidbody r = to.attachedRigidbody;
-			if (!go.m_bDestroyed) go.SendMessage(message, arg, SendMessageOptions.DontRequireReceiver);
-			if (r != null && r.gameObject != go && !r.gameObject.m_bDestroyed) r.gameObject.SendMessage(message, arg, SendMessageOptions.DontRequireReceiver);
+			if (!go.m_bDestroyed) go.Send_Event(message, arg, SendMessageOptions.DontRequireReceiver);
+			if (r != null && r.gameObject != go && !r.gameObject.m_bDestroyed) r.gameObject.Send_Event(message, arg, SendMessageOptions.DontRequireReceiver);
 		}
 
 		// ---- overlap tests: spheres and oriented boxes (other colliders as their world bounds) ----
