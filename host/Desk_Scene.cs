@@ -1,6 +1,6 @@
 // The Desk level: the shared level kit, Desk_manager with its wave title, the fly spawner with its
-// curves and the fly and gas-bomb prefabs, and the other spawners and missile bases Desk_manager
-// looks up (their waves and enemies are another job; here they stay off).
+// curves and the fly and gas-bomb prefabs; the other spawners, the missile bases and the power-ups
+// are in Desk_Pests.
 using UnityEngine;
 
 namespace MAG_Host
@@ -9,13 +9,12 @@ namespace MAG_Host
 	{
 		public static void Build()
 		{
-			Level_Kit.Build("desk_bgm");
+			Level level = Level_Kit.Build("desk_bgm");
 			Fly_Spawner();
-			Buff_Spawner();
-			Ant_Spawner();
-			Cat_Spawner();
-			Satellite_Spawner();
-			Missile_Bases();
+			Desk_Pests.Buffs(level);
+			Desk_Pests.Ants();
+			Desk_Pests.Cats();
+			Desk_Pests.Missile_Bases(Desk_Pests.Satellites());
 			Manager();
 		}
 
@@ -121,36 +120,6 @@ namespace MAG_Host
 			g.MaxHP = 1;
 			g.Damage = 30;
 			return bomb;
-		}
-
-		// ---- the other spawners and the missile bases, off until their waves say otherwise ---------
-
-		static void Buff_Spawner()
-		{
-			Kit.Obj("BuffSpawner").AddComponent<Buff_Spawner>();
-		}
-
-		static void Ant_Spawner()
-		{
-			Kit.Obj("Ant_Spawner").AddComponent<Ant_Spawner>();
-		}
-
-		static void Cat_Spawner()
-		{
-			Kit.Obj("Cat_Spawner").AddComponent<Cat_Spawner>().m_Cat_Pos_Array = new Transform[0];
-		}
-
-		static void Satellite_Spawner()
-		{
-			Kit.Obj("Satellite_Spawner").AddComponent<Satellite_Spawner>();
-		}
-
-		static void Missile_Bases()
-		{
-			foreach (string country in new[] { "USA", "China", "India", "NK", "USSR", "SA" })
-			{
-				Kit.Obj(country + "_Missile_Base").AddComponent<cMissile_Base>();
-			}
 		}
 	}
 }

@@ -23,8 +23,6 @@ namespace MAG_Host
 		{
 			Level level = new Level();
 			if (GM.GM_Of_Main == null) Kit.Game_Manager(true);
-			Physics.IgnoreLayerCollision(Layer("Projectile"), Layer("Camera"));
-			Physics.IgnoreLayerCollision(Layer("Projectile"), Layer("DeadOne")); // the dead are hit and scored once
 			Kit.BGM(bgm);
 
 			// The player is the main camera: hits shake its rigidbody and it eases back to its root.

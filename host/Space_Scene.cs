@@ -18,8 +18,6 @@ namespace MAG_Host
 		{
 			Level level = Level_Kit.Build<cCrosshair_Space>("space_bgm");
 			Transform ui = level.UI_Camera.transform;
-			// Meteors, mines and ships pass through one another.
-			Physics.IgnoreLayerCollision(Layer("Hitable"), Layer("Hitable"));
 			Kit.Obj("meteorite_yard");
 
 			// The player's gun and the gatling ride on the camera.

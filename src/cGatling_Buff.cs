@@ -2,7 +2,8 @@ using UnityEngine;
 
 public class cGatling_Buff : cBuff {
     /// <summary>
-    /// Static handle set in Awake and cleared in OnDestroy; Fire does nothing while it is null.
+    /// Static handle set in Awake and cleared in OnDestroy (unless a newer gatling took it); Fire
+    /// does nothing while it is null.
     /// </summary>
     public static cGatling_Buff Gatling_Buff;
     public int Max_Capacity;
@@ -17,7 +18,8 @@ public class cGatling_Buff : cBuff {
     protected override void OnDestroy()
     {
         base.OnDestroy();
-        Gatling_Buff = null;
+        if (Gatling_Buff == this)
+            Gatling_Buff = null;
     }
 
     /// <summary>

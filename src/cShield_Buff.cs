@@ -15,7 +15,7 @@ public class cShield_Buff : cBuff
 		base.Awake();
 
 		// The static field is cleared again in OnDestroy, so Hit sees null once the shield is
-		// gone.
+		// gone; a shield that replaced this one keeps it.
 		Shield_Buff = this;
 	} // Awake() 結束
 	// -----------------------------------------------------------
@@ -23,7 +23,8 @@ public class cShield_Buff : cBuff
 	{
 		base.OnDestroy();
 
-		Shield_Buff = null;
+		if ( Shield_Buff == this )
+			Shield_Buff = null;
 	} // OnDestroy() 結束
 	// -----------------------------------------------------------
 	public override void Buff_Update( float time ) 

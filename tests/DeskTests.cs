@@ -13,12 +13,6 @@ public class DeskTests : Play
 		Start("Desk");
 	}
 
-	static bool Step_Until(Func<bool> done, int max_frames = 3000)
-	{
-		for (int i = 0; i < max_frames && !done(); i++) Game.Step(1);
-		return done();
-	}
-
 	static cFly[] Flies() { return UnityEngine.Object.FindObjectsOfType<cFly>(); }
 
 	/// <summary>Waits for a fly hovering at its firing point, where it is slow.</summary>
@@ -59,8 +53,9 @@ public class DeskTests : Play
 		Assert.True(Step_Until(() => Text("Wave_Text") == "Desk - Wave 2"));
 		Assert.Equal(0, cHitable.Hostile_Num);
 		Assert.Equal(3, spawner.Max_Num);
-		Assert.True(Step_Until(() => Shown("Dead_Text: Level clear!"), 5000));
-		Assert.Equal("Desk - Wave 3", Text("Wave_Text"));
+		// The later waves' ants, cats and missiles stay until shot: they are cleared at each time-up.
+		Assert.True(Step_Until(() => { if (Text("WaveTimer") == "00:00") Clear_Hostiles(); return Shown("Dead_Text: Level clear!"); }, 20000));
+		Assert.Equal("Desk - Wave 6", Text("Wave_Text"));
 		Assert.Equal(0f, Time.timeScale);
 		Assert.Empty(PlayerLoop.Exceptions);
 	}
@@ -175,7 +170,9 @@ public class DeskTests : Play
 	public void End_Dialog_Shows_And_Saves_A_New_Best_Score_Seen_On_The_Level_Select()
 	{
 		Start_Desk("<desk score=\"20\"/>");
-		Aim_And_Shoot(Hovering_Fly().transform.position);
+		cFly fly = Hovering_Fly();
+		Get<Desk_manager>("Desk_manager").Wave_Index = 6; // the first wave is the last
+		Aim_And_Shoot(fly.transform.position);
 		Assert.True(Step_Until(() => Shown("Dead_Text: Level clear!"), 5000));
 		Assert.Equal("30", Text("ScoreText"));
 		Assert.Equal("30", Saved("desk"));

@@ -5,27 +5,10 @@ using Xunit;
 
 public class KitchenTests : Play
 {
-	static T One<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectOfType<T>(); }
-	static T Get<T>(string name) where T : Component { return Game.Object_Named(name).GetComponent<T>(); }
-
-	/// <summary>Runs frames until the condition holds; false when it never does within max frames.</summary>
-	static bool Step_Until(Func<bool> done, int max = 3000)
-	{
-		for (int i = 0; i < max && !Game.Ended; i++)
-		{
-			if (done()) return true;
-			Game.Step(1);
-		}
-		return done();
-	}
-
 	/// <summary>Moves the sight over the point, pumps and fires one BB.</summary>
 	void Shoot_At(Vector3 world)
 	{
-		Vector3 s = Camera.main.WorldToScreenPoint(world);
-		Transform sight = Game.Object_Named("Crosshair").transform;
-		Vector3 p = SELTEZACameraScript.Camera.ScreenToWorldPoint(new Vector3(s.x, s.y, 0));
-		sight.position = new Vector3(p.x, p.y, sight.position.z);
+		Aim(world);
 		Run("touch Pump_Button", "touch Pump_Button", "touch Pump_Button", "touch Shoot_Button", "step 4");
 	}
 
@@ -47,10 +30,10 @@ public class KitchenTests : Play
 	}
 
 	/// <summary>Once the drawer has shut, every pest is gone, as if shot.</summary>
-	static void Clear_Hostiles()
+	static void Clear_Pests()
 	{
 		Step_Until(() => !Get<Animation>("drawer_base").isPlaying);
-		foreach (cHitable h in UnityEngine.Object.FindObjectsOfType<cHitable>()) UnityEngine.Object.Destroy(h.gameObject);
+		Clear_Hostiles();
 	}
 
 	// ---- jobs ----------------------------------------------------------------------------------
@@ -66,7 +49,7 @@ public class KitchenTests : Play
 		Assert.Equal(1, cPig_Head.Pig_Amt);
 		Assert.True(Get<cVolcano>("volcano").OnOff && Get<cCock_Spawner>("cock_spawner").OnOff && Get<cDrawer>("drawer").OnOff && Get<FlySpawner>("FlySpawner").OnOff);
 		Assert.True(Step_Until(() => Text("WaveTimer") == "00:00"));
-		Clear_Hostiles();
+		Clear_Pests();
 		Assert.True(Step_Until(() => Text("Wave_Text") == "Kitchen - Wave 2", 200));
 		Run("step 95");
 		Assert.Equal(1, cPig_Head.Pig_Amt);
@@ -82,7 +65,7 @@ public class KitchenTests : Play
 		Run("step 95");
 		Assert.Equal(1, cPig_Head.Pig_Amt);
 		Assert.True(Step_Until(() => Text("WaveTimer") == "00:00"));
-		Clear_Hostiles();
+		Clear_Pests();
 		Assert.True(Step_Until(() => Text("Dead_Text") == "Level clear!", 200));
 		Assert.True(GM.GamePushed);
 	}

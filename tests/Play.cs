@@ -46,4 +46,33 @@ public abstract class Play : IDisposable
 	}
 
 	protected static bool Printed(string line) { return Game.Output.Contains(line); }
+
+	protected static T One<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectOfType<T>(); }
+	protected static T Get<T>(string name) where T : Component { return Game.Object_Named(name).GetComponent<T>(); }
+
+	/// <summary>Runs frames until the condition holds; false when it never does within max frames.</summary>
+	protected static bool Step_Until(Func<bool> done, int max = 3000)
+	{
+		for (int i = 0; i < max && !Game.Ended; i++)
+		{
+			if (done()) return true;
+			Game.Step(1);
+		}
+		return done();
+	}
+
+	/// <summary>Removes every pest, as shooting them all would.</summary>
+	protected static void Clear_Hostiles()
+	{
+		foreach (cHitable h in UnityEngine.Object.FindObjectsOfType<cHitable>()) UnityEngine.Object.Destroy(h.gameObject);
+	}
+
+	/// <summary>Puts the sight over the world point, as a drag would.</summary>
+	protected static void Aim(Vector3 world)
+	{
+		Vector3 s = Camera.main.WorldToScreenPoint(world);
+		Transform sight = Game.Object_Named("Crosshair").transform;
+		Vector3 p = SELTEZACameraScript.Camera.ScreenToWorldPoint(new Vector3(s.x, s.y, 0));
+		sight.position = new Vector3(p.x, p.y, sight.position.z);
+	}
 }

@@ -171,4 +171,92 @@ public class SpaceTests : Play
 		Assert.NotEmpty(All<cLine_AI>());
 		Assert.All(All<cLine_AI>(), e => Assert.True(e.IsFrozen));
 	}
+
+	// ---- rules the jobs rest on ----------------------------------------------------------------
+
+	[Fact]
+	public void Damage_Beyond_The_Shield_Reaches_The_HP_And_An_Emptied_Shield_Ends()
+	{
+		Start_At(0);
+		// A second pick-up replaces the first shield, and the new one still absorbs.
+		for (int i = 0; i < 2; i++)
+		{
+			Shoot(Pickup(1, new Vector3(0, 1, 20)));
+			Run("step 10");
+		}
+		int hp = Player.HP;
+		Player.PlayerGetHit(400, new Vector3(0, 1, 0));
+		Assert.Equal(hp - 26, Player.HP); // 400 - 333 = 67 gets through, at Amoeba's 40 %
+		Assert.Equal("0", Find("Shield_Buff(Clone)").GetComponentInChildren<cBMP_Text>().Text);
+		Run("step");
+		Assert.Null(cShield_Buff.Shield_Buff);
+		Assert.Null(Find("Shield_Buff(Clone)"));
+		Player.PlayerGetHit(100, new Vector3(0, 1, 0));
+		Assert.Equal(hp - 26 - 40, Player.HP); // no shield: all of it
+
+		// A hit of exactly what is left empties the shield without touching the HP.
+		Aim(Pickup(1, new Vector3(0, 1, 20)));
+		Run("down Shoot_Button", "step 5", "up", "step 10");
+		Player.PlayerGetHit(333, new Vector3(0, 1, 0));
+		Run("step");
+		Assert.Equal(hp - 66, Player.HP);
+		Assert.Null(cShield_Buff.Shield_Buff);
+	}
+
+	[Fact]
+	public void An_Emptied_Gatling_Goes_Away_And_Gives_The_Pump_And_Laser_Back()
+	{
+		Start_At(0);
+		Shoot(Pickup(0, new Vector3(0, 1, 20)));
+		Run("step 10");
+		// A second pick-up (its target's own call) replaces the buff, and the new one counts its shots.
+		BuffManager.GetGatling(new Vector3(0, 1, 20));
+		Run("step");
+		cGatling gun = Find("Gatling").GetComponent<cGatling>();
+		cGatling_Buff.Gatling_Buff.Capacity = 3;
+		Run("down Shoot_Button", "step 40");
+		Assert.Equal(3, All<cPlayerLaser>().Count(l => l.Damage == 25));
+		Assert.False(gun.IsWroking);
+		Assert.False(gun.GetComponentInChildren<MeshRenderer>().enabled);
+		Assert.Null(Find("Gatling_Buff(Clone)"));
+		GameObject pump = Find("Pump_Button");
+		Assert.True(pump.GetComponent<Collider>().enabled);
+		Assert.True(pump.renderer.enabled);
+		Run("up", "step");
+		Shoot(null);
+		Assert.Contains(All<cPlayerLaser>(), l => l.Damage == 20);
+	}
+
+	[Fact]
+	public void A_Formation_With_An_Escaped_Member_Gives_No_Bonus_And_No_Drop()
+	{
+		Start_At(0);
+		for (int i = 0; i < 300 && Find("Drone_Line(Clone)") != null; i++)
+		{
+			cRetroA drone = All<cRetroA>().FirstOrDefault(d => d.name != "F3");
+			if (drone) Shoot(drone.gameObject); else Run("step");
+		}
+		Assert.Equal(3 * 50 * 3 / 10, cScore.Score); // three drones, no bonus
+		Assert.DoesNotContain(Game.Texts(), t => t.EndsWith("Good Job!"));
+		Assert.Null(Find("Gatling_Pickup(Clone)"));
+		Assert.Empty(All<cRetroA>());
+		Run("step");
+		Assert.NotNull(Find("Fighter_Group(Clone)")); // the escape still ends the line
+	}
+
+	[Fact]
+	public void At_Time_Up_The_Hostiles_Left_Freeze_And_Hold_The_Wave_Until_Shot()
+	{
+		Start_At(1);
+		for (int i = 0; i < 900 && Text("WaveTimer") != "00:00"; i++) Run("step");
+		Run("step 300");
+		Assert.Equal("Space - Wave 2", Text("Wave_Text"));
+		Assert.Null(Find("Meteorite_Spawner(Clone)"));
+		Assert.True(cHitable.Hostile_Num > 0, "n=" + cHitable.Hostile_Num);
+		Assert.All(All<cHitable>().Where(h => h.GetComponent<Collider>()), h => Assert.True(h.IsFrozen));
+		for (int i = 0; i < 200 && cHitable.Hostile_Num > 0; i++)
+			Shoot(All<cHitable>().FirstOrDefault(h => h.GetComponent<Collider>()).gameObject);
+		Run("step");
+		Assert.Equal("Space - Wave 3", Text("Wave_Text"));
+	}
 }
