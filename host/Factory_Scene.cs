@@ -380,8 +380,7 @@ namespace MAG_Host
 			Kitchen_Scene.Curve("Cock_Curve", cock.transform, new Vector3[] { new Vector3(-6, -1, 5), new Vector3(-3, -1, 5), new Vector3(-1, -1, 5), new Vector3(1, 1, 4) },
 				new string[][] { null, Kitchen_Scene.C("wait"), Kitchen_Scene.C("fly"), Kitchen_Scene.C("attack") });
 			cock.AddComponent<cCock_Spawner>().Cock = Kitchen_Scene.Cock();
-			GameObject cat = Kit.Obj("Cat_Spawner");
-			cat.AddComponent<Cat_Spawner>().m_Cat_Pos_Array = new Transform[] { Kit.Obj("Cat_Pos", cat.transform, new Vector3(-6, 0, 12)).transform };
+			Desk_Pests.Cats();
 			Kit.Obj("BuffSpawner").AddComponent<Buff_Spawner>().Buff_Pos_Array = new Transform[0];
 		}
 
