@@ -77,7 +77,7 @@ namespace MAG_Host
 		{
 			for (int i = 0; i < frames && !Ended; i++)
 			{
-				if (s_bFinger_Down) Input.Add_Touch(0, s_Finger_Pos, Vector2.zero, TouchPhase.Stationary);
+				if (s_bFinger_Down) Input.Add_Touch(0, s_Finger_Pos, TouchPhase.Stationary);
 				Frame();
 			}
 		}
@@ -164,7 +164,7 @@ namespace MAG_Host
 
 		static void Finger(Vector2 pos, TouchPhase phase)
 		{
-			Input.Add_Touch(0, pos, pos - s_Finger_Pos, phase);
+			Input.Add_Touch(0, pos, phase);
 			s_Finger_Pos = pos;
 			s_bFinger_Down = phase != TouchPhase.Ended;
 			Frame();

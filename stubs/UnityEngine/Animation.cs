@@ -7,7 +7,6 @@ namespace UnityEngine
 {
 	public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
 	public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
-	public enum QueueMode { CompleteOthers = 0, PlayNow = 2 }
 
 	public class AnimationEvent
 	{
@@ -22,14 +21,12 @@ namespace UnityEngine
 	public class AnimationClip : Object
 	{
 		public float length;
-		public float frameRate = 30;
 		public WrapMode wrapMode = WrapMode.Default;
 		internal readonly List<AnimationEvent> m_Events = new List<AnimationEvent>();
 
 		public AnimationClip() { }
 		public AnimationClip(string name, float length) { this.name = name; this.length = length; }
 		public void AddEvent(AnimationEvent e) { m_Events.Add(e); m_Events.Sort((a, b) => a.time.CompareTo(b.time)); }
-		public AnimationEvent[] events { get { return m_Events.ToArray(); } }
 	}
 
 	public class AnimationState
@@ -88,8 +85,6 @@ namespace UnityEngine
 			m_States.Add(s);
 		}
 		public void RemoveClip(string clipName) { m_States.RemoveAll(s => s.name == clipName); }
-		public AnimationClip GetClip(string name) { AnimationState s = this[name]; return s != null ? s.clip : null; }
-		public int GetClipCount() { return m_States.Count; }
 
 		public AnimationState this[string name]
 		{
@@ -101,7 +96,6 @@ namespace UnityEngine
 		public bool IsPlaying(string name) { AnimationState s = this[name]; return s != null && s.enabled; }
 
 		public bool Play() { return clip != null && Play(clip.name); }
-		public bool Play(PlayMode mode) { return Play(); }
 		public bool Play(string animation) { return Play(animation, PlayMode.StopSameLayer); }
 		/// <summary>Stops the others; a clip that is already playing goes on without rewinding.</summary>
 		public bool Play(string animation, PlayMode mode)
@@ -127,9 +121,7 @@ namespace UnityEngine
 		}
 		public void CrossFade(string animation) { Play(animation); }
 		public void CrossFade(string animation, float fadeLength) { Play(animation); }
-		public void CrossFade(string animation, float fadeLength, PlayMode mode) { Play(animation, mode); }
 		public AnimationState CrossFadeQueued(string animation) { return PlayQueued(animation); }
-		public AnimationState CrossFadeQueued(string animation, float fadeLength, QueueMode queue) { return PlayQueued(animation); }
 		public AnimationState PlayQueued(string animation)
 		{
 			if (!isPlaying) Play(animation);
@@ -139,11 +131,8 @@ namespace UnityEngine
 		readonly List<string> m_Queued = new List<string>();
 
 		public void Stop() { foreach (AnimationState s in m_States) Stop_State(s); m_Queued.Clear(); }
-		public void Stop(string name) { AnimationState s = this[name]; if (s != null) Stop_State(s); }
 		static void Stop_State(AnimationState s) { s.enabled = false; s.time = 0; s.weight = 0; }
 		public void Sample() { }
-		public void Rewind() { foreach (AnimationState s in m_States) s.time = 0; }
-		public void Rewind(string name) { AnimationState s = this[name]; if (s != null) s.time = 0; }
 
 		internal override void Tick(float dt)
 		{

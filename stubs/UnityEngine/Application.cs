@@ -8,11 +8,7 @@ namespace UnityEngine
 	public enum SystemLanguage { Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian, Faroese, Finnish, French, German, Greek, Hebrew, Hugarian, Icelandic, Indonesian, Italian, Japanese, Korean, Latvian, Lithuanian, Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian, Spanish, Swedish, Thai, Turkish, Ukrainian, Vietnamese, ChineseSimplified, ChineseTraditional, Unknown }
 	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
 
-	public class AsyncOperation
-	{
-		public bool isDone { get { return true; } }
-		public float progress { get { return 1; } }
-	}
+	public class AsyncOperation { }
 
 	public static class Application
 	{
@@ -30,7 +26,6 @@ namespace UnityEngine
 		public static int loadedLevel { get { return m_iLoaded_Level; } }
 		public static void LoadLevel(string name) { PlayerLoop.Request_Level(name); }
 		public static void LoadLevel(int index) { PlayerLoop.Request_Level(PlayerLoop.Scenes[index].Key); }
-		public static AsyncOperation LoadLevelAsync(string name) { LoadLevel(name); return new AsyncOperation(); }
 		public static void Quit()
 		{
 			Quit_Requested = true;
@@ -43,8 +38,7 @@ namespace UnityEngine
 		static int s_iWidth = 1280, s_iHeight = 720;
 		public static int width { get { return s_iWidth; } }
 		public static int height { get { return s_iHeight; } }
-		public static bool fullScreen;
-		public static void SetResolution(int w, int h, bool full) { s_iWidth = w; s_iHeight = h; fullScreen = full; }
+		public static void SetResolution(int w, int h, bool full) { s_iWidth = w; s_iHeight = h; }
 		public static void SetResolution(int w, int h, bool full, int refreshRate) { SetResolution(w, h, full); }
 	}
 
@@ -54,16 +48,10 @@ namespace UnityEngine
 		public static Action<string> Log_Handler = Console.WriteLine;
 
 		public static void Log(object message) { Log_Handler(message == null ? "Null" : message.ToString()); }
-		public static void Log(object message, Object context) { Log(message); }
-		public static void LogWarning(object message) { Log("Warning: " + message); }
 		public static void LogError(object message) { Log("Error: " + message); }
 		public static void LogException(Exception e) { Log("Exception: " + e); }
 		public static void Break() { }
-		public static void DrawLine(Vector3 start, Vector3 end) { }
 		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
-		public static void DrawRay(Vector3 start, Vector3 dir) { }
-		public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
 	}
 
 	public static class RenderSettings

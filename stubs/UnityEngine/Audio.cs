@@ -14,15 +14,12 @@ namespace UnityEngine
 		public float volume = 1;
 		public float pitch = 1;
 		public bool loop;
-		public bool mute;
 		public bool playOnAwake = true;
 		public float time;
 		bool m_bPlaying, m_bStarted;
 		float m_fOne_Shot_Left;
 
 		public bool isPlaying { get { return m_bPlaying || m_fOne_Shot_Left > 0; } }
-		/// <summary>How many times Play or PlayOneShot was called, for the host to show.</summary>
-		public int Play_Count { get; private set; }
 
 		public void Play()
 		{
@@ -30,9 +27,7 @@ namespace UnityEngine
 			if (clip == null) return;
 			m_bPlaying = true;
 			time = 0;
-			Play_Count++;
 		}
-		public void Play(ulong delay) { Play(); }
 		public void Stop() { m_bPlaying = false; time = 0; m_fOne_Shot_Left = 0; }
 		public void Pause() { m_bPlaying = false; }
 		public void PlayOneShot(AudioClip shot) { PlayOneShot(shot, 1); }
@@ -40,7 +35,6 @@ namespace UnityEngine
 		{
 			if (shot == null) return;
 			m_fOne_Shot_Left = Mathf.Max(m_fOne_Shot_Left, shot.length);
-			Play_Count++;
 		}
 
 		internal override void Tick(float dt)

@@ -1,8 +1,6 @@
 // Stand-in for the Unity engine: Camera projection (orthographic and perspective) and LayerMask.
 namespace UnityEngine
 {
-	public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
-
 	public class Camera : Behaviour
 	{
 		public bool orthographic;
@@ -12,8 +10,6 @@ namespace UnityEngine
 		public float farClipPlane = 1000;
 		public float depth;
 		public int cullingMask = -1;
-		public Color backgroundColor = Color.black;
-		public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
 
 		public static Camera main
 		{
@@ -26,8 +22,6 @@ namespace UnityEngine
 		public static Camera[] allCameras { get { return FindObjectsOfType<Camera>(); } }
 
 		public float aspect { get { return (float)Screen.width / Screen.height; } }
-		public int pixelWidth { get { return Screen.width; } }
-		public int pixelHeight { get { return Screen.height; } }
 
 		/// <summary>Half the view's height at distance z in front of the camera.</summary>
 		float Half_Height(float z) { return orthographic ? orthographicSize : z * Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad); }
@@ -54,16 +48,6 @@ namespace UnityEngine
 			return transform.position + transform.rotation * local;
 		}
 
-		public Vector3 WorldToViewportPoint(Vector3 position)
-		{
-			Vector3 s = WorldToScreenPoint(position);
-			return new Vector3(s.x / Screen.width, s.y / Screen.height, s.z);
-		}
-		public Vector3 ViewportToWorldPoint(Vector3 position)
-		{
-			return ScreenToWorldPoint(new Vector3(position.x * Screen.width, position.y * Screen.height, position.z));
-		}
-
 		public Ray ScreenPointToRay(Vector3 position)
 		{
 			Vector3 origin = ScreenToWorldPoint(new Vector3(position.x, position.y, nearClipPlane));
@@ -86,17 +70,10 @@ namespace UnityEngine
 		}
 
 		int m_iMask;
-		public int value { get { return m_iMask; } set { m_iMask = value; } }
 		public static implicit operator int(LayerMask mask) { return mask.m_iMask; }
 		public static implicit operator LayerMask(int mask) { LayerMask m = new LayerMask(); m.m_iMask = mask; return m; }
 
 		public static int NameToLayer(string layerName) { return System.Array.IndexOf(Layer_Names, layerName); }
 		public static string LayerToName(int layer) { return layer >= 0 && layer < 32 && Layer_Names[layer] != null ? Layer_Names[layer] : ""; }
-		public static int GetMask(params string[] names)
-		{
-			int mask = 0;
-			foreach (string n in names) { int l = NameToLayer(n); if (l >= 0) mask |= 1 << l; }
-			return mask;
-		}
 	}
 }

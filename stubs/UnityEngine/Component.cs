@@ -1,5 +1,4 @@
 // Stand-in for the Unity engine: Component, Behaviour and MonoBehaviour.
-using System;
 using System.Collections.Generic;
 using System.Reflection;
 
@@ -25,18 +24,12 @@ namespace UnityEngine
 		public ParticleSystem particleSystem { get { return m_GameObject.particleSystem; } }
 
 		public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
-		public Component GetComponent(Type type) { return m_GameObject.GetComponent(type); }
-		public Component GetComponent(string type) { return m_GameObject.GetComponent(type); }
 		public T[] GetComponents<T>() { return m_GameObject.GetComponents<T>(); }
 		public T GetComponentInChildren<T>() { return m_GameObject.GetComponentInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>() { return m_GameObject.GetComponentsInChildren<T>(); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive) { return m_GameObject.GetComponentsInChildren<T>(includeInactive); }
-		public bool CompareTag(string t) { return m_GameObject.tag == t; }
 
 		public void SendMessage(string methodName) { m_GameObject.SendMessage(methodName); }
 		public void SendMessage(string methodName, object value) { m_GameObject.SendMessage(methodName, value); }
-		public void SendMessage(string methodName, SendMessageOptions options) { m_GameObject.SendMessage(methodName, options); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options) { m_GameObject.SendMessage(methodName, value, options); }
 
 		/// <summary>Called once a frame by the player loop for the engine parts that run by themselves.</summary>
 		internal virtual void Tick(float dt) { }
@@ -53,9 +46,5 @@ namespace UnityEngine
 		public bool enabled = true;
 	}
 
-	public class MonoBehaviour : Behaviour
-	{
-		public bool useGUILayout = true;
-		public static void print(object message) { Debug.Log(message); }
-	}
+	public class MonoBehaviour : Behaviour { }
 }

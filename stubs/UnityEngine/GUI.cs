@@ -37,7 +37,6 @@ namespace UnityEngine
 			return value;
 		}
 		public static void Label(Rect position, string text) { Shown.Add(text); }
-		public static bool Button(Rect position, string text) { return GUILayout.Button(text); }
 	}
 
 	public static class GUILayout
@@ -47,13 +46,10 @@ namespace UnityEngine
 			GUI.Shown.Add("[" + text + "]");
 			return GUI.s_Clicks.Contains(text);
 		}
-		public static void Label(string text, params GUILayoutOption[] options) { GUI.Shown.Add(text); }
 		public static void BeginArea(Rect screenRect) { }
 		public static void EndArea() { }
 		public static void BeginVertical(params GUILayoutOption[] options) { }
 		public static void EndVertical() { }
-		public static void BeginHorizontal(params GUILayoutOption[] options) { }
-		public static void EndHorizontal() { }
 	}
 
 	public class GUILayoutOption { }

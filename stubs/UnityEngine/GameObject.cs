@@ -18,12 +18,7 @@ namespace UnityEngine
 		public string tag = "Untagged";
 
 		public GameObject() : this("New Game Object") { }
-		public GameObject(string name) : this(name, false) { }
-		public GameObject(string name, params Type[] components) : this(name, false)
-		{
-			foreach (Type t in components) AddComponent(t);
-		}
-		internal GameObject(string name, bool quiet)
+		public GameObject(string name)
 		{
 			this.name = name;
 			m_Transform = new Transform();
@@ -33,9 +28,7 @@ namespace UnityEngine
 		}
 
 		public Transform transform { get { return m_Transform; } }
-		public GameObject gameObject { get { return this; } }
 
-		public bool activeSelf { get { return m_bActive; } }
 		public bool activeInHierarchy
 		{
 			get
@@ -45,14 +38,11 @@ namespace UnityEngine
 				return p == null || p.gameObject.activeInHierarchy;
 			}
 		}
-		public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
 		public void SetActive(bool value)
 		{
 			m_bActive = value;
 			if (value) PlayerLoop.Wake_Hierarchy(this);
 		}
-
-		public bool CompareTag(string t) { return tag == t; }
 
 		// ---- components --------------------------------------------------------------------------
 
@@ -79,17 +69,6 @@ namespace UnityEngine
 			return null;
 		}
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
-		public Component GetComponent(string type)
-		{
-			foreach (Component c in m_Components) if (!c.m_bDestroyed && c.GetType().Name == type) return c;
-			return null;
-		}
-		public Component[] GetComponents(Type type)
-		{
-			List<Component> list = new List<Component>();
-			foreach (Component c in m_Components) if (!c.m_bDestroyed && type.IsInstanceOfType(c)) list.Add(c);
-			return list.ToArray();
-		}
 		public T[] GetComponents<T>()
 		{
 			List<T> list = new List<T>();
@@ -101,23 +80,11 @@ namespace UnityEngine
 			T[] all = GetComponentsInChildren<T>();
 			return all.Length > 0 ? all[0] : default(T);
 		}
-		public Component GetComponentInChildren(Type type)
-		{
-			Component[] all = GetComponentsInChildren(type);
-			return all.Length > 0 ? all[0] : null;
-		}
 		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive)
 		{
 			List<T> list = new List<T>();
 			Collect(this, list, includeInactive);
-			return list.ToArray();
-		}
-		public Component[] GetComponentsInChildren(Type type) { return GetComponentsInChildren(type, false); }
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive)
-		{
-			List<Component> list = new List<Component>();
-			foreach (Component c in GetComponentsInChildren<Component>(includeInactive)) if (type.IsInstanceOfType(c)) list.Add(c);
 			return list.ToArray();
 		}
 		static void Collect<T>(GameObject go, List<T> list, bool includeInactive)
@@ -162,10 +129,6 @@ namespace UnityEngine
 			if (!received && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + methodName + " has no receiver on " + name + "!");
 		}
-		public void BroadcastMessage(string methodName, SendMessageOptions options)
-		{
-			foreach (MonoBehaviour m in GetComponentsInChildren<MonoBehaviour>()) PlayerLoop.Call(m, methodName, null);
-		}
 
 		// ---- Find --------------------------------------------------------------------------------
 
@@ -191,11 +154,5 @@ namespace UnityEngine
 			}
 			return null;
 		}
-		public static GameObject FindWithTag(string tag)
-		{
-			foreach (GameObject go in PlayerLoop.All_Objects()) if (go.tag == tag && go.activeInHierarchy) return go;
-			return null;
-		}
-		public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
 	}
 }

@@ -17,9 +17,6 @@ namespace UnityEngine
 	{
 		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
-		public Vector2 deltaPosition { get; set; }
-		public float deltaTime { get; set; }
-		public int tapCount { get; set; }
 		public TouchPhase phase { get; set; }
 	}
 
@@ -31,28 +28,19 @@ namespace UnityEngine
 		static readonly HashSet<KeyCode> s_Keys_Up = new HashSet<KeyCode>();
 
 		public static Vector3 acceleration;
-		public static Vector3 mousePosition;
 
 		public static Touch[] touches { get { return s_Touches.ToArray(); } }
-		public static int touchCount { get { return s_Touches.Count; } }
-		public static Touch GetTouch(int index) { return s_Touches[index]; }
 		public static bool GetKeyDown(KeyCode key) { return s_Keys_Down.Contains(key); }
-		public static bool GetKey(KeyCode key) { return s_Keys_Held.Contains(key); }
-		public static bool GetKeyUp(KeyCode key) { return s_Keys_Up.Contains(key); }
 
 		// ---- fed by the host, for the next frame ------------------------------------------------
 
-		public static void Add_Touch(int finger, Vector2 position, Vector2 delta, TouchPhase phase)
+		public static void Add_Touch(int finger, Vector2 position, TouchPhase phase)
 		{
 			Touch t = new Touch();
 			t.fingerId = finger;
 			t.position = position;
-			t.deltaPosition = delta;
 			t.phase = phase;
-			t.tapCount = 1;
-			t.deltaTime = Time.unscaledDeltaTime;
 			s_Touches.Add(t);
-			mousePosition = position;
 		}
 		public static void Press_Key(KeyCode key) { s_Keys_Down.Add(key); s_Keys_Held.Add(key); }
 		public static void Release_Key(KeyCode key) { if (s_Keys_Held.Remove(key)) s_Keys_Up.Add(key); }

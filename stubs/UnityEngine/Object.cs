@@ -75,7 +75,7 @@ namespace UnityEngine
 
 		static GameObject Clone_Objects(Transform source, Dictionary<Object, Object> map)
 		{
-			GameObject go = new GameObject(source.gameObject.name, true);
+			GameObject go = new GameObject(source.gameObject.name);
 			GameObject src = source.gameObject;
 			go.layer = src.layer;
 			go.tag = src.tag;
@@ -162,7 +162,6 @@ namespace UnityEngine
 			PlayerLoop.Queue_Destroy(obj, t);
 		}
 		public static void DestroyObject(Object obj) { Destroy(obj, 0); }
-		public static void DestroyImmediate(Object obj) { if (!Is_Null(obj)) PlayerLoop.Destroy_Now(obj); }
 		public static void DontDestroyOnLoad(Object target)
 		{
 			GameObject go = target is Component ? ((Component)target).gameObject : target as GameObject;

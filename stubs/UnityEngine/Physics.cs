@@ -12,22 +12,18 @@ namespace UnityEngine
 		public float distance { get; set; }
 		public Collider collider { get; set; }
 		public Transform transform { get { return collider != null ? collider.transform : null; } }
-		public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
 	}
 
 	public struct ContactPoint
 	{
 		public Vector3 point { get; set; }
 		public Vector3 normal { get; set; }
-		public Collider thisCollider { get; set; }
-		public Collider otherCollider { get; set; }
 	}
 
 	public class Collision
 	{
 		public Collider collider { get; set; }
 		public ContactPoint[] contacts { get; set; }
-		public Vector3 relativeVelocity { get; set; }
 		public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
 		public Transform transform { get { return collider != null ? collider.transform : null; } }
 		public GameObject gameObject { get { return collider != null ? collider.gameObject : null; } }
@@ -158,9 +154,7 @@ namespace UnityEngine
 			return 0.4f * mass * (r > 0.05f ? r * r : 0.25f);
 		}
 
-		public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
 		public void AddForce(Vector3 force, ForceMode mode) { if (isKinematic) return; WakeUp(); m_Velocity += Change(force, mode, mass); }
-		public void AddTorque(Vector3 torque) { AddTorque(torque, ForceMode.Force); }
 		public void AddTorque(Vector3 torque, ForceMode mode) { if (isKinematic) return; WakeUp(); m_Angular_Velocity += Change(torque, mode, Inertia()); }
 		public void AddForceAtPosition(Vector3 force, Vector3 position) { AddForceAtPosition(force, position, ForceMode.Force); }
 		public void AddForceAtPosition(Vector3 force, Vector3 position, ForceMode mode) { AddForce(force, mode); AddTorque(Vector3.Cross(position - transform.position, force), mode); }
@@ -181,7 +175,6 @@ namespace UnityEngine
 	public static class Physics
 	{
 		public static Vector3 gravity = new Vector3(0, -9.81f, 0);
-		public const int DefaultRaycastLayers = ~4;
 		internal static readonly HashSet<long> s_Ignored = new HashSet<long>();
 
 		internal static IEnumerable<Collider> All_Colliders()
@@ -201,23 +194,9 @@ namespace UnityEngine
 			}
 			return found;
 		}
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance) { return Raycast(ray, out hitInfo, distance, DefaultRaycastLayers); }
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo) { return Raycast(ray, out hitInfo, float.PositiveInfinity, DefaultRaycastLayers); }
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance, int layerMask) { return Raycast(new Ray(origin, direction), out hitInfo, distance, layerMask); }
 		public static bool Raycast(Vector3 origin, Vector3 direction, float distance, int layerMask) { RaycastHit h; return Raycast(new Ray(origin, direction), out h, distance, layerMask); }
 
-		public static RaycastHit[] RaycastAll(Ray ray, float distance, int layerMask)
-		{
-			List<RaycastHit> hits = new List<RaycastHit>();
-			foreach (Collider c in All_Colliders())
-			{
-				RaycastHit h;
-				if ((layerMask & (1 << c.gameObject.layer)) != 0 && c.Raycast(ray, out h, distance)) hits.Add(h);
-			}
-			return hits.ToArray();
-		}
-
-		public static Collider[] OverlapSphere(Vector3 position, float radius) { return OverlapSphere(position, radius, -1); }
 		public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask)
 		{
 			List<Collider> found = new List<Collider>();
@@ -255,7 +234,7 @@ namespace UnityEngine
 		const float Sleep_Delay = 0.4f;
 
 		/// <summary>Two touching colliders: the normal points from b to a, depth is how far they overlap.</summary>
-		class Contact { public Collider a, b; public Vector3 point, normal, relative; public float depth; public bool trigger; }
+		class Contact { public Collider a, b; public Vector3 point, normal; public float depth; public bool trigger; }
 		static Dictionary<long, Contact> s_Touching = new Dictionary<long, Contact>();
 		static readonly Dictionary<long, Contact> s_Swept = new Dictionary<long, Contact>();
 
@@ -310,7 +289,6 @@ namespace UnityEngine
 					if (s_Swept.TryGetValue(key, out c)) { if (c.a != a) c = new Contact { a = a, b = b, point = c.point, normal = -c.normal }; }
 					else if (!bounds[i].Intersects(bounds[j]) || Ignored(a, b) || Related(a, b) || (c = Touch(a, b)) == null) continue;
 					c.trigger = trigger;
-					c.relative = Velocity(rb) - Velocity(ra);
 					now[key] = c;
 					if (!trigger) Respond(c, ra, rb);
 					if (!s_Touching.ContainsKey(key)) enters.Add(c);
@@ -332,8 +310,8 @@ namespace UnityEngine
 			foreach (Contact c in enters)
 			{
 				if (c.trigger) { Send(c.a, "OnTriggerEnter", c.b); Send(c.b, "OnTriggerEnter", c.a); continue; }
-				Send(c.a, "OnCollisionEnter", Make_Collision(c.a, c.b, c.point, c.normal, c.relative));
-				Send(c.b, "OnCollisionEnter", Make_Collision(c.b, c.a, c.point, -c.normal, -c.relative));
+				Send(c.a, "OnCollisionEnter", Make_Collision(c.b, c.point, c.normal));
+				Send(c.b, "OnCollisionEnter", Make_Collision(c.a, c.point, -c.normal));
 			}
 			foreach (Contact c in exits) { Send(c.a, "OnTriggerExit", c.b); Send(c.b, "OnTriggerExit", c.a); }
 		}
@@ -380,10 +358,10 @@ namespace UnityEngine
 			if (wb > 0) { rb.m_Velocity -= dv * (wb / w); rb.m_Angular_Velocity *= 0.95f; }
 		}
 
-		static Collision Make_Collision(Collider me, Collider other, Vector3 point, Vector3 normal, Vector3 relative)
+		static Collision Make_Collision(Collider other, Vector3 point, Vector3 normal)
 		{
-			ContactPoint p = new ContactPoint { point = point, normal = normal, thisCollider = me, otherCollider = other };
-			return new Collision { collider = other, contacts = new ContactPoint[] { p }, relativeVelocity = relative };
+			ContactPoint p = new ContactPoint { point = point, normal = normal };
+			return new Collision { collider = other, contacts = new ContactPoint[] { p } };
 		}
 
 		/// <summary>To the collider's object and, when it is another, to its rigidbody's object.</summary>

@@ -24,7 +24,6 @@ namespace UnityEngine
 		public static readonly List<KeyValuePair<string, Action>> Scenes = new List<KeyValuePair<string, Action>>();
 		/// <summary>Every exception a script threw; the loop logs it and goes on, as Unity does.</summary>
 		public static readonly List<Exception> Exceptions = new List<Exception>();
-		public static int Frame_Count { get; private set; }
 
 		internal static IEnumerable<GameObject> All_Objects() { return s_Objects.ToArray(); }
 
@@ -69,8 +68,6 @@ namespace UnityEngine
 			go.m_bIs_Prefab = true;
 			return go;
 		}
-
-		internal static void Parent_Changed(GameObject go) { }
 
 		static void Try_Awake(Component c)
 		{
@@ -198,8 +195,6 @@ namespace UnityEngine
 		/// <summary>Runs one frame of dt seconds (unscaled): fixed steps, Update, animations, OnGUI, destroys, scene load.</summary>
 		public static void Step(float dt)
 		{
-			Frame_Count++;
-			Time.m_fUnscaled_Delta = dt;
 			Time.m_fDelta = dt * Time.timeScale;
 			Run_Starts();
 
@@ -280,7 +275,6 @@ namespace UnityEngine
 			s_Fixed_Accumulator = 0;
 			s_Pending_Level = null;
 			Exceptions.Clear();
-			Frame_Count = 0;
 			Time.Reset();
 			Input.Reset();
 			Physics.Reset();

@@ -12,11 +12,7 @@ namespace UnityEngine
 	public class Texture : Object
 	{
 		public int width, height;
-		public FilterMode filterMode;
-		public TextureWrapMode wrapMode;
 	}
-	public enum FilterMode { Point, Bilinear, Trilinear }
-	public enum TextureWrapMode { Repeat, Clamp }
 
 	public class Texture2D : Texture
 	{
@@ -27,7 +23,6 @@ namespace UnityEngine
 	{
 		public string text { get; private set; }
 		public TextAsset(string name, string text) { this.name = name; this.text = text; }
-		public byte[] bytes { get { return System.Text.Encoding.UTF8.GetBytes(text); } }
 	}
 
 	public class Material : Object
@@ -53,7 +48,6 @@ namespace UnityEngine
 		public void SetFloat(string property, float f) { m_Values[property] = f; }
 		public float GetFloat(string property) { return Get<float>(property); }
 		public void SetVector(string property, Vector4 v) { m_Values[property] = v; }
-		public Vector4 GetVector(string property) { return Get<Vector4>(property); }
 		public void SetTexture(string property, Texture t) { m_Values[property] = t; }
 		public Texture GetTexture(string property) { return Get<Texture>(property); }
 	}
@@ -64,10 +58,7 @@ namespace UnityEngine
 		public Vector2[] uv = new Vector2[0];
 		public int[] triangles = new int[0];
 		public Color[] colors = new Color[0];
-		public Vector3[] normals = new Vector3[0];
-		public void Clear() { vertices = new Vector3[0]; uv = new Vector2[0]; triangles = new int[0]; colors = new Color[0]; normals = new Vector3[0]; }
-		public void RecalculateBounds() { }
-		public void RecalculateNormals() { }
+		public void Clear() { vertices = new Vector3[0]; uv = new Vector2[0]; triangles = new int[0]; colors = new Color[0]; }
 	}
 
 	public class MeshFilter : Component
@@ -108,7 +99,6 @@ namespace UnityEngine
 			get { Material[] m = materials; if (m.Length == 0) { sharedMaterials = new Material[] { new Material((Shader)null) }; m = sharedMaterials; } return m[0]; }
 			set { sharedMaterial = value; m_bInstanced = true; }
 		}
-		public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
 	}
 
 	public class MeshRenderer : Renderer { }
@@ -116,12 +106,11 @@ namespace UnityEngine
 	public class LineRenderer : Renderer
 	{
 		internal Vector3[] m_Positions = new Vector3[2];
-		public float Start_Width, End_Width;
+		public float Start_Width;
 		public void SetVertexCount(int count) { System.Array.Resize(ref m_Positions, count); }
 		public void SetPosition(int index, Vector3 position) { m_Positions[index] = position; }
 		public Vector3 GetPosition(int index) { return m_Positions[index]; }
-		public void SetWidth(float start, float end) { Start_Width = start; End_Width = end; }
-		public void SetColors(Color start, Color end) { }
+		public void SetWidth(float start, float end) { Start_Width = start; }
 	}
 
 	public class ParticleSystem : Component
@@ -130,9 +119,6 @@ namespace UnityEngine
 		public float duration = 1;
 		public bool loop = true;
 		public bool playOnAwake = true;
-		public bool enableEmission = true;
-		public float emissionRate = 10;
-		public Color startColor = Color.white;
 		public float startSize = 1;
 		public float startSpeed = 5;
 		public float startLifetime = 5;
@@ -142,10 +128,8 @@ namespace UnityEngine
 
 		public bool isPlaying { get { return m_bPlaying; } }
 		public bool isStopped { get { return !m_bPlaying; } }
-		public bool isPaused { get { return false; } }
 		public void Play() { m_bPlaying = true; m_bStarted = true; m_fTime = 0; }
 		public void Stop() { m_bPlaying = false; m_bStarted = true; }
-		public void Clear() { }
 		public void Emit(int count) { }
 
 		internal override void Tick(float dt)
@@ -160,15 +144,9 @@ namespace UnityEngine
 	public class Cloth : Component
 	{
 		public bool enabled = true;
-		public Vector3 externalAcceleration;
-		public Vector3 randomAcceleration;
 	}
 
-	public class Joint : Component
-	{
-		public Rigidbody connectedBody;
-		public float breakForce = float.PositiveInfinity;
-	}
+	public class Joint : Component { }
 	public class FixedJoint : Joint { }
 	public class HingeJoint : Joint { }
 
@@ -176,15 +154,12 @@ namespace UnityEngine
 	{
 		readonly Dictionary<string, object> m_Values = new Dictionary<string, object>();
 		public void AddColor(string name, Color value) { m_Values[name] = value; }
-		public void AddFloat(string name, float value) { m_Values[name] = value; }
 		public void AddVector(string name, Vector4 value) { m_Values[name] = value; }
 		public void Clear() { m_Values.Clear(); }
 	}
 
 	public static class Graphics
 	{
-		public static void DrawMesh(Mesh mesh, Matrix4x4 matrix, Material material, int layer) { }
 		public static void DrawMesh(Mesh mesh, Matrix4x4 matrix, Material material, int layer, Camera camera, int submeshIndex, MaterialPropertyBlock properties) { }
-		public static void DrawMesh(Mesh mesh, Vector3 position, Quaternion rotation, Material material, int layer) { }
 	}
 }
