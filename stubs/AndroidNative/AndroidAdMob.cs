@@ -3,7 +3,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-public enum GADBannerSize { BANNER, SMART_BANNER }
+public enum GADBannerSize { BANNER }
 
 /// <summary>The plugin's one shared instance of T.</summary>
 public class Singletone<T> where T : class, new()
@@ -15,11 +15,9 @@ public class Singletone<T> where T : class, new()
 public class GoogleMobileAdBanner
 {
 	public int id { get; private set; }
-	public TextAnchor anchor { get; private set; }
-	public GADBannerSize size { get; private set; }
 	public int Refresh_Count { get; private set; }
 
-	public GoogleMobileAdBanner(int id, TextAnchor anchor, GADBannerSize size) { this.id = id; this.anchor = anchor; this.size = size; }
+	public GoogleMobileAdBanner(int id) { this.id = id; }
 	public void Refresh() { Refresh_Count++; }
 }
 
@@ -29,15 +27,14 @@ public class AndroidAdMobController
 	int m_iNext_Id;
 
 	public bool IsInited { get; private set; }
-	public string Ad_Unit_Id { get; private set; }
 	/// <summary>The banners that exist now.</summary>
 	public ICollection<GoogleMobileAdBanner> Banners { get { return m_Banners.Values; } }
 
-	public void Init(string ad_unit_id) { Ad_Unit_Id = ad_unit_id; IsInited = true; }
+	public void Init(string ad_unit_id) { IsInited = true; }
 
 	public GoogleMobileAdBanner CreateAdBanner(TextAnchor anchor, GADBannerSize size)
 	{
-		GoogleMobileAdBanner banner = new GoogleMobileAdBanner(++m_iNext_Id, anchor, size);
+		GoogleMobileAdBanner banner = new GoogleMobileAdBanner(++m_iNext_Id);
 		m_Banners[banner.id] = banner;
 		return banner;
 	}
