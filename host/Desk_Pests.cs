@@ -235,8 +235,9 @@ namespace MAG_Host
 
 		// ---- power-ups ---------------------------------------------------------------------------
 
-		/// <summary>BuffManager with its icon slots on the UI camera, and "/BuffSpawner" with its pick-ups (BFD, CO2, Clock, Heart) and their spots.</summary>
-		public static void Buffs(Level level)
+		/// <summary>BuffManager with its icon slots on the UI camera, and "/BuffSpawner" with its pick-ups (BFD, CO2, Clock, Heart) and their spots
+		/// (the desk's three above the desk top unless a level gives its own); returns the spawner.</summary>
+		public static Buff_Spawner Buffs(Level level, Vector3[] spots = null)
 		{
 			GameObject manager_go = Kit.Obj("BuffManager", level.UI_Camera.transform, Vector3.zero);
 			manager_go.layer = Kit.UI_Layer;
@@ -255,8 +256,13 @@ namespace MAG_Host
 			GameObject go = Kit.Obj("BuffSpawner");
 			Buff_Spawner s = go.AddComponent<Buff_Spawner>();
 			s.Freeze_Flag = Level_Freeze;
-			s.Buff_Pos_Array = new Transform[3];
-			for (int i = 0; i < 3; i++) s.Buff_Pos_Array[i] = Kit.Obj("Buff_Spot_" + i, go.transform, new Vector3(-5 + i * 5, 3 + (i % 2), 6 + (i % 2) * 2)).transform;
+			if (spots == null)
+			{
+				spots = new Vector3[3];
+				for (int i = 0; i < 3; i++) spots[i] = new Vector3(-5 + i * 5, 3 + (i % 2), 6 + (i % 2) * 2);
+			}
+			s.Buff_Pos_Array = new Transform[spots.Length];
+			for (int i = 0; i < spots.Length; i++) s.Buff_Pos_Array[i] = Kit.Obj("Buff_Spot_" + i, go.transform, spots[i]).transform;
 
 			cBFD_Target bfd = Target<cBFD_Target>("BFD", true);
 			Kit.Obj("Model", bfd.transform, Vector3.zero).AddComponent<Animation>();
@@ -292,6 +298,7 @@ namespace MAG_Host
 			s.Buff_1 = co2.transform.parent.gameObject;
 			s.Buff_2 = clock.transform.parent.gameObject;
 			s.Buff_3 = heart.transform.parent.gameObject;
+			return s;
 		}
 
 		/// <summary>A buff icon on the UI layer with its "Timer" text.</summary>

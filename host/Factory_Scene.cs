@@ -35,7 +35,7 @@ namespace MAG_Host
 			Wire();
 			Rats();
 			Zombies();
-			Other_Spawners();
+			Other_Spawners(level);
 			Register(ui);
 		}
 
@@ -370,7 +370,7 @@ namespace MAG_Host
 		}
 
 		/// <summary>The spawners the register switches by wave: flies, roosters, cats and buffs.</summary>
-		static void Other_Spawners()
+		static void Other_Spawners(Level level)
 		{
 			GameObject fly = Kit.Obj("Fly_Spawner");
 			Desk_Scene.Curve("Fly_Curve", fly.transform, new Vector3(-8, 3, 6), new Vector3(-1, 2, 2), new Vector3(1, 2, 2), new Vector3(8, 4, 6));
@@ -381,7 +381,9 @@ namespace MAG_Host
 				new string[][] { null, Kitchen_Scene.C("wait"), Kitchen_Scene.C("fly"), Kitchen_Scene.C("attack") });
 			cock.AddComponent<cCock_Spawner>().Cock = Kitchen_Scene.Cock();
 			Desk_Pests.Cats();
-			Kit.Obj("BuffSpawner").AddComponent<Buff_Spawner>().Buff_Pos_Array = new Transform[0];
+			// The pick-ups float low in front of the line, clear of the sight lines to a creature
+			// stopped over the grinder (0, 4, 10) and to the rats on the ledge.
+			Desk_Pests.Buffs(level, new Vector3[] { new Vector3(-6, 1.5f, 5), new Vector3(0, 1.5f, 3), new Vector3(6, 1.5f, 5) });
 		}
 
 		/// <summary>The register in the top left corner shows the takings; the wave banner shows each goal.</summary>

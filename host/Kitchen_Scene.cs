@@ -1,5 +1,5 @@
-// The kitchen level: the wave manager, the desk's fly spawner, the rooster spawner with their curves, the drawer
-// that lets out roosters or a zombie, the pig boss with its drones, and the volcano. The camera
+// The kitchen level: the wave manager, the desk's fly spawner and power-ups, the rooster spawner with their curves,
+// the drawer that lets out roosters or a zombie, the pig boss with its drones, and the volcano. The camera
 // looks down +z from (0, 1, -10); the counter top is y = 0 between z = 0 and z = 10.
 using UnityEngine;
 
@@ -25,9 +25,9 @@ namespace MAG_Host
 
 			GameObject exp = Kit.Prefab(Kit.Obj("Explosion"));
 			exp.AddComponent<cBasic>();
-			BuffManager buffs = Kit.Obj("BuffManager", level.UI_Camera.transform, Vector3.zero).AddComponent<BuffManager>();
-			buffs.ShowPos = new Transform[0];
-			Kit.Obj("BuffSpawner").AddComponent<Buff_Spawner>();
+			// The desk's power-ups; a hit on the pig ends the freeze buff through their BuffManager. The
+			// spawner here also stops for the pig fight.
+			Desk_Pests.Buffs(level).Freeze_Flag |= MAG_GM.Pig_Freeze_Flag;
 
 			// The desk's flies and their spawner, which here also stops for the pig fight.
 			Desk_Scene.Fly_Spawner();

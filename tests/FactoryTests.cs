@@ -172,6 +172,7 @@ public class FactoryTests : Play
 		Assert.Equal(3, Game.Object_Named("Cash_Register").GetComponent<cCash_Register>().Wave_Index);
 		Assert.Equal(new int[] { 2, 2, 2, 2, 2 }, cHook_Spawner.Hook_Weight_Array);
 		Assert.True(Step_Until(() => One<cNinja_Cat>() != null, 400)); // the last wave lets the cats out
+		Assert.True(Step_Until(() => One<cTarget_Timer>() != null, 450)); // and the power-ups
 		cCash_Register.Cash += 100000;
 		Assert.Equal(3, Game.Object_Named("Cash_Register").GetComponent<cCash_Register>().Wave_Index);
 		Assert.NotEqual(0, Game.Object_Named("End_Dialog").transform.localPosition.y);

@@ -60,10 +60,15 @@ public class KitchenTests : Play
 		Assert.NotEqual(0, One<cPig_Head>().AI_MainPhase.Current_Sub_Phase_Key);
 		Run("step 100");
 		Assert.Equal("Kitchen - Wave 2", Text("Wave_Text"));
+		// Gone as if killed: its death also lets the level go on.
 		UnityEngine.Object.Destroy(One<cPig_Head>().gameObject);
+		cBasic.FreezeSomething(MAG_GM.Pig_Freeze_Flag, false);
 		Assert.True(Step_Until(() => Text("Wave_Text") == "Kitchen - Wave 3", 200));
 		Run("step 95");
 		Assert.Equal(1, cPig_Head.Pig_Amt);
+		// The last wave lets the power-ups out.
+		Assert.True(Step_Until(() => One<cTarget_Timer>() != null || Text("WaveTimer") == "00:00"));
+		Assert.NotNull(One<cTarget_Timer>());
 		Assert.True(Step_Until(() => Text("WaveTimer") == "00:00"));
 		Clear_Pests();
 		Assert.True(Step_Until(() => Text("Dead_Text") == "Level clear!", 200));
