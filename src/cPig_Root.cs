@@ -24,12 +24,7 @@ public class cPig_Root : cBasic
 	{
 		base.Start();
 		
-		Transform t = transform;
-		while(t != null && m_Head == null)
-		{
-			m_Head = t.GetComponent<cPig_Head>();
-			t = t.parent;
-		}
+		m_Head = DalnetraTool.GetParentComponent<cPig_Head>(transform);
 	}
 	
 	/// <summary>
