@@ -223,10 +223,20 @@ namespace MAG_Host
 		{
 			StringBuilder sb = new StringBuilder();
 			sb.Append(go.name).Append(go.activeInHierarchy ? " active" : " inactive");
-			sb.Append(" pos ").Append(go.transform.position).Append(" layer ").Append(LayerMask.LayerToName(go.layer));
+			sb.Append(" pos ").Append(go.transform.position).Append(" rot ").Append(go.transform.rotation.eulerAngles);
+			sb.Append(" layer ").Append(LayerMask.LayerToName(go.layer));
 			sb.Append(" [");
 			foreach (Component c in go.GetComponents<Component>()) sb.Append(c.GetType().Name).Append(' ');
 			sb.Append(']');
+			Renderer renderer = go.GetComponent<Renderer>();
+			if (renderer != null && renderer.sharedMaterial != null)
+			{
+				foreach (KeyValuePair<string, object> v in renderer.sharedMaterial.Values)
+				{
+					UnityEngine.Object asset = v.Value as UnityEngine.Object;
+					sb.Append(' ').Append(v.Key).Append('=').Append(asset != null ? asset.name : v.Value);
+				}
+			}
 			cBMP_Text text = go.GetComponent<cBMP_Text>();
 			if (text != null) sb.Append(" text \"").Append(text.Text).Append('"');
 			Animation anim = go.GetComponent<Animation>();

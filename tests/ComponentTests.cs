@@ -197,6 +197,11 @@ public class ComponentTests : Play
 			Run("step");
 			Assert.False(bar.renderer.enabled);
 		}
+		Material own = bar.renderer.material;
+		UnityEngine.Object.Destroy(bar.gameObject);
+		Run("step", "step");
+		Assert.Empty(PlayerLoop.Exceptions);
+		Assert.True(own == null);
 
 		Assert.Equal(new Vector3(1, -1, 0), line.GetPosition(2));
 		Assert.Equal(line.GetPosition(0), line.GetPosition(4));

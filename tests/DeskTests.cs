@@ -120,6 +120,7 @@ public class DeskTests : Play
 		Material bar = Game.Object_Named("Bar").renderer.sharedMaterial;
 		Assert.True(bar.GetFloat("Percent") > 0.982f);
 		Assert.True(Step_Until(() => Mathf.Abs(bar.GetFloat("Percent") - Player.HP / 1000f) < 0.001f, 60));
+		Assert.EndsWith(" Percent=" + bar.GetFloat("Percent"), Game.Show(Game.Object_Named("Bar")));
 
 		Game.Object_Named("FlySpawner").GetComponent<FlySpawner>().Fly.GetComponent<cFly>().GasBomb.GetComponent<cHitable>().Damage = 2000;
 		Assert.True(Step_Until(() => Player.HP == 0));
@@ -190,14 +191,17 @@ public class DeskTests : Play
 		Assert.Empty(ads.Banners);
 		Run("load Desk");
 		GoogleMobileAdBanner banner = Assert.Single(ads.Banners);
+		Assert.True(Printed("Ad banner 1 created"));
 		Run("step 1340");
 		Assert.Equal(0, banner.Refresh_Count);
 		Run("step 20");
 		Assert.Equal(1, banner.Refresh_Count);
+		Assert.True(Printed("Ad banner 1 refreshed (1)"));
 		Run("load Desk");
 		Assert.Same(banner, Assert.Single(ads.Banners));
 		Run("load Main");
 		Assert.Empty(ads.Banners);
+		Assert.True(Printed("Ad banner 1 destroyed"));
 	}
 
 	// ---- rules the jobs rest on ------------------------------------------------------------------

@@ -93,8 +93,10 @@ public class FactoryTests : Play
 		Shoot(rat.gameObject);
 		Until(() => rat == null, 2);
 		Assert.Contains(Game.Texts(), t => t == "Trash_Word(Clone): Into the grinder!" || t == "Trash_Word(Clone): Fresh meat!");
+		string saw = Game.Show(Game.Object_Named("Saw_L"));
 		Run("step 2");
 		Assert.All(All<cRoundSaw>(), s => Assert.True(s.On_Off));
+		Assert.NotEqual(saw, Game.Show(Game.Object_Named("Saw_L")));
 		Assert.Empty(All<cProduct>());
 		Until(() => All<cProduct>().Length > 0, 1);
 		Until(() => All<cCash>().Length > 0, 1);

@@ -1,4 +1,6 @@
+using System.Diagnostics;
 using System.IO;
+using System.Text;
 using MAG_Host;
 using UnityEngine;
 using Xunit;
@@ -14,6 +16,18 @@ public class MenuTests : Play
 		Assert.Equal("開始", Text("start_Label"));
 		Assert.True(Game.Object_Named("/BGM").GetComponent<AudioSource>().isPlaying);
 		Assert.False(File.Exists(Settings_Path));
+
+		// Started from the shell, the system language is the machine's.
+		ProcessStartInfo host = new ProcessStartInfo("dotnet", "host.dll") { RedirectStandardInput = true, RedirectStandardOutput = true, StandardOutputEncoding = Encoding.UTF8, WorkingDirectory = System.AppContext.BaseDirectory };
+		host.Environment.Remove("LC_ALL");
+		host.Environment.Remove("LC_MESSAGES");
+		host.Environment["LANG"] = "zh_TW.UTF-8";
+		host.Environment["HOME"] = Data_Path;
+		using (Process run = Process.Start(host))
+		{
+			run.StandardInput.Write("step 2\ntexts\nquit\n");
+			Assert.Contains("start_Label: 開始", run.StandardOutput.ReadToEnd());
+		}
 	}
 
 	[Fact]

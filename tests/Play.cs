@@ -13,11 +13,14 @@ public abstract class Play : IDisposable
 {
 	protected readonly string Data_Path = Path.Combine(Path.GetTempPath(), "mag_test_" + Guid.NewGuid().ToString("N"));
 
-	protected Play() { Directory.CreateDirectory(Data_Path); }
+	protected Play()
+	{
+		Directory.CreateDirectory(Data_Path);
+		Application.systemLanguage = SystemLanguage.English;
+	}
 
 	public void Dispose()
 	{
-		Application.systemLanguage = SystemLanguage.English;
 		UnityEngine.Random.seed = Environment.TickCount;
 		Directory.Delete(Data_Path, true);
 	}

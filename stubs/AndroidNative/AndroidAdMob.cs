@@ -1,5 +1,5 @@
 // Stand-in for the Android ad plugin (AdMob through Android Native): an ad service, not rebuilt.
-// Banners get ids and count their refreshes; nothing is shown and nothing is fetched.
+// Banners get ids and count their refreshes, logged for the host to print; nothing is shown and nothing is fetched.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -18,7 +18,11 @@ public class GoogleMobileAdBanner
 	public int Refresh_Count { get; private set; }
 
 	public GoogleMobileAdBanner(int id) { this.id = id; }
-	public void Refresh() { Refresh_Count++; }
+	public void Refresh()
+	{
+		Refresh_Count++;
+		Debug.Log("Ad banner " + id + " refreshed (" + Refresh_Count + ")");
+	}
 }
 
 public class AndroidAdMobController
@@ -36,10 +40,15 @@ public class AndroidAdMobController
 	{
 		GoogleMobileAdBanner banner = new GoogleMobileAdBanner(++m_iNext_Id);
 		m_Banners[banner.id] = banner;
+		Debug.Log("Ad banner " + banner.id + " created");
 		return banner;
 	}
 
-	public void DestroyBanner(int id) { m_Banners.Remove(id); }
+	public void DestroyBanner(int id)
+	{
+		m_Banners.Remove(id);
+		Debug.Log("Ad banner " + id + " destroyed");
+	}
 }
 
 /// <summary>The plugin's event object, handed to DataEventHandlerFunction callbacks.</summary>

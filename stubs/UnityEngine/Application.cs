@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine: Application, Screen, Debug, RenderSettings, AudioListener and the
 // attributes and enums the scripts name.
 using System;
+using System.Globalization;
 using System.IO;
 
 namespace UnityEngine
@@ -17,10 +18,23 @@ namespace UnityEngine
 
 		/// <summary>Where saves go: the host sets it; by default a folder under the user's home.</summary>
 		public static string persistentDataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".mag");
-		public static SystemLanguage systemLanguage = SystemLanguage.English;
+		public static SystemLanguage systemLanguage = Language_Of(CultureInfo.CurrentUICulture);
 		public static bool isPlaying = true;
 		public static int targetFrameRate;
 		public static bool Quit_Requested;
+
+		/// <summary>The machine's language: a Chinese culture by its script, any other by its neutral culture's English name.</summary>
+		static SystemLanguage Language_Of(CultureInfo culture)
+		{
+			SystemLanguage language = SystemLanguage.Unknown;
+			for (CultureInfo c = culture; c.Name != ""; c = c.Parent)
+			{
+				if (c.Name == "zh-Hant") return SystemLanguage.ChineseTraditional;
+				if (c.Name == "zh-Hans") return SystemLanguage.ChineseSimplified;
+				if (!Enum.TryParse(c.EnglishName, out language)) language = SystemLanguage.Unknown;
+			}
+			return language;
+		}
 
 		public static string loadedLevelName { get { return m_Loaded_Level_Name; } }
 		public static int loadedLevel { get { return m_iLoaded_Level; } }

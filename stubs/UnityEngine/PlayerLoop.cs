@@ -127,7 +127,9 @@ namespace UnityEngine
 			if (go != null)
 			{
 				foreach (Transform child in go.transform.m_Children.ToArray()) Destroy_Now(child.gameObject);
-				foreach (Component c in go.m_Components.ToArray()) if (!(c is Transform)) Destroy_Component(c);
+				// As the engine does: every script's OnDestroy first, while the object still holds all its components.
+				foreach (Component c in go.m_Components.ToArray()) Call_OnDestroy(c);
+				foreach (Component c in go.m_Components.ToArray()) if (!(c is Transform)) Remove_Component(c);
 				if (go.transform.parent != null) go.transform.parent.m_Children.Remove(go.transform);
 				go.transform.m_bDestroyed = true;
 				go.m_bDestroyed = true;
@@ -143,7 +145,18 @@ namespace UnityEngine
 		static void Destroy_Component(Component c)
 		{
 			if (c.m_bDestroyed) return;
+			Call_OnDestroy(c);
+			Remove_Component(c);
+		}
+
+		static void Call_OnDestroy(Component c)
+		{
 			if (c is MonoBehaviour && s_Awoken.Contains(c)) Call(c, "OnDestroy", null);
+		}
+
+		static void Remove_Component(Component c)
+		{
+			if (c.m_bDestroyed) return;
 			c.m_bDestroyed = true;
 			c.gameObject.m_Components.Remove(c);
 			if (s_Registered.Remove(c)) s_Components.Remove(c);

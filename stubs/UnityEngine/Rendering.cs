@@ -38,6 +38,9 @@ namespace UnityEngine
 			foreach (KeyValuePair<string, object> p in source.m_Values) m_Values[p.Key] = p.Value;
 		}
 
+		/// <summary>Every value set on this material, by property name: what the host shows of it.</summary>
+		public IEnumerable<KeyValuePair<string, object>> Values { get { return m_Values; } }
+
 		T Get<T>(string property) { object v; return m_Values.TryGetValue(property, out v) ? (T)v : default(T); }
 
 		public Color color { get { return HasProperty("_Color") ? GetColor("_Color") : Color.white; } set { SetColor("_Color", value); } }
