@@ -9,8 +9,6 @@ namespace MAG_Host
 {
 	public static class Factory_Scene
 	{
-		static int Layer(string name) { return LayerMask.NameToLayer(name); }
-
 		public static void Build()
 		{
 			Level level = Level_Kit.Build("factory_bgm");
@@ -58,7 +56,7 @@ namespace MAG_Host
 		/// <summary>A body that falls when let go, on the Hitable layer.</summary>
 		static Rigidbody Body(GameObject go, Vector3 size)
 		{
-			go.layer = Layer("Hitable");
+			go.layer = Level_Kit.Layer("Hitable");
 			go.AddComponent<BoxCollider>().size = size;
 			go.AddComponent<MeshRenderer>();
 			return go.AddComponent<Rigidbody>();
@@ -92,7 +90,6 @@ namespace MAG_Host
 			cWater_Splash s = go.AddComponent<cWater_Splash>();
 			s.Standar = 50;
 			s.Splash_Clip = Sounds("splash", 2);
-			s.DestroyTime(3);
 			return go;
 		}
 
@@ -101,7 +98,7 @@ namespace MAG_Host
 			GameObject go = Kit.Prefab(Kit.Obj("Corrosion"));
 			Particle("steam", go.transform, Vector3.zero);
 			Particle("BubblePop", go.transform, Vector3.zero);
-			go.AddComponent<cCorrosion>().DestroyTime(10);
+			go.AddComponent<cCorrosion>();
 			return go;
 		}
 
@@ -241,7 +238,7 @@ namespace MAG_Host
 		{
 			GameObject root = Kit.Obj("Skull_Root", null, new Vector3(-8, 10, 16));
 			GameObject go = Kit.Obj("Skull", root.transform, Vector3.zero);
-			go.layer = Layer("Hitable");
+			go.layer = Level_Kit.Layer("Hitable");
 			go.AddComponent<SphereCollider>().radius = 1.5f;
 			go.AddComponent<MeshRenderer>();
 			Kit.Audio(go);
@@ -275,7 +272,6 @@ namespace MAG_Host
 			cHitable ph = puke.AddComponent<cHitable>();
 			ph.MaxHP = 1;
 			ph.Damage = 30;
-			ph.DestroyTime(5);
 
 			cSkull skull = go.AddComponent<cSkull>();
 			skull.Max_Soul = 3;
@@ -354,7 +350,7 @@ namespace MAG_Host
 		static void Zombies()
 		{
 			GameObject exp = Kit.Prefab(Kit.Obj("Zhou_Die_Exp"));
-			exp.AddComponent<cBasic>().DestroyTime(2);
+			exp.AddComponent<cBasic>();
 			GameObject zhou = Kitchen_Scene.Zhou(exp);
 			zhou.GetComponent<cZhou>().Speed = 2;
 

@@ -94,7 +94,7 @@ namespace MAG_Host
 		public static void Run(string line)
 		{
 			string[] w = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
-			if (w.Length == 0 || w[0].StartsWith("#")) return;
+			if (w.Length == 0) return;
 			string rest = line.Trim().Substring(w[0].Length).Trim();
 			try
 			{

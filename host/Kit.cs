@@ -39,8 +39,6 @@ namespace MAG_Host
 		}
 		public static GameObject Obj(string name) { return Obj(name, null, Vector3.zero); }
 
-		public static T Add<T>(GameObject go) where T : Component { return go.AddComponent<T>(); }
-
 		/// <summary>A bitmap text in the game's font; with a tag its words come from Text.xml in the game language.</summary>
 		public static cBMP_Text Text(string name, Transform parent, Vector3 local_pos, string tag)
 		{

@@ -7,12 +7,10 @@ namespace MAG_Host
 {
 	public static class Kitchen_Scene
 	{
-		static int Layer(string name) { return LayerMask.NameToLayer(name); }
-
 		/// <summary>Spawners and the volcano stop for the system, the wave title and the pig fight.</summary>
-		const int Level_Freeze = 1 | 4 | 8;
+		static readonly int Level_Freeze = GM.System_Freeze_Flag | MAG_GM.Wave_Freeze_Flag | MAG_GM.Pig_Freeze_Flag;
 		/// <summary>Enemies stop for the system and the freeze buff.</summary>
-		const int Enemy_Freeze = 1 | 2;
+		static readonly int Enemy_Freeze = GM.System_Freeze_Flag | MAG_GM.Buff_Freeze_Flag;
 
 		public static void Build()
 		{
@@ -20,7 +18,7 @@ namespace MAG_Host
 			// The pig's landing shakes the camera with its default clip.
 			Kit.Anim(level.Main_Camera.gameObject, Kit.Clip("camera_shake", 0.5f));
 			GameObject counter = Kit.Obj("Counter", null, new Vector3(0, -0.5f, 5));
-			counter.layer = Layer("Static_Obj");
+			counter.layer = Level_Kit.Layer("Static_Obj");
 			counter.AddComponent<BoxCollider>().size = new Vector3(20, 1, 10);
 
 			GameObject exp = Kit.Prefab(Kit.Obj("Explosion"));
@@ -77,7 +75,7 @@ namespace MAG_Host
 		internal static GameObject Cock()
 		{
 			GameObject go = Kit.Prefab(Kit.Obj("Cock"));
-			go.layer = Layer("Hitable");
+			go.layer = Level_Kit.Layer("Hitable");
 			go.AddComponent<Rigidbody>().useGravity = false;
 			BoxCollider box = go.AddComponent<BoxCollider>();
 			box.size = new Vector3(1, 0.4f, 2.5f);
@@ -134,7 +132,7 @@ namespace MAG_Host
 		internal static GameObject Zhou(GameObject exp)
 		{
 			GameObject go = Kit.Prefab(Kit.Obj("Zhou"));
-			go.layer = Layer("Hitable");
+			go.layer = Level_Kit.Layer("Hitable");
 			go.AddComponent<Rigidbody>().useGravity = false;
 			BoxCollider box = go.AddComponent<BoxCollider>();
 			box.size = new Vector3(1, 2, 1);
@@ -215,22 +213,22 @@ namespace MAG_Host
 			h.Left_Hurt_S_Clip = new AnimationClip[] { hurt[2] };
 			h.Left_Hurt_B_Clip = new AnimationClip[] { hurt[3] };
 
-			GameObject root = Kit.Obj("root", go.transform, Vector3.zero);
+			// The body, on top of the head: the drones leave from it, clear of the eyes.
+			GameObject root = Kit.Obj("root", go.transform, new Vector3(0, 2, 0));
 			Kit.Anim(root, Kit.Clip("idle", 1), Kit.Clip("awake", 1), Kit.Clip("charge", 3), Kit.Clip("hurt_charge", 1), Kit.Clip("die", 2),
 				Kit.Clip("launch_missile", 1, 0.5f, "Launch_Missile"), Kit.Clip("lose_right_eye", 2, 2, "Lose_Right_Eye_End"));
 			Kit.Anim(root, hurt);
 			cPig_Root r = root.AddComponent<cPig_Root>();
 			r.Faneru = Faneru(exp);
-			r.Launch_Trans = Point("launch", root.transform, new Vector3(0, 2, 0));
 
 			string[] eyes = { "eye_r", "eye_l" };
 			for (int i = 0; i < 2; i++)
 			{
 				GameObject eye = Kit.Obj(eyes[i], go.transform, new Vector3(i == 0 ? 0.6f : -0.6f, 0.5f, 1));
-				eye.layer = Layer("Hitable");
+				eye.layer = Level_Kit.Layer("Hitable");
 				eye.AddComponent<SphereCollider>().radius = 0.4f;
 				Kit.Anim(eye, Kit.Clip("open", 0.3f), Kit.Clip("close", 0.3f));
-				if (i == 0) eye.AddComponent<cEye_Right>().Close_Time = 5;
+				if (i == 0) eye.AddComponent<cEye_Right>();
 				else eye.AddComponent<cEye_Left>();
 			}
 			GameObject nose = Kit.Obj("nose", go.transform, new Vector3(0, 0, 1.2f));
@@ -273,7 +271,7 @@ namespace MAG_Host
 			b.Damage = 30;
 
 			GameObject go = Kit.Prefab(Kit.Obj("Faneru"));
-			go.layer = Layer("Hitable");
+			go.layer = Level_Kit.Layer("Hitable");
 			go.AddComponent<Rigidbody>().useGravity = false;
 			go.AddComponent<SphereCollider>().radius = 0.5f;
 			Kit.Audio(go);

@@ -8,7 +8,7 @@ namespace MAG_Host
 	public class Level
 	{
 		public Camera UI_Camera, Main_Camera;
-		public GameObject Crosshair, BB_Prefab, Pause_Dialog, End_Dialog;
+		public GameObject Crosshair, BB_Prefab;
 	}
 
 	public static class Level_Kit
@@ -46,8 +46,8 @@ namespace MAG_Host
 			level.Crosshair = Crosshair<TCrosshair>(ui, level.BB_Prefab);
 			Controls(ui, level.Crosshair);
 			HUD(ui);
-			level.Pause_Dialog = Pause_Dialog(ui);
-			level.End_Dialog = End_Dialog(ui);
+			Pause_Dialog(ui);
+			End_Dialog(ui);
 			return level;
 		}
 
@@ -160,7 +160,7 @@ namespace MAG_Host
 			return b;
 		}
 
-		static GameObject Pause_Dialog(Transform ui)
+		static void Pause_Dialog(Transform ui)
 		{
 			GameObject dialog = UI("Pause_Dialog", ui, new Vector3(0, 30000, 250));
 			Kit.Text("pause_Label", dialog.transform, new Vector3(0, 250, 0), "pause");
@@ -176,10 +176,9 @@ namespace MAG_Host
 			Kit.Text("resume_Label", Dialog_Button("Pause_Game", dialog.transform, new Vector3(-150, -200, 0), "Pause_Game").transform, Vector3.zero, "resume");
 			Kit.Text("menu_Label", Dialog_Button("Go_Main_Menu", dialog.transform, new Vector3(150, -200, 0), "Go_Main_Menu").transform, Vector3.zero, "menu");
 			dialog.AddComponent<Pause_Dialog>();
-			return dialog;
 		}
 
-		static GameObject End_Dialog(Transform ui)
+		static void End_Dialog(Transform ui)
 		{
 			GameObject dialog = UI("End_Dialog", ui, new Vector3(0, 30000, 250));
 			Kit.Text("Dead_Text", dialog.transform, new Vector3(0, 200, 0), null);
@@ -188,7 +187,6 @@ namespace MAG_Host
 			Kit.Text("retry_Label", Dialog_Button("Replay", dialog.transform, new Vector3(-150, -150, 0), "Replay").transform, Vector3.zero, "retry");
 			Kit.Text("menu_Label", Dialog_Button("Go_Main_Menu", dialog.transform, new Vector3(150, -150, 0), "Go_Main_Menu").transform, Vector3.zero, "menu");
 			dialog.AddComponent<End_Dialog>();
-			return dialog;
 		}
 	}
 }

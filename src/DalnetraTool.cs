@@ -51,23 +51,6 @@ public static class DalnetraTool
 	}
 
 	/// <summary>
-	/// The T on the transform itself or on the nearest of its parents that has one; null when none
-	/// has.
-	/// </summary>
-	public static T GetParentComponent<T>(Transform trans) where T : Component
-	{
-		for(Transform t = trans; t != null; t = t.parent)
-		{
-			T c = t.GetComponent<T>();
-			if(c != null)
-			{
-				return c;
-			}
-		}
-		return null;
-	}
-
-	/// <summary>
 	/// The T of every descendant of that name that has one, in hierarchy order.
 	/// </summary>
 	public static List<T> GetChildsComponent<T>(GameObject go, string name) where T : Component

@@ -1,5 +1,3 @@
-using UnityEngine;
-
 /// <summary>
 /// The pig's left eye: a hit on it while it is open hurts the head's left eye. The head's left
 /// phase opens it again.

@@ -21,7 +21,7 @@ public abstract class cPig_Eye : cBasic
 	{
 		base.Start();
 		
-		m_Head = DalnetraTool.GetParentComponent<cPig_Head>(transform);
+		m_Head = transform.parent.GetComponent<cPig_Head>();
 	}
 	
 	public void Open_Eye()

@@ -7,10 +7,6 @@ using UnityEngine;
 public class cPig_Root : cBasic
 {
 	public GameObject	Faneru;
-	/// <summary>
-	/// Where the drone leaves the body; the root itself when not set.
-	/// </summary>
-	public Transform	Launch_Trans;
 	
 	private cPig_Head	m_Head;
 	
@@ -24,7 +20,7 @@ public class cPig_Root : cBasic
 	{
 		base.Start();
 		
-		m_Head = DalnetraTool.GetParentComponent<cPig_Head>(transform);
+		m_Head = transform.parent.GetComponent<cPig_Head>();
 	}
 	
 	/// <summary>
@@ -32,8 +28,7 @@ public class cPig_Root : cBasic
 	/// </summary>
 	void Launch_Missile()
 	{
-		Transform launch = Launch_Trans ? Launch_Trans : transform;
-		GameObject get = (GameObject)Instantiate(Faneru, launch.position, launch.rotation);
+		GameObject get = (GameObject)Instantiate(Faneru, transform.position, transform.rotation);
 		cFaneru faneru = get.GetComponent<cFaneru>();
 		faneru.Parent_Pig = m_Head;
 		faneru.Nav_Trans = m_Head.Faneru_Nav;

@@ -8,8 +8,6 @@ public class ComponentTests : Play
 {
 	public ComponentTests() { Start("Empty"); }
 
-	static void Built(Action build) { PlayerLoop.Begin_Build(); build(); PlayerLoop.End_Build(); }
-
 	[Fact]
 	public void Text_Menu_Moves_Its_Selection_Colours_Its_Entries_And_Switches_Pages()
 	{

@@ -8,21 +8,11 @@ public class FactoryTests : Play
 {
 	public FactoryTests() { UnityEngine.Random.seed = 7; Start("Factory"); }
 
-	static T[] All<T>() where T : Component { return UnityEngine.Object.FindObjectsOfType<T>(); }
-
-	/// <summary>Steps until the condition holds; fails after the given seconds.</summary>
-	static void Until(Func<bool> done, float seconds)
-	{
-		for (int i = 0; i < seconds * 30 && !done(); i++) Game.Step(1);
-		Assert.True(done(), "not within " + seconds + " s " + string.Join("; ", PlayerLoop.Exceptions));
-	}
-
 	/// <summary>Aims the crosshair at the object, pumps once (Amoeba fills the AP) and fires.</summary>
 	static void Shoot(GameObject target)
 	{
-		Vector3 s = Camera.main.WorldToScreenPoint(target.collider.bounds.center);
+		Aim(target.collider.bounds.center);
 		cCrosshair crosshair = Game.Object_Named("Crosshair").GetComponent<cCrosshair>();
-		crosshair.transform.position = SELTEZACameraScript.Camera.ScreenToWorldPoint(new Vector3(s.x, s.y, 1000));
 		crosshair.Increase_AP();
 		crosshair.Fire();
 	}
@@ -31,10 +21,10 @@ public class FactoryTests : Play
 	static cH_Rat Rat_Stopped_Over_Grinder()
 	{
 		cHook_Spawner.Hook_Weight_Array = new int[] { 0, 0, 0, 1, 0 };
-		Until(() => All<cHook>().Length > 0, 6);
+		Assert.True(Step_Until(() => All<cHook>().Length > 0, 180));
 		cH_Rat rat = All<cHook>()[0].GetComponentInChildren<cH_Rat>();
 		Assert.NotNull(rat);
-		Until(() => rat.transform.position.x >= 0, 8);
+		Assert.True(Step_Until(() => rat.transform.position.x >= 0, 240));
 		Game.Step(3);
 		return rat;
 	}
@@ -81,7 +71,7 @@ public class FactoryTests : Play
 		Assert.Null(rat.transform.parent);
 		Assert.True(rat.transform.position.y < 3.5f, rat.transform.position.ToString());
 		Assert.Equal((int)(20 * 0.3f), cScore.Score);
-		Until(() => head.position.x > x + 1, 4);
+		Assert.True(Step_Until(() => head.position.x > x + 1, 120));
 	}
 
 	[Fact]
@@ -91,17 +81,17 @@ public class FactoryTests : Play
 		skull.Processor_Word_Chance = 100;
 		cH_Rat rat = Rat_Stopped_Over_Grinder();
 		Shoot(rat.gameObject);
-		Until(() => rat == null, 2);
+		Assert.True(Step_Until(() => rat == null, 60));
 		Assert.Contains(Game.Texts(), t => t == "Trash_Word(Clone): Into the grinder!" || t == "Trash_Word(Clone): Fresh meat!");
 		string saw = Game.Show(Game.Object_Named("Saw_L"));
 		Run("step 2");
 		Assert.All(All<cRoundSaw>(), s => Assert.True(s.On_Off));
 		Assert.NotEqual(saw, Game.Show(Game.Object_Named("Saw_L")));
 		Assert.Empty(All<cProduct>());
-		Until(() => All<cProduct>().Length > 0, 1);
-		Until(() => All<cCash>().Length > 0, 1);
+		Assert.True(Step_Until(() => All<cProduct>().Length > 0, 30));
+		Assert.True(Step_Until(() => All<cCash>().Length > 0, 30));
 		Assert.Equal("¤12.50", All<cCash>()[0].transform.Find("Value").GetComponent<cBMP_Text>().Text);
-		Until(() => cCash_Register.Cash == 12.5m, 3);
+		Assert.True(Step_Until(() => cCash_Register.Cash == 12.5m, 90));
 		Assert.Equal("12.50", Text("num"));
 		Assert.Equal((int)(20 * 0.3f) + (int)(12 * 0.3f), cScore.Score);
 		Run("step 5");
@@ -120,13 +110,13 @@ public class FactoryTests : Play
 		cDrawSoul soul = All<cDrawSoul>().Single();
 		Run("step 5");
 		Assert.True(soul.transform.position.y > 0);
-		Until(() => Vector3.Distance(soul.transform.position, mouth.position) < 0.5f, 3);
-		Until(() => skull.animation.IsPlaying("skull_puke"), 2);
-		Until(() => All<cHitable>().Any(h => h.name == "Puke(Clone)"), 1);
+		Assert.True(Step_Until(() => Vector3.Distance(soul.transform.position, mouth.position) < 0.5f, 90));
+		Assert.True(Step_Until(() => skull.animation.IsPlaying("skull_puke"), 60));
+		Assert.True(Step_Until(() => All<cHitable>().Any(h => h.name == "Puke(Clone)"), 30));
 
 		Run("step 90");
 		Shoot(skull.gameObject);
-		Until(() => Player.HP < 1000, 1);
+		Assert.True(Step_Until(() => Player.HP < 1000, 30));
 		Assert.Equal(1000 - (int)(13 * 0.4f), Player.HP);
 		Assert.Contains(Game.Texts(), t => t.StartsWith("Trash_Word(Clone): ") && t.Length > 12);
 	}
@@ -134,16 +124,16 @@ public class FactoryTests : Play
 	[Fact]
 	public void Rats_Walk_Wait_And_Die_Zombies_Jump_And_Strike_And_Bodies_Sink_In_The_Water()
 	{
-		Until(() => All<cRat>().Length > 0, 9);
+		Assert.True(Step_Until(() => All<cRat>().Length > 0, 270));
 		cRat rat = All<cRat>()[0];
 		Vector3 start = rat.transform.position;
-		Until(() => rat.AI_MainPhase.Current_Sub_Phase_Key == (int)cRat.cRat_AI.PhaseEnum.Wait_Phase, 3);
+		Assert.True(Step_Until(() => rat.AI_MainPhase.Current_Sub_Phase_Key == (int)cRat.cRat_AI.PhaseEnum.Wait_Phase, 90));
 		Assert.True(Vector3.Distance(start, rat.transform.position) > 1);
 		Assert.True(rat.transform.Find("mesh").animation.IsPlaying("rat_wait"));
 		Shoot(rat.gameObject);
-		Until(() => rat.HP <= 0, 1);
+		Assert.True(Step_Until(() => rat.HP <= 0, 30));
 		Assert.True(rat.transform.Find("mesh").GetComponent<Animation>() != null);
-		Until(() => rat.rigidbody.drag == 5, 3);
+		Assert.True(Step_Until(() => rat.rigidbody.drag == 5, 90));
 		Assert.NotEmpty(All<cWater_Splash>());
 		Assert.Same(rat.transform, All<cCorrosion>().Single().Bind_Obj_Trans);
 		Assert.Single(All<cDrawSoul>());
@@ -151,13 +141,13 @@ public class FactoryTests : Play
 		cZhou_Spawner spawner = Game.Object_Named("Zhou_Spawner").GetComponent<cZhou_Spawner>();
 		spawner.OnOff = true;
 		spawner.Random_Timer();
-		Until(() => All<cZhou>().Length > 0, 6);
+		Assert.True(Step_Until(() => All<cZhou>().Length > 0, 180));
 		cZhou zhou = All<cZhou>()[0];
-		Until(() => zhou.AI_MainPhase.Current_Sub_Phase_Key == (int)cZhou.cZhou_AI.PhaseEnum.Jump, 5);
+		Assert.True(Step_Until(() => zhou.AI_MainPhase.Current_Sub_Phase_Key == (int)cZhou.cZhou_AI.PhaseEnum.Jump, 150));
 		Assert.Equal(50, zhou.Angle);
-		Until(() => zhou.AI_MainPhase.Current_Sub_Phase_Key == (int)cZhou.cZhou_AI.PhaseEnum.Landing, 4);
+		Assert.True(Step_Until(() => zhou.AI_MainPhase.Current_Sub_Phase_Key == (int)cZhou.cZhou_AI.PhaseEnum.Landing, 120));
 		Assert.True(Vector3.Distance(zhou.transform.position, new Vector3(0, -0.5f, -6)) < 0.5f);
-		Until(() => Player.HP < 1000, 2);
+		Assert.True(Step_Until(() => Player.HP < 1000, 60));
 		Assert.Equal(1000 - 80, Player.HP);
 	}
 

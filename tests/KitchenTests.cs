@@ -296,11 +296,8 @@ public class KitchenRuleTests : Play
 		Assert.Equal(200, pig.Right_HP);
 		// A BB on the closed right eye goes unheard.
 		cEye_Right eye = pig.GetComponentInChildren<cEye_Right>();
-		Vector3 s = Camera.main.WorldToScreenPoint(eye.transform.position);
 		pig.Can_Be_Hurt = true;
-		Transform sight = Game.Object_Named("Crosshair").transform;
-		Vector3 p = SELTEZACameraScript.Camera.ScreenToWorldPoint(new Vector3(s.x, s.y, 0));
-		sight.position = new Vector3(p.x, p.y, sight.position.z);
+		Aim(eye.transform.position);
 		Run("touch Pump_Button", "touch Shoot_Button", "step 5");
 		Assert.Equal(200, pig.Right_HP);
 		eye.Open_Eye();

@@ -50,8 +50,12 @@ public abstract class Play : IDisposable
 
 	protected static bool Printed(string line) { return Game.Output.Contains(line); }
 
+	protected static T[] All<T>() where T : Component { return UnityEngine.Object.FindObjectsOfType<T>(); }
 	protected static T One<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectOfType<T>(); }
 	protected static T Get<T>(string name) where T : Component { return Game.Object_Named(name).GetComponent<T>(); }
+
+	/// <summary>Builds objects as a scene does: Awake waits until every inspector value is set.</summary>
+	protected static void Built(Action build) { PlayerLoop.Begin_Build(); build(); PlayerLoop.End_Build(); }
 
 	/// <summary>Runs frames until the condition holds; false when it never does within max frames.</summary>
 	protected static bool Step_Until(Func<bool> done, int max = 3000)

@@ -12,9 +12,6 @@ public class ToolTests : Play
 {
 	static GameObject[] Named(string name) { return UnityEngine.Object.FindObjectsOfType<GameObject>().Where(g => g.name == name).ToArray(); }
 
-	/// <summary>Builds objects as a scene does: Awake waits until the inspector values are set.</summary>
-	static void Built(Action build) { PlayerLoop.Begin_Build(); build(); PlayerLoop.End_Build(); }
-
 	[Fact]
 	public void Test_Scene_Lays_Out_Its_Grids_Spawns_On_The_Ground_And_Restarts()
 	{
