@@ -7,7 +7,7 @@ namespace MAG_Host
 {
 	public static class Scenes
 	{
-		/// <summary>The build order of the game's scenes; a scene with no builder yet loads empty.</summary>
+		/// <summary>The build order of the game's scenes; a scene with no builder loads empty.</summary>
 		public static void Register()
 		{
 			for (int i = 0; i < Kit.User_Layers.Length; i++) LayerMask.Layer_Names[Kit.UI_Layer + i] = Kit.User_Layers[i];
@@ -22,12 +22,11 @@ namespace MAG_Host
 			Add("First", First);
 			Add("Loading", Loading_Scene);
 			Add("credits", Credits);
-			// Each level has its builder in its own file: the class <Scene>_Scene with a static Build().
-			foreach (string level in new string[] { "Desk", "Kitchen", "Factory", "Space", "Test3D" })
-			{
-				Type builder = typeof(Scenes).Assembly.GetType("MAG_Host." + level + "_Scene");
-				Add(level, builder == null ? null : (Action)Delegate.CreateDelegate(typeof(Action), builder.GetMethod("Build")));
-			}
+			Add("Desk", Desk_Scene.Build);
+			Add("Kitchen", Kitchen_Scene.Build);
+			Add("Factory", Factory_Scene.Build);
+			Add("Space", Space_Scene.Build);
+			Add("Test3D", Test3D_Scene.Build);
 		}
 
 		static void Add(string name, Action builder) { PlayerLoop.Scenes.Add(new KeyValuePair<string, Action>(name, builder)); }
