@@ -14,13 +14,10 @@ namespace UnityEngine
 		public static void Click(string label) { s_Clicks.Add(label); }
 		/// <summary>The host: the n-th slider (from 0, counted in each OnGUI pass) takes this value in the next frame.</summary>
 		public static void Set_Slider(int index, float value) { s_Slider_Values[index] = value; }
-		/// <summary>The labels and slider values of the last OnGUI pass, for the host to print.</summary>
-		public static readonly List<string> Shown = new List<string>();
 
 		internal static void Begin_Frame()
 		{
 			s_iSlider_Index = 0;
-			Shown.Clear();
 		}
 		internal static void End_Frame()
 		{
@@ -33,17 +30,15 @@ namespace UnityEngine
 			float v;
 			int index = s_iSlider_Index++;
 			if (s_Slider_Values.TryGetValue(index, out v)) value = Mathf.Clamp(v, Mathf.Min(leftValue, rightValue), Mathf.Max(leftValue, rightValue));
-			Shown.Add("slider " + index + ": " + value);
 			return value;
 		}
-		public static void Label(Rect position, string text) { Shown.Add(text); }
+		public static void Label(Rect position, string text) { }
 	}
 
 	public static class GUILayout
 	{
 		public static bool Button(string text, params GUILayoutOption[] options)
 		{
-			GUI.Shown.Add("[" + text + "]");
 			return GUI.s_Clicks.Contains(text);
 		}
 		public static void BeginArea(Rect screenRect) { }

@@ -24,8 +24,6 @@ namespace UnityEngine
 	{
 		static readonly List<Touch> s_Touches = new List<Touch>();
 		static readonly HashSet<KeyCode> s_Keys_Down = new HashSet<KeyCode>();
-		static readonly HashSet<KeyCode> s_Keys_Held = new HashSet<KeyCode>();
-		static readonly HashSet<KeyCode> s_Keys_Up = new HashSet<KeyCode>();
 
 		public static Vector3 acceleration;
 
@@ -42,19 +40,18 @@ namespace UnityEngine
 			t.phase = phase;
 			s_Touches.Add(t);
 		}
-		public static void Press_Key(KeyCode key) { s_Keys_Down.Add(key); s_Keys_Held.Add(key); }
-		public static void Release_Key(KeyCode key) { if (s_Keys_Held.Remove(key)) s_Keys_Up.Add(key); }
+		public static void Press_Key(KeyCode key) { s_Keys_Down.Add(key); }
+		/// <summary>Nothing to do: the scripts only ask GetKeyDown, which the frame's end clears.</summary>
+		public static void Release_Key(KeyCode key) { }
 
 		internal static void End_Frame()
 		{
 			s_Touches.Clear();
 			s_Keys_Down.Clear();
-			s_Keys_Up.Clear();
 		}
 		internal static void Reset()
 		{
 			End_Frame();
-			s_Keys_Held.Clear();
 			acceleration = Vector3.zero;
 		}
 	}
