@@ -53,12 +53,7 @@ namespace UnityEngine
 
 		internal static void Wake_Hierarchy(GameObject go)
 		{
-			foreach (Component c in go.GetComponentsInChildren<Component>())
-			{
-				if (s_Registered.Add(c)) s_Components.Add(c);
-				if (s_Build_Depth > 0) s_Pending_Awake.Add(c);
-				else Try_Awake(c);
-			}
+			foreach (Component c in go.GetComponentsInChildren<Component>()) Component_Added(c);
 		}
 
 		/// <summary>Makes a template object: inactive, and Instantiate makes active copies of it.</summary>
