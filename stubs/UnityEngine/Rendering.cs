@@ -125,7 +125,7 @@ namespace UnityEngine
 		public float startSize = 1;
 		public float startSpeed = 5;
 		public float startLifetime = 5;
-		public float time { get { return m_fTime; } set { m_fTime = value; } }
+		public float time { get { return m_fTime; } }
 		bool m_bPlaying, m_bStarted;
 		float m_fTime;
 
