@@ -174,7 +174,6 @@ namespace MAG_Host
 		{
 			Input.Press_Key(key);
 			Frame();
-			Input.Release_Key(key);
 		}
 
 		public static void Send(string name, string method)

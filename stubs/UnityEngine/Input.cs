@@ -40,9 +40,8 @@ namespace UnityEngine
 			t.phase = phase;
 			s_Touches.Add(t);
 		}
+		/// <summary>The key is down for the next frame: the frame's end clears it.</summary>
 		public static void Press_Key(KeyCode key) { s_Keys_Down.Add(key); }
-		/// <summary>Nothing to do: the scripts only ask GetKeyDown, which the frame's end clears.</summary>
-		public static void Release_Key(KeyCode key) { }
 
 		internal static void End_Frame()
 		{
