@@ -144,7 +144,8 @@ namespace MAG_Host
 			fighter_b.Attack_Fly_Speed = 4;
 			fighter_b.Burst_Gap = 0.15f;
 
-			// Wave 1: a line of drones, then a formation of A fighters beside a line of B fighters.
+			// Wave 1: a line of drones, then a formation of A fighters beside a line of B fighters (each
+			// fighter drops a shield pick-up at even odds).
 			GameObject drones = Line("Drone_Line", null, drone, 4, 0.4f, new object[] {
 				new Vector3(-20, 2, 0), null, new Vector3(0, 0.5f, -20), null, new Vector3(20, 2, 0), "end" });
 			cLine_Enemy_Spawner drone_line = drones.GetComponent<cLine_Enemy_Spawner>();
@@ -170,7 +171,7 @@ namespace MAG_Host
 			Kit.Prefab(cuttle);
 
 			manager.Wave_Array = new cSpace_Manager.cWave_Data[] {
-				Wave(6, null, new int[] { 1, 1, 1 }, drones, group),
+				Wave(6, null, new int[] { 0, 1, 0 }, drones, group),
 				Wave(8, Meteorite_Spawner(enemy_laser), new int[] { 0, 0, 1 }),
 				Wave(4, null, new int[] { 1, 1, 0 }, cuttle) };
 		}
@@ -252,6 +253,7 @@ namespace MAG_Host
 			f.Laser_Prefab = laser;
 			f.Min_Attack_Time = 0.5f;
 			f.Max_Attack_Time = 1;
+			f.Buff_Chance = 50;
 			f.Freeze_Flag = Enemy_Freeze;
 			return go;
 		}

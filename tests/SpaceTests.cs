@@ -51,11 +51,14 @@ public class SpaceTests : Play
 		Assert.Equal("Space - Wave 1", Text("Wave_Text"));
 		Assert.Equal("06:00", Text("WaveTimer"));
 		List<string> waves = new List<string>(), spawners = new List<string>();
-		bool frozen_at_time_up = false;
+		bool frozen_at_time_up = false, absorbed = false;
+		int capacity = 0;
 		for (int i = 0; i < 400 && !End_Shown; i++)
 		{
 			cHitable target = All<cHitable>().FirstOrDefault(h => h.GetComponent<Collider>() && h.transform.position.z > 0);
 			Shoot(target ? target.gameObject : null);
+			// A fighter's shield pick-up, once shot, takes the enemies' fire.
+			if (cShield_Buff.Shield_Buff) { absorbed |= cShield_Buff.Shield_Buff.Capacity < capacity; capacity = cShield_Buff.Shield_Buff.Capacity; }
 			if (!waves.Contains(Text("Wave_Text"))) waves.Add(Text("Wave_Text"));
 			foreach (string s in new[] { "Drone_Line(Clone)", "Fighter_Group(Clone)", "Meteorite_Spawner(Clone)", "Cuttle_Line(Clone)" })
 				if (Find(s) != null && !spawners.Contains(s)) spawners.Add(s);
@@ -64,6 +67,7 @@ public class SpaceTests : Play
 		Assert.Equal(new[] { "Space - Wave 1", "Space - Wave 2", "Space - Wave 3" }, waves);
 		Assert.Equal(new[] { "Drone_Line(Clone)", "Fighter_Group(Clone)", "Meteorite_Spawner(Clone)", "Cuttle_Line(Clone)" }, spawners);
 		Assert.True(frozen_at_time_up);
+		Assert.True(absorbed);
 		Assert.True(End_Shown);
 		Assert.Equal("Level clear!", Text("Dead_Text"));
 	}
