@@ -201,7 +201,7 @@ namespace MAG_Host
 			for (int i = 0; i < countries.Length; i++)
 			{
 				// At longitude a the base faces the camera (-z) when the Earth has turned by -a.
-				float a = 20 + i * 60;
+				float a = 10 + i * 60;
 				GameObject go = Kit.Obj(countries[i] + "_Missile_Base", earth, Quaternion.AngleAxis(a, Vector3.up) * (Vector3.back * 4));
 				Kit.Audio(go).clip = Kit.Sound("missile_launch", 1);
 				cMissile_Base b = go.AddComponent<cMissile_Base>();
