@@ -12,10 +12,12 @@ namespace MAG_Host
 		{
 			for (int i = 0; i < Kit.User_Layers.Length; i++) LayerMask.Layer_Names[Kit.UI_Layer + i] = Kit.User_Layers[i];
 			// The project's layer collision matrix: BBs leave the camera and pass the dead (hit and
-			// scored once); pests pass through one another.
+			// scored once); pests pass through one another and the dead (a missile meets only BBs,
+			// the camera and the desk).
 			Physics.IgnoreLayerCollision(LayerMask.NameToLayer("Projectile"), LayerMask.NameToLayer("Camera"));
 			Physics.IgnoreLayerCollision(LayerMask.NameToLayer("Projectile"), LayerMask.NameToLayer("DeadOne"));
 			Physics.IgnoreLayerCollision(LayerMask.NameToLayer("Hitable"), LayerMask.NameToLayer("Hitable"));
+			Physics.IgnoreLayerCollision(LayerMask.NameToLayer("Hitable"), LayerMask.NameToLayer("DeadOne"));
 			GameObject.Message_Sent = (go, message) => Game.Print("message " + message + " -> " + go.name);
 			PlayerLoop.Scenes.Clear();
 			Add("Main", Main_Scene);

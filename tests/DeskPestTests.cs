@@ -130,8 +130,12 @@ public class DeskPestTests : Play
 		cICBM icbm = One<cICBM>();
 		Assert.Equal(usa.transform, icbm.transform.parent);
 		Assert.True(Step_Until(() => icbm.transform.parent == null, 400));
+		// A shot pick-up falling on its way (on DeadOne) is no projectile: the missile passes it.
+		GameObject bfd = (GameObject)UnityEngine.Object.Instantiate(Get<Buff_Spawner>("/BuffSpawner").Buff_0, icbm.transform.position, Quaternion.identity);
+		bfd.GetComponentInChildren<cBFD_Target>().GetHit(null);
 		Assert.True(Step_Until(() => icbm == null, 300));
 		Assert.True(Player.HP < 1000);
+		Assert.Empty(PlayerLoop.Exceptions);
 
 		Earth.RotateAngle = 0;
 		Assert.True(Step_Until(() => One<cICBM>() != null && One<cICBM>().transform.parent == null, 600));
