@@ -36,7 +36,7 @@ namespace MAG_Host
 			GameObject go = Kit.Obj("FlySpawner");
 			// From the left: cruise in, hover slowly while firing, leave to the right.
 			Curve("Curve_Left", go.transform, new Vector3(-8, 3, 8), new Vector3(-1, 1.5f, 3), new Vector3(1, 1, 3), new Vector3(8, 4, 8));
-			Curve("Curve_Right", go.transform, new Vector3(8, 0, 8), new Vector3(1, 0.5f, 3), new Vector3(-1, 1, 3), new Vector3(-8, 3, 8));
+			Curve("Curve_Right", go.transform, new Vector3(8, 0, 8), new Vector3(1, 1.5f, 3), new Vector3(-1, 1, 3), new Vector3(-8, 3, 8));
 			FlySpawner spawner = go.AddComponent<FlySpawner>();
 			spawner.Freeze_Flag = GM.System_Freeze_Flag | MAG_GM.Wave_Freeze_Flag;
 			spawner.Fly = Fly(Gas_Bomb());

@@ -54,15 +54,18 @@ public class DeskTests : Play
 		Assert.Equal(0, cHitable.Hostile_Num);
 		Assert.Equal(3, spawner.Max_Num);
 		// The later waves' ants, cats and missiles stay until shot: they are cleared at each time-up.
-		// A missile waiting on its base at wave 6's time-up goes with it.
-		bool waiting = false, destroyed = false;
+		// Gas bombs from either curve burst only on the camera; a missile waiting on its base at
+		// wave 6's time-up goes with it.
+		bool burst_away = false, waiting = false, destroyed = false;
 		Assert.True(Step_Until(() =>
 		{
+			burst_away |= UnityEngine.Object.FindObjectsOfType<ParticleSystem>().Any(p => p.name == "Boom" && p.transform.parent == null && p.transform.position.z > -8);
 			bool now = UnityEngine.Object.FindObjectsOfType<cICBM>().Any(m => m.transform.parent);
 			if (!spawner.IsFrozen || Text("WaveTimer") != "00:00") waiting = now;
 			else { destroyed |= waiting && !now; waiting = false; Clear_Hostiles(); }
 			return Shown("Dead_Text: Level clear!");
 		}, 20000));
+		Assert.False(burst_away);
 		Assert.True(destroyed);
 		Assert.Equal("Desk - Wave 6", Text("Wave_Text"));
 		Assert.Equal(0f, Time.timeScale);
