@@ -8,20 +8,16 @@ namespace MAG_Host
 {
 	public static class Desk_Pests
 	{
-		static int Layer(string name) { return LayerMask.NameToLayer(name); }
-
 		/// <summary>Spawners, the Earth and the missile bases stop for the system and the wave freeze.</summary>
 		static readonly int Level_Freeze = GM.System_Freeze_Flag | MAG_GM.Wave_Freeze_Flag;
 		/// <summary>Enemies stop for the system and the freeze buff.</summary>
 		static readonly int Enemy_Freeze = GM.System_Freeze_Flag | MAG_GM.Buff_Freeze_Flag;
 
-		static string[] C(params string[] words) { return words; }
-
 		/// <summary>A placeholder body: a rigidbody without gravity (kinematic if asked) on the Hitable layer.</summary>
 		static GameObject Body(string name, Transform parent, Vector3 local_pos, bool kinematic)
 		{
 			GameObject go = Kit.Obj(name, parent, local_pos);
-			go.layer = Layer("Hitable");
+			go.layer = Level_Kit.Layer("Hitable");
 			Rigidbody r = go.AddComponent<Rigidbody>();
 			r.useGravity = false;
 			r.isKinematic = kinematic;
@@ -35,37 +31,22 @@ namespace MAG_Host
 			return go;
 		}
 
-		/// <summary>A curve of straight spans through the points (handles on the points); each point may carry a comment.</summary>
-		static void Curve(string name, Transform parent, Vector3[] points, string[][] comments)
-		{
-			GameObject go = Kit.Obj(name, parent, Vector3.zero);
-			GameObject[] list = new GameObject[points.Length];
-			for (int i = 0; i < points.Length; i++)
-			{
-				list[i] = Kit.Obj("Point_" + i, go.transform, points[i]);
-				Kit.Obj("C1", list[i].transform, Vector3.zero);
-				Kit.Obj("C2", list[i].transform, Vector3.zero);
-				list[i].AddComponent<cBezier_Point>().Comment = comments[i];
-			}
-			go.AddComponent<cBezier_Curve_Maker>().Point = list;
-		}
-
 		// ---- ants --------------------------------------------------------------------------------
 
 		/// <summary>"/Ant_Spawner": the desk top, two curves across it (each ends with "end") and the ant group prefab.</summary>
 		public static void Ants()
 		{
 			GameObject desk = Kit.Obj("Desk_Top", null, new Vector3(0, -0.5f, 8));
-			desk.layer = Layer("Static_Obj");
+			desk.layer = Level_Kit.Layer("Static_Obj");
 			desk.AddComponent<BoxCollider>().size = new Vector3(30, 1, 16);
 
 			GameObject go = Kit.Obj("Ant_Spawner");
-			Curve("Ant_Curve_Left", go.transform,
+			Kitchen_Scene.Curve("Ant_Curve_Left", go.transform,
 				new Vector3[] { new Vector3(-9, 0, 9), new Vector3(-3, 0, 7), new Vector3(3, 0, 7), new Vector3(9, 0, 9) },
-				new string[][] { null, null, null, C("end") });
-			Curve("Ant_Curve_Right", go.transform,
+				new string[][] { null, null, null, Kitchen_Scene.C("end") });
+			Kitchen_Scene.Curve("Ant_Curve_Right", go.transform,
 				new Vector3[] { new Vector3(9, 0, 5), new Vector3(3, 0, 4), new Vector3(-3, 0, 4), new Vector3(-9, 0, 5) },
-				new string[][] { null, null, null, C("end") });
+				new string[][] { null, null, null, Kitchen_Scene.C("end") });
 			Ant_Spawner s = go.AddComponent<Ant_Spawner>();
 			s.Freeze_Flag = Level_Freeze;
 			s.Ant = Ant_Group();
@@ -89,8 +70,8 @@ namespace MAG_Host
 			a.Freeze_Flag = Enemy_Freeze;
 			a.MaxHP = 1;
 			a.DeathScore = 120;
-			a.Failed_Words_Tag = C("ant_failed_0", "ant_failed_1");
-			a.Last_Words_Tag = C("ant_last_0", "ant_last_1");
+			a.Failed_Words_Tag = Kitchen_Scene.C("ant_failed_0", "ant_failed_1");
+			a.Last_Words_Tag = Kitchen_Scene.C("ant_last_0", "ant_last_1");
 			a.DyingSound_Array = new AudioClip[] { Kit.Sound("ant_die", 0.5f) };
 
 			GameObject sugar = Body("Cube_Sugar", root.transform, new Vector3(1.2f, 0.8f, 0), true);
@@ -107,8 +88,8 @@ namespace MAG_Host
 			leader.MaxDownTime = 2;
 			leader.MinMoveTime = 2;
 			leader.MaxMoveTime = 3;
-			leader.Hit_Words_Tag = C("ant_hit_0", "ant_hit_1");
-			leader.Rridicule_Words_tag = C("ant_ridicule_0", "ant_ridicule_1");
+			leader.Hit_Words_Tag = Kitchen_Scene.C("ant_hit_0", "ant_hit_1");
+			leader.Rridicule_Words_tag = Kitchen_Scene.C("ant_ridicule_0", "ant_ridicule_1");
 			return go;
 		}
 
@@ -229,7 +210,7 @@ namespace MAG_Host
 			m.Accelerate = 4;
 			m.TurnSpeed = 3;
 			m.Exp = Explosion();
-			m.Failed_Words_Tag = C("missile_failed_0");
+			m.Failed_Words_Tag = Kitchen_Scene.C("missile_failed_0");
 			return go;
 		}
 
@@ -302,7 +283,7 @@ namespace MAG_Host
 		}
 
 		/// <summary>A buff icon on the UI layer with its "Timer" text.</summary>
-		static T Icon<T>(string name) where T : cBuff
+		internal static T Icon<T>(string name) where T : cBuff
 		{
 			GameObject go = Kit.Prefab(Kit.Obj(name));
 			go.layer = Kit.UI_Layer;
@@ -327,12 +308,7 @@ namespace MAG_Host
 		/// <summary>The BFD bullet: heavier than a BB, shouting on its first hit.</summary>
 		static GameObject BFD_Bullet()
 		{
-			GameObject go = Kit.Prefab(Kit.Obj("BFD_Bullet"));
-			go.layer = Layer("Projectile");
-			Rigidbody r = go.AddComponent<Rigidbody>();
-			r.useGravity = false;
-			r.mass = 3;
-			go.AddComponent<SphereCollider>().radius = 0.3f;
+			GameObject go = Level_Kit.Bullet("BFD_Bullet", 3, 0.3f);
 			Kit.Audio(go);
 			go.AddComponent<cBFD>().HitSound_Array = new AudioClip[] { Kit.Sound("bfd_shout", 1) };
 			return go;

@@ -58,15 +58,22 @@ namespace MAG_Host
 			return go;
 		}
 
-		/// <summary>The BB: a small ball on the Projectile layer, launched from the camera.</summary>
+		/// <summary>A bullet prefab: a ball on the Projectile layer, without gravity.</summary>
+		internal static GameObject Bullet(string name, float mass, float radius)
+		{
+			GameObject go = Kit.Prefab(Kit.Obj(name));
+			go.layer = Layer("Projectile");
+			Rigidbody body = go.AddComponent<Rigidbody>();
+			body.useGravity = false;
+			body.mass = mass;
+			go.AddComponent<SphereCollider>().radius = radius;
+			return go;
+		}
+
+		/// <summary>The BB: a small ball launched from the camera.</summary>
 		static GameObject BB()
 		{
-			GameObject bb = Kit.Prefab(Kit.Obj("BB"));
-			bb.layer = Layer("Projectile");
-			Rigidbody body = bb.AddComponent<Rigidbody>();
-			body.useGravity = false;
-			body.mass = 1;
-			bb.AddComponent<SphereCollider>().radius = 0.05f;
+			GameObject bb = Bullet("BB", 1, 0.05f);
 			bb.AddComponent<cBB_Ball>();
 			return bb;
 		}

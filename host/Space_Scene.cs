@@ -8,11 +8,10 @@ namespace MAG_Host
 {
 	public static class Space_Scene
 	{
-		static int Layer(string name) { return LayerMask.NameToLayer(name); }
-		static int Mask(string name) { return 1 << Layer(name); }
+		static int Mask(string name) { return 1 << Level_Kit.Layer(name); }
 
 		/// <summary>Enemies stop for the system, the freeze buff and the wave title.</summary>
-		const int Enemy_Freeze = 1 | 2 | 4;
+		static readonly int Enemy_Freeze = GM.System_Freeze_Flag | MAG_GM.Buff_Freeze_Flag | MAG_GM.Wave_Freeze_Flag;
 
 		public static void Build()
 		{
@@ -48,7 +47,7 @@ namespace MAG_Host
 		static GameObject Player_Laser()
 		{
 			GameObject go = Kit.Prefab(Kit.Obj("Player_Laser"));
-			go.layer = Layer("Projectile");
+			go.layer = Level_Kit.Layer("Projectile");
 			cPlayerLaser l = go.AddComponent<cPlayerLaser>();
 			l.Damage = 10;
 			l.Hit_Layer = Mask("Hitable");
@@ -84,11 +83,11 @@ namespace MAG_Host
 				pos.AddComponent<MeshRenderer>();
 				manager.ShowPos[i] = pos.transform;
 			}
-			manager.Slow_Buff_Prefab = Buff<Freeze_Buff>("Freeze_Buff").gameObject;
-			cShield_Buff shield = Buff<cShield_Buff>("Shield_Buff");
+			manager.Slow_Buff_Prefab = Desk_Pests.Icon<Freeze_Buff>("Freeze_Buff").gameObject;
+			cShield_Buff shield = Desk_Pests.Icon<cShield_Buff>("Shield_Buff");
 			shield.Max_Capacity = 999;
 			manager.Shield_Buff_Prefab = shield.gameObject;
-			cGatling_Buff gatling = Buff<cGatling_Buff>("Gatling_Buff");
+			cGatling_Buff gatling = Desk_Pests.Icon<cGatling_Buff>("Gatling_Buff");
 			gatling.Max_Capacity = 480;
 			manager.Gatling_Buff_Prefab = gatling.gameObject;
 
@@ -108,19 +107,11 @@ namespace MAG_Host
 			spawner.Buff_2 = clock.gameObject;
 		}
 
-		static T Buff<T>(string name) where T : cBuff
-		{
-			GameObject go = Kit.Prefab(Kit.Obj(name));
-			go.layer = Kit.UI_Layer;
-			Kit.Text("Timer", go.transform, new Vector3(0, -30, 0), null);
-			return go.AddComponent<T>();
-		}
-
 		/// <summary>A target the player's laser hits: on the Hitable layer, drifting on its rigidbody.</summary>
 		static T Pickup<T>(string name, string mesh) where T : cTarget_Timer
 		{
 			GameObject go = Kit.Prefab(Kit.Obj(name));
-			go.layer = Layer("Hitable");
+			go.layer = Level_Kit.Layer("Hitable");
 			go.AddComponent<SphereCollider>().radius = 1.5f;
 			go.AddComponent<Rigidbody>().useGravity = false;
 			Kit.Obj(mesh, go.transform, Vector3.zero).AddComponent<MeshRenderer>();
@@ -217,7 +208,7 @@ namespace MAG_Host
 		static GameObject Enemy(string name, float radius)
 		{
 			GameObject go = Kit.Prefab(Kit.Obj(name));
-			go.layer = Layer("Hitable");
+			go.layer = Level_Kit.Layer("Hitable");
 			go.AddComponent<SphereCollider>().radius = radius;
 			Kit.Obj("mesh", go.transform, Vector3.zero).AddComponent<MeshRenderer>();
 			GameObject flame = Kit.Obj("Flame", go.transform, new Vector3(0, 0, -radius));
@@ -307,7 +298,7 @@ namespace MAG_Host
 		static GameObject Meteorite_Spawner(GameObject enemy_laser)
 		{
 			GameObject meteor = Kit.Prefab(Kit.Obj("Meteorite"));
-			meteor.layer = Layer("Hitable");
+			meteor.layer = Level_Kit.Layer("Hitable");
 			meteor.AddComponent<SphereCollider>().radius = 1;
 			meteor.AddComponent<Rigidbody>().useGravity = false;
 			Kit.Obj("mesh", meteor.transform, Vector3.zero).AddComponent<MeshRenderer>();
@@ -315,10 +306,10 @@ namespace MAG_Host
 			m.Exp_Effect = Kit.Prefab(Kit.Obj("Meteorite_Explosion")).AddComponent<ParticleSystem>();
 			m.EffectPhysics = true;
 			// Meteors keep flying through the wave's end freeze: they end on the camera or by the laser.
-			m.Freeze_Flag = 1 | 2;
+			m.Freeze_Flag = GM.System_Freeze_Flag | MAG_GM.Buff_Freeze_Flag;
 
 			GameObject mine = Kit.Prefab(Kit.Obj("Laser_Mine"));
-			mine.layer = Layer("Hitable");
+			mine.layer = Level_Kit.Layer("Hitable");
 			mine.AddComponent<SphereCollider>().radius = 1;
 			mine.AddComponent<Rigidbody>().useGravity = false;
 			Kit.Obj("mesh", mine.transform, Vector3.zero).AddComponent<MeshRenderer>();

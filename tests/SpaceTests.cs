@@ -7,7 +7,6 @@ using Xunit;
 public class SpaceTests : Play
 {
 	static GameObject Find(string name) { return GameObject.Find(name); }
-	static T[] All<T>() where T : Component { return Object.FindObjectsOfType<T>(); }
 
 	/// <summary>The level from the given wave on (the manager's inspector index), with a fixed dice.</summary>
 	void Start_At(int wave)
@@ -18,17 +17,9 @@ public class SpaceTests : Play
 		Run("step 70");
 	}
 
-	/// <summary>Puts the sight on the object, as the player's drag would.</summary>
-	static void Aim(GameObject target)
-	{
-		Vector3 s = Camera.main.WorldToScreenPoint(target.transform.position);
-		Vector3 p = SELTEZACameraScript.Camera.ScreenToWorldPoint(new Vector3(s.x, s.y, 1000));
-		Find("Crosshair").transform.position = p;
-	}
-
 	void Shoot(GameObject target)
 	{
-		if (target != null) Aim(target);
+		if (target != null) Aim(target.transform.position);
 		Run("touch Pump_Button", "touch Shoot_Button", "step 8");
 	}
 
@@ -155,7 +146,7 @@ public class SpaceTests : Play
 		Run("step 10");
 		Assert.Equal(left, cGatling_Buff.Gatling_Buff.Capacity);
 
-		Aim(Pickup(1, new Vector3(0, 1, 20)));
+		Aim(Pickup(1, new Vector3(0, 1, 20)).transform.position);
 		Run("down Shoot_Button", "step 5", "up", "step 10");
 		Assert.Equal("333", Find("Shield_Buff(Clone)").GetComponentInChildren<cBMP_Text>().Text);
 		int hp = Player.HP;
@@ -169,7 +160,7 @@ public class SpaceTests : Play
 		Assert.True(shield.GetFloat("_RadialFactor") > 75);
 
 		Run("step 60");
-		Aim(Pickup(2, new Vector3(0, 1, 20)));
+		Aim(Pickup(2, new Vector3(0, 1, 20)).transform.position);
 		Run("down Shoot_Button", "step 5", "up", "step");
 		Assert.NotNull(Find("Freeze_Buff(Clone)"));
 		Assert.NotEmpty(All<cLine_AI>());
@@ -199,7 +190,7 @@ public class SpaceTests : Play
 		Assert.Equal(hp - 26 - 40, Player.HP); // no shield: all of it
 
 		// A hit of exactly what is left empties the shield without touching the HP.
-		Aim(Pickup(1, new Vector3(0, 1, 20)));
+		Aim(Pickup(1, new Vector3(0, 1, 20)).transform.position);
 		Run("down Shoot_Button", "step 5", "up", "step 10");
 		Player.PlayerGetHit(333, new Vector3(0, 1, 0));
 		Run("step");
