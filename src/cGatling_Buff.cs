@@ -40,8 +40,11 @@ public class cGatling_Buff : cBuff {
         Timer_Text.Text = Capacity.ToString();
 
         cGatling.Make_Gatling_Work();
-        Pump_Button.Pump_Button_Script.collider.enabled = false;
-        Pump_Button.Pump_Button_Script.renderer.enabled = false;
+        if (Pump_Button.Pump_Button_Script)
+        {
+            Pump_Button.Pump_Button_Script.collider.enabled = false;
+            Pump_Button.Pump_Button_Script.renderer.enabled = false;
+        }
     }
 
     public static void Fire()
@@ -59,8 +62,11 @@ public class cGatling_Buff : cBuff {
 
             cGatling.Stop_Gatling();
 
-            Pump_Button.Pump_Button_Script.collider.enabled = true;
-            Pump_Button.Pump_Button_Script.renderer.enabled = true;
+            if (Pump_Button.Pump_Button_Script)
+            {
+                Pump_Button.Pump_Button_Script.collider.enabled = true;
+                Pump_Button.Pump_Button_Script.renderer.enabled = true;
+            }
         }
     }
 }

@@ -220,6 +220,16 @@ public class SpaceTests : Play
 		Run("up", "step");
 		Shoot(null);
 		Assert.Contains(All<cPlayerLaser>(), l => l.Damage == 20);
+
+		// Instinct style has no pump button to hide or give back: taps fire the gatling out.
+		Write_Settings("<Style>Instinct</Style>");
+		Start_At(0);
+		Pickup(0, new Vector3(0, 1, 20));
+		Run("key LeftAlt", "touch Gatling_Pickup(Clone)", "step 30");
+		cGatling_Buff.Gatling_Buff.Capacity = 3;
+		for (int i = 0; i < 40; i++) Run("touch 640 360", "step");
+		Assert.Null(Find("Gatling_Buff(Clone)"));
+		Assert.Empty(PlayerLoop.Exceptions);
 	}
 
 	[Fact]
