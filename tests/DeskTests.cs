@@ -59,8 +59,8 @@ public class DeskTests : Play
 		bool burst_away = false, waiting = false, destroyed = false;
 		Assert.True(Step_Until(() =>
 		{
-			burst_away |= UnityEngine.Object.FindObjectsOfType<ParticleSystem>().Any(p => p.name == "Boom" && p.transform.parent == null && p.transform.position.z > -8);
-			bool now = UnityEngine.Object.FindObjectsOfType<cICBM>().Any(m => m.transform.parent);
+			burst_away |= All<ParticleSystem>().Any(p => p.name == "Boom" && p.transform.parent == null && p.transform.position.z > -8);
+			bool now = All<cICBM>().Any(m => m.transform.parent);
 			if (!spawner.IsFrozen || Text("WaveTimer") != "00:00") waiting = now;
 			else { destroyed |= waiting && !now; waiting = false; Clear_Hostiles(); }
 			return Shown("Dead_Text: Level clear!");

@@ -71,8 +71,8 @@ public abstract class Play : IDisposable
 	/// <summary>Removes every pest, as shooting them all would (a shot ant takes its group along).</summary>
 	protected static void Clear_Hostiles()
 	{
-		foreach (cHitable h in UnityEngine.Object.FindObjectsOfType<cHitable>()) UnityEngine.Object.Destroy(h.gameObject);
-		foreach (cCS_Ant a in UnityEngine.Object.FindObjectsOfType<cCS_Ant>()) UnityEngine.Object.Destroy(a.gameObject);
+		foreach (cHitable h in All<cHitable>()) UnityEngine.Object.Destroy(h.gameObject);
+		foreach (cCS_Ant a in All<cCS_Ant>()) UnityEngine.Object.Destroy(a.gameObject);
 	}
 
 	/// <summary>Puts the sight over the world point, as a drag would.</summary>
