@@ -41,7 +41,8 @@ public class cGatling_Target : cTarget_Timer {
 
     void OnTriggerEnter(Collider other)
     {
-        if (other.gameObject.layer != (int)Porjectile_Layer)
+        // Porjectile_Layer is a mask, so the projectile's layer is tested as its bit.
+        if (((1 << other.gameObject.layer) & (int)Porjectile_Layer) == 0)
             return;
         // Later projectiles are ignored once hit, so GetHit runs only once.
         if (m_bGetHit)
