@@ -122,7 +122,8 @@ public class cSpace_Manager : cBasic {
 		Spawn();
 		
 		// 本波經過的時間
-		if (m_fWave_Timer > 0) {
+		// It runs on at zero too, so a wave whose last line spawner outlives the time still ends.
+		if (m_fWave_Timer >= 0) {
 			m_fWave_Timer -= Time.deltaTime;
 			if (m_fWave_Timer < 0) {
 				m_fWave_Timer = 0;
