@@ -51,6 +51,18 @@ public class cCrosshair_Space : cCrosshair
 		}
 	}
 
+	protected override void Update()
+	{
+		base.Update();
+
+		// The pips are repainted whenever the AP has changed since the last frame.
+		if (m_iLastAP != m_iAP)
+		{
+			m_iLastAP = m_iAP;
+			Set_Num();
+		}
+	}
+
 	protected override void FixedUpdate()
 	{
 		base.FixedUpdate();
