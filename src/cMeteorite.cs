@@ -50,7 +50,8 @@ public class cMeteorite : cHitable {
 
     void Explosde()
     {
-        Instantiate(Exp_Effect, transform.position, Quaternion.identity);
+        if (Exp_Effect)
+            Instantiate(Exp_Effect, transform.position, Quaternion.identity);
         Destroy(gameObject);
     }
 
