@@ -45,7 +45,7 @@ public class cLine_Enemy_Spawner : cBasic
 		base.Awake();
 		// Registers with a parent group so the group removes itself when its last spawner is
 		// destroyed.
-		if(transform.parent)
+		if(transform.parent && transform.parent.GetComponent<cLine_Spawner_Sum>())
 		{
 			transform.parent.GetComponent<cLine_Spawner_Sum>().Spawner_Awake();
 		}
