@@ -65,6 +65,8 @@ public class cSpace_Clock : cTarget_Timer
 		m_bGetHit = true;
 		m_Text.Text = "STOP";
 		m_Text.TextColor = Color.red;
+		// A hit during the blink can come while the renderers are off, so they are switched back on.
+		DalnetraTool.Enable_All_Render( gameObject );
 
 		// Boost Text
 		if ( m_Boost_Text != null )
