@@ -69,6 +69,11 @@ public class SpaceTests : Play
 		Start_At(0);
 		Run("touch Pump_Button", "touch Shoot_Button");
 		Assert.Equal(20, Find("Player_Laser(Clone)").GetComponent<cPlayerLaser>().Damage);
+		// The sight's pips show the AP left: eight of nine lit, the last dimmed.
+		Run("step");
+		Assert.Equal(Color.green, Find("AP0").renderer.material.color);
+		Assert.Equal(Color.red, Find("AP7").renderer.material.color);
+		Assert.Equal(Color.red / 2, Find("AP8").renderer.material.color);
 		for (int i = 0; i < 60 && Find("Drone_Line(Clone)") != null; i++)
 		{
 			cRetroA drone = All<cRetroA>().FirstOrDefault();
@@ -129,6 +134,18 @@ public class SpaceTests : Play
 		Assert.True(Player.HP < hp);
 		Assert.True(fired);
 		Assert.True(said);
+
+		// A meteor without an explosion effect still ends on the camera.
+		Start_At(1);
+		One<cMeteorite_Spawner>().Meteorite_Prefab_Array[0].GetComponent<cMeteorite>().Exp_Effect = null;
+		hp = Player.HP;
+		for (int i = 0; i < 240; i++)
+		{
+			Run("step");
+			Assert.DoesNotContain(All<cMeteorite>(), m => m.transform.position.z < -11);
+		}
+		Assert.True(Player.HP < hp);
+		Assert.Empty(PlayerLoop.Exceptions);
 	}
 
 	[Fact]
@@ -168,6 +185,19 @@ public class SpaceTests : Play
 	}
 
 	// ---- rules the jobs rest on ----------------------------------------------------------------
+
+	[Fact]
+	public void A_Projectile_Entering_The_Gatling_Pick_Up_Gives_The_Gatling()
+	{
+		Start_At(0);
+		GameObject pickup = Pickup(0, new Vector3(0, 1, 20));
+		GameObject ball = new GameObject("Ball");
+		ball.layer = LayerMask.NameToLayer("Projectile");
+		ball.AddComponent<SphereCollider>().isTrigger = true;
+		ball.transform.position = pickup.transform.position;
+		Run("step 10");
+		Assert.True(Find("Gatling").GetComponent<cGatling>().IsWroking);
+	}
 
 	[Fact]
 	public void Damage_Beyond_The_Shield_Reaches_The_HP_And_An_Emptied_Shield_Ends()
@@ -259,6 +289,27 @@ public class SpaceTests : Play
 		Assert.Null(Find("Meteorite_Spawner(Clone)"));
 		Assert.True(cHitable.Hostile_Num > 0, "n=" + cHitable.Hostile_Num);
 		Assert.All(All<cHitable>().Where(h => h.GetComponent<Collider>()), h => Assert.True(h.IsFrozen));
+		for (int i = 0; i < 200 && cHitable.Hostile_Num > 0; i++)
+			Shoot(All<cHitable>().FirstOrDefault(h => h.GetComponent<Collider>()).gameObject);
+		Run("step");
+		Assert.Equal("Space - Wave 3", Text("Wave_Text"));
+	}
+
+	[Fact]
+	public void A_Line_Spawner_Outliving_The_Time_Still_Ends_Its_Wave()
+	{
+		UnityEngine.Random.seed = 7;
+		Start("Space");
+		cSpace_Manager manager = Find("Space_Manager").GetComponent<cSpace_Manager>();
+		manager.Wave_Index = 1;
+		manager.Wave_Array[1].Time = 1;
+		manager.Wave_Array[1].Spawner_Prefab_Array = new[] { manager.Wave_Array[0].Spawner_Prefab_Array[0] }; // the drone line
+		Run("step 70");
+		Assert.True(Step_Until(() => Text("WaveTimer") == "00:00"));
+		Assert.NotNull(Find("Drone_Line(Clone)"));
+		Assert.True(Step_Until(() => Find("Drone_Line(Clone)") == null));
+		Run("step");
+		Assert.Null(Find("Meteorite_Spawner(Clone)"));
 		for (int i = 0; i < 200 && cHitable.Hostile_Num > 0; i++)
 			Shoot(All<cHitable>().FirstOrDefault(h => h.GetComponent<Collider>()).gameObject);
 		Run("step");
