@@ -17,8 +17,7 @@ public class cMenu : MonoBehaviour
 
 	public void Enter_Menu()
 	{
-		Currnt_Page = Main_Page;
-		Currnt_Page.Enter_Page();
+		Main_Page.Enter_Page();
 	}
 
 	public void Leave_Menu()

@@ -77,10 +77,10 @@ public class cMenu_Page : MonoBehaviour
 			{
 				m_Current_Select = m_Current_Select.Up_Select;
 			}
-			else
+			else if(Tail_Select != null)
 			{
-				// Moving up past the first entry wraps to the tail.
-				m_Current_Select = Tail_Select; // 可能是零
+				// Moving up past the first entry wraps to the tail; with no tail the entry stays.
+				m_Current_Select = Tail_Select;
 			}
 				
 			if(m_Current_Select)

@@ -15,7 +15,7 @@ public class ComponentTests : Play
 		cMenu_Page main = null, sub = null;
 		cMenu_Select[] s = new cMenu_Select[3];
 		cMenu_Select back = null;
-		int acts = 0, reverses = 0;
+		int acts = 0, reverses = 0, main_leaves = 0;
 		Built(() =>
 		{
 			menu = new GameObject("Menu").AddComponent<cMenu>();
@@ -50,11 +50,22 @@ public class ComponentTests : Play
 		Assert.Equal(1, acts);
 		Assert.Equal(10000, main.transform.localPosition.x);
 		Assert.Equal(Color.red, colour(back));
+		menu.Go_Up(); // the sub page's one entry has no tail to wrap to, so it stays selected
+		Assert.Equal(Color.red, colour(back));
 		Assert.True(menu.Go_Left());
 		Assert.Equal(1, reverses);
 		Assert.Same(main, cMenu.Currnt_Page);
 		Assert.Equal(0, main.transform.localPosition.x);
 		Assert.False(menu.Go_Left());
+
+		// Entering the menu again from the sub page leaves the sub page, not the main one.
+		main.Leave_Act = () => main_leaves++;
+		menu.Go_Right();
+		menu.Enter_Menu();
+		Assert.Equal(10000, sub.transform.localPosition.x);
+		Assert.Equal(0, main.transform.localPosition.x);
+		Assert.Equal(1, main_leaves);
+		Assert.Same(main, cMenu.Currnt_Page);
 
 		UnityEngine.Object.Destroy(s[1].gameObject);
 		Run("step");
