@@ -33,6 +33,10 @@ public class cCloth_Obj : cBasic {
     protected override void FixedUpdate()
     {
         base.FixedUpdate();
+        if (m_bIsPaused)
+        {
+            return;
+        }
         if (m_iFrame_Count > 0)
         {
             --m_iFrame_Count;

@@ -266,8 +266,10 @@ public class ComponentTests : Play
 		cFly fly = fly_go.AddComponent<cFly>();
 		cPathTeapot pot = null;
 		Cloth cloth = null;
+		Pauser pauser = null;
 		Built(() =>
 		{
+			pauser = new GameObject("Pauser").AddComponent<Pauser>();
 			pot = new GameObject("Teapot").AddComponent<cPathTeapot>();
 			pot.Fly_Script = fly;
 			cloth = new GameObject("Flag").AddComponent<Cloth>();
@@ -287,9 +289,25 @@ public class ComponentTests : Play
 		Run("step");
 		Assert.True(cloth.enabled);
 
+		// A pause from a fixed step keeps the cloth off past the steps still run in it.
+		pauser.Pause_Now = true;
+		Run("step");
+		Assert.True(GM.GamePushed);
+		Assert.False(cloth.enabled);
+		GM.PauseGame(false);
+		Run("step");
+		Assert.True(cloth.enabled);
+
 		Run("step 5390");
 		Assert.True(pot != null);
 		Run("step 20");
 		Assert.True(pot == null); // gone after its 180 s
+	}
+
+	/// <summary>Pauses the game from its fixed step when asked, as a timed event would.</summary>
+	class Pauser : MonoBehaviour
+	{
+		public bool Pause_Now;
+		void FixedUpdate() { if (Pause_Now) { Pause_Now = false; GM.PauseGame(true); } }
 	}
 }
