@@ -99,13 +99,13 @@ public class cBasic : MonoBehaviour
         }
         Freeze_Event += Freeze;
 
-        // Speeds are keyed by clip name here but by state name when freezing; both keys must match
-        // or unfreezing fails the dictionary lookup.
+        // Speeds are keyed by state name, here as when freezing and unfreezing, so a state whose
+        // name differs from its clip's is found again.
         if (EffectAnimation && animation)
         {
             foreach (AnimationState state in animation)
             {
-                m_OrigionAnimationSpeed_Dic.Add(state.clip.name, state.speed);
+                m_OrigionAnimationSpeed_Dic.Add(state.name, state.speed);
             }
         }
 
@@ -381,7 +381,7 @@ public class cBasic : MonoBehaviour
         {
             foreach (AnimationState state in animation)
             {
-                state.speed = m_OrigionAnimationSpeed_Dic[state.clip.name];
+                state.speed = m_OrigionAnimationSpeed_Dic[state.name];
             }
             m_bAnimation_On_Off = true;
         }

@@ -304,6 +304,27 @@ public class ComponentTests : Play
 		Assert.True(pot == null); // gone after its 180 s
 	}
 
+	[Fact]
+	public void Unfreezing_Restores_Animation_States_Named_Apart_From_Their_Clips()
+	{
+		cBasic basic = null;
+		Animation anim = null;
+		Built(() =>
+		{
+			GameObject go = new GameObject("Walker");
+			anim = go.AddComponent<Animation>();
+			anim.AddClip(Kit.Clip("walk_clip", 1), "Walk");
+			basic = go.AddComponent<cBasic>();
+			basic.EffectAnimation = true;
+		});
+		anim["Walk"].speed = 2;
+		cBasic.FreezeSomething(1, true);
+		Assert.Equal(0, anim["Walk"].speed);
+		cBasic.FreezeSomething(1, false);
+		Assert.False(basic.IsFrozen);
+		Assert.Equal(2, anim["Walk"].speed);
+	}
+
 	/// <summary>Pauses the game from its fixed step when asked, as a timed event would.</summary>
 	class Pauser : MonoBehaviour
 	{
