@@ -325,6 +325,18 @@ public class ComponentTests : Play
 		Assert.Equal(2, anim["Walk"].speed);
 	}
 
+	[Fact]
+	public void Button_Pressed_Through_The_World_Camera_Is_Released_Through_It()
+	{
+		Built(() =>
+		{
+			Kit.Button_Manager(Kit.UI_Camera(), Kit.Main_Camera(new Vector3(0, 0, -10)));
+			Kit.Button("World_Button", null, new Vector3(3, 2, 0), Vector3.one, Kit.Obj("Target"), "Pressed").gameObject.layer = LayerMask.NameToLayer("Hitable");
+		});
+		Run("step", "touch World_Button");
+		Assert.True(Printed("message Pressed -> Target"));
+	}
+
 	/// <summary>Pauses the game from its fixed step when asked, as a timed event would.</summary>
 	class Pauser : MonoBehaviour
 	{
