@@ -169,7 +169,10 @@ public class BuffManager : cBasic
 		// once, including replaced ones that are not yet dropped.
 		for ( int i=0; i<Buff_List.Count; i++ )
 		{
-			Buff_List[i].GetComponent<cBuff>().SetPos( ShowPos[i].position );
+			// A buff destroyed in the same frame as one just dropped is still listed until Update
+			// reaches it.
+			if ( Buff_List[i] != null )
+				Buff_List[i].GetComponent<cBuff>().SetPos( ShowPos[i].position );
 		}
 	} // ArrangePos() 結束
 } // BuffManager 結束

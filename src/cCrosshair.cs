@@ -163,9 +163,9 @@ public class cCrosshair : cBasic
 
 		m_Dir = (m_TargetPos - Camera.main.transform.position).normalized;
 
-		// Random.Range with ints excludes the maximum, so each component is -1 or 0 and the
-		// rotation is unnormalized.
-		Quaternion byunyuk = new Quaternion(Random.Range(-1, 1), Random.Range(-1, 1), Random.Range(-1, 1), Random.Range(-1, 1));
+		// Random.Range with floats gives each component from -1 to 1, so the rotation is
+		// unnormalized but not all zero.
+		Quaternion byunyuk = new Quaternion(Random.Range(-1f, 1f), Random.Range(-1f, 1f), Random.Range(-1f, 1f), Random.Range(-1f, 1f));
 
 		cProjectile byunh = ((GameObject)Instantiate
 							(Current_Bullet, Camera.main.transform.position, byunyuk)).GetComponent<cProjectile>();
@@ -291,7 +291,7 @@ public class cCrosshair : cBasic
 			m_Dir = (m_TargetPos - Camera.main.transform.position).normalized;
 
 			Quaternion byunyuk = new Quaternion
-					(Random.Range(-1, 1), Random.Range(-1, 1), Random.Range(-1, 1), Random.Range(-1, 1));
+					(Random.Range(-1f, 1f), Random.Range(-1f, 1f), Random.Range(-1f, 1f), Random.Range(-1f, 1f));
 
 			GameObject alvino_obj = (GameObject)Instantiate
 							(SP_Prefab, Camera.main.transform.position, byunyuk);

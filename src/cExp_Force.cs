@@ -14,7 +14,8 @@ public class cExp_Force : MonoBehaviour {
 		
 		for( int i = 0 ; i<cs.Length ; i++ )
 		{
-			cs[ i ].rigidbody.AddExplosionForce( Force, transform.position, Radius, 3.0F );	
+			if( cs[ i ].rigidbody )
+				cs[ i ].rigidbody.AddExplosionForce( Force, transform.position, Radius, 3.0F );	
 		}	
 	}
 	

@@ -14,8 +14,10 @@ public class cFloatHealthBar : MonoBehaviour {
 	}
     void OnDestroy()
     {
-        // Frees the per-instance material copy that renderer.material hands out in play mode.
-        Destroy( renderer.material );
+        // Frees the per-instance material copy that renderer.material hands out in play mode; the
+        // editor edits the shared material, so there is no copy to free.
+        if( Application.isPlaying )
+            Destroy( renderer.material );
     }
     // Use this for initialization
     void Start()

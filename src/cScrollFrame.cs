@@ -152,7 +152,7 @@ public class cScrollFrame : cBaseButton {
 
 		// A child still selected from an earlier press is released first.
 		if( m_Select_Button!=null)
-			m_Select_Button.ButtonUp (m_Assigned_Pos, camera, m_LayerMask);
+			m_Select_Button.ButtonUp (m_Assigned_Pos, m_Camera, m_LayerMask);
 		
 	
 		if( m_Button_List==null) return;
