@@ -242,9 +242,9 @@ public class cCock : cHitable {
 	{
 		base.Update ();
 
-		// Adds a box collider whenever none exists, including after HandleDamage or Fly_Away
-		// destroyed it, so a collider reappears on the next frame.
-		if (collider == null) {
+		// Adds a box collider whenever none exists, except after HandleDamage or Fly_Away destroyed
+		// it: both leave the rooster on the DeadOne layer.
+		if (collider == null && gameObject.layer != LayerMask.NameToLayer ("DeadOne")) {
 			gameObject.AddComponent<BoxCollider> ();
 			var box = gameObject.GetComponent<BoxCollider> ();
 

@@ -102,6 +102,9 @@ public class KitchenTests : Play
 		Shoot_At(cock.transform.TransformPoint(new Vector3(0, 0.5f, 0)));
 		Assert.True(cock.HP <= 0);
 		Assert.Equal(30, cScore.Score);
+		// The body's collider stays gone, so nothing stops its fall.
+		Run("step 2");
+		Assert.True(cock.collider == null);
 	}
 
 	[Fact]
