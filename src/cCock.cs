@@ -932,8 +932,8 @@ public class cCock : cHitable {
 		#region Update Head
 
 		/// <summary>
-		/// Restores the ground pose from the last curve frame; leaves in one Update step
-		/// afterwards.
+		/// Restores the ground pose from the last curve frame and ends the flight; leaves in one
+		/// Update step afterwards.
 		/// </summary>
 		protected override void UpdateHead ()
 		{
@@ -941,6 +941,8 @@ public class cCock : cHitable {
 				return;
 			}
 
+			m_Cock_Script.m_bIsFlying = false;
+			m_Cock_Script.audio.Stop ();
 			m_Cock_Script.m_Mesh_Trans.animation.Play ("wait");
 
 			m_Cock_Script.transform.rotation =

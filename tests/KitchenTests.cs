@@ -128,6 +128,11 @@ public class KitchenTests : Play
 		drawer.Cock_Chance = 0;
 		Assert.Equal((int)cCock.cCock_AI.PhaseEnum.Fly_Phase, cock.AI_MainPhase.Current_Sub_Phase_Key);
 		Assert.True(Step_Until(() => cock.AI_MainPhase.Current_Sub_Phase_Key == (int)cCock.cCock_AI.PhaseEnum.Move_Phase, 200));
+		// Landed, it falls silent and a shot beside it makes it run.
+		Run("step 10");
+		Assert.False(cock.audio.isPlaying);
+		Shoot_At(cock.transform.position + new Vector3(0, 0, -1.5f));
+		Assert.Equal((int)cCock.cCock_AI.PhaseEnum.Run_Phase, cock.AI_MainPhase.Current_Sub_Phase_Key);
 
 		// A zombie shot as it lands drops dead with its score and never strikes.
 		Assert.True(Step_Until(() => One<cZhou>() != null && One<cZhou>().AI_MainPhase.Current_Sub_Phase_Key == 3, 400));
