@@ -315,12 +315,12 @@ public class cFaneru:cHitable
             m_Faneru_Script.rigidbody.angularVelocity=Vector3.zero;
             m_Faneru_Script.rigidbody.velocity=Vector3.zero;
 
-            // Draws until the pick differs from the last target; with a single entry in Nav_Trans
-            // after the first pick, this loop never ends.
+            // Draws until the pick differs from the last target; a single entry in Nav_Trans is
+            // taken again.
             while(true)
             {
                 Transform next_nav=DalnetraTool.PickOne<Transform>(m_Faneru_Script.Nav_Trans);
-                if(next_nav!=m_Target_Nav)
+                if(next_nav!=m_Target_Nav||m_Faneru_Script.Nav_Trans.Length==1)
                 {
                     m_Target_Nav=next_nav;
                     // The goal is jittered within 2.5 around the chosen waypoint.

@@ -292,6 +292,27 @@ public class KitchenRuleTests : Play
 	}
 
 	[Fact]
+	public void Drone_With_One_Nav_Point_Flies_Back_To_It_After_Each_Volley()
+	{
+		Start("Kitchen");
+		GameObject root = DalnetraTool.GetChildTransform(GameObject.Find("Pig_Spawner").GetComponent<cPig_Spwaner>().Pig_Head, "root").gameObject;
+		GameObject go = (GameObject)UnityEngine.Object.Instantiate(root.GetComponent<cPig_Root>().Faneru, new Vector3(0, 3, 5), Quaternion.identity);
+		cFaneru drone = go.GetComponent<cFaneru>();
+		drone.Nav_Trans = new Transform[] { GameObject.Find("Faneru_Nav2").transform };
+		// Wait, Nav, Attack, Nav, Attack: the second flight must not hang the frame.
+		var seen = new System.Collections.Generic.List<int>();
+		var run = System.Threading.Tasks.Task.Run(() => Step_Until(() =>
+		{
+			int k = drone.AI_MainPhase.Current_Sub_Phase_Key;
+			if (seen.Count == 0 || seen[seen.Count - 1] != k) seen.Add(k);
+			return seen.Count >= 5;
+		}, 600));
+		Assert.True(run.Wait(60000));
+		Assert.True(run.Result);
+		Assert.Equal(new[] { 1, 2, 3, 2, 3 }, seen.ToArray());
+	}
+
+	[Fact]
 	public void Closed_Eye_And_Sleeping_Pig_Take_No_Hurt_And_The_Title_Freezes_The_Level()
 	{
 		Start("Kitchen");
