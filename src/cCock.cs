@@ -252,8 +252,7 @@ public class cCock : cHitable {
 			box.center = new Vector3 (0f, 0.5f, 0f);
 		}
 
-		// Paused, frozen or dead roosters stop thinking; FixedUpdate below ignores pause, so
-		// physics-driven phases keep stepping while paused.
+		// Paused, frozen or dead roosters stop thinking, here and in FixedUpdate below.
 		if (m_bIsPaused || m_bIsFrozen || HP <= 0f) {
 			return;
 		}
@@ -264,7 +263,7 @@ public class cCock : cHitable {
 	{
 		base.FixedUpdate ();
 
-		if (m_bIsFrozen || HP <= 0f) {
+		if (m_bIsPaused || m_bIsFrozen || HP <= 0f) {
 			return;
 		}
 

@@ -101,9 +101,8 @@ public class cFaneru:cHitable
     protected override void FixedUpdate()
     {
         base.FixedUpdate();
-        // Unlike Update, FixedUpdate keeps running while paused, so movement and aiming stop only
-        // when frozen.
-        if(m_bIsFrozen){return;}
+        // As in Update, movement and aiming stop while paused or frozen.
+        if(m_bIsPaused||m_bIsFrozen){return;}
         m_AI_MainPhase.FixUpdate(Time.fixedDeltaTime);
     }
 
