@@ -301,7 +301,8 @@ public class cCock : cHitable {
 			if (para.Length >= 2) {
 				// Convert.ToSingle throws on text that is not a number, so curve data must hold
 				// valid values.
-				var speed_value = System.Convert.ToSingle ((string)para [1]);
+				var speed_value = System.Convert.ToSingle (
+					(string)para [1], System.Globalization.CultureInfo.InvariantCulture);
 
 				if (speed_value >= 0f) {
 					Normal_Fly_Speed = speed_value;
