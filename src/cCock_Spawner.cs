@@ -128,7 +128,7 @@ public class cCock_Spawner : cBasic {
 		while(true) {
 			index = Random.Range (0, m_Cock_Array.Length);
 
-			if (m_Cock_Array[index] == null) {
+			if (m_Cock_Array.Length > 0 && m_Cock_Array[index] == null) {
 				break;
 			}
 
