@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 using System.Xml;
 using System.IO;
 
@@ -161,7 +162,7 @@ public class Desk_manager : cBasic
 		// Every wave needs text_tag and time children with text; a missing one throws here.
 		m_Wave_Text.Set_Text_Tag(node_wave.SelectSingleNode("text_tag").FirstChild.Value);
 		
-		m_fWave_Timer = Convert.ToSingle(node_wave.SelectSingleNode("time").FirstChild.Value);
+		m_fWave_Timer = Convert.ToSingle(node_wave.SelectSingleNode("time").FirstChild.Value, CultureInfo.InvariantCulture);
 		Update_Timer();
 		
 		//Fly Spawner
@@ -171,11 +172,11 @@ public class Desk_manager : cBasic
 			m_FlySpawner_Script.OnOff = Convert.ToBoolean(node_spawner.GetAttribute("onoff"));
 			m_FlySpawner_Script.Max_Num = Convert.ToInt32(node_spawner.GetAttribute("max_num"));
 			
-			m_FlySpawner_Script.Min_Spawn_Time = Convert.ToSingle(node_spawner.GetAttribute("min_spawner"));
-			m_FlySpawner_Script.Max_Spawn_Time = Convert.ToSingle(node_spawner.GetAttribute("max_spawner"));
+			m_FlySpawner_Script.Min_Spawn_Time = Convert.ToSingle(node_spawner.GetAttribute("min_spawner"), CultureInfo.InvariantCulture);
+			m_FlySpawner_Script.Max_Spawn_Time = Convert.ToSingle(node_spawner.GetAttribute("max_spawner"), CultureInfo.InvariantCulture);
 			
-			m_FlySpawner_Script.Min_Attack_Time = Convert.ToSingle(node_spawner.GetAttribute("min_attack"));
-			m_FlySpawner_Script.Max_Attack_Time = Convert.ToSingle(node_spawner.GetAttribute("max_attack"));
+			m_FlySpawner_Script.Min_Attack_Time = Convert.ToSingle(node_spawner.GetAttribute("min_attack"), CultureInfo.InvariantCulture);
+			m_FlySpawner_Script.Max_Attack_Time = Convert.ToSingle(node_spawner.GetAttribute("max_attack"), CultureInfo.InvariantCulture);
 			
 			// Re-rolls the fly timer so new timing applies at once instead of after the old
 			// countdown.
@@ -189,8 +190,8 @@ public class Desk_manager : cBasic
 			m_Buff_Spawner_Script.OnOff = Convert.ToBoolean(node_spawner.GetAttribute("onoff"));
 			m_Buff_Spawner_Script.Max_Buff = Convert.ToInt32(node_spawner.GetAttribute("max_num"));
 			
-			m_Buff_Spawner_Script.Min_Spawn_Time = Convert.ToSingle(node_spawner.GetAttribute("min_spawner"));
-			m_Buff_Spawner_Script.Max_Spawn_Time = Convert.ToSingle(node_spawner.GetAttribute("max_spawner"));
+			m_Buff_Spawner_Script.Min_Spawn_Time = Convert.ToSingle(node_spawner.GetAttribute("min_spawner"), CultureInfo.InvariantCulture);
+			m_Buff_Spawner_Script.Max_Spawn_Time = Convert.ToSingle(node_spawner.GetAttribute("max_spawner"), CultureInfo.InvariantCulture);
 			
 			int Heart = Convert.ToInt32(node_spawner.GetAttribute("Heart"));
 			int CO2 = Convert.ToInt32(node_spawner.GetAttribute("CO2"));
@@ -209,13 +210,13 @@ public class Desk_manager : cBasic
 			m_Ant_Spawner_Script.OnOff = Convert.ToBoolean(node_spawner.GetAttribute("onoff"));
 			m_Ant_Spawner_Script.Max_Ant = Convert.ToInt32(node_spawner.GetAttribute("max_num"));
 			
-			m_Ant_Spawner_Script.Min_Spawn_Time = Convert.ToSingle(node_spawner.GetAttribute("min_spawner"));
-			m_Ant_Spawner_Script.Max_Spawn_Time = Convert.ToSingle(node_spawner.GetAttribute("max_spawner"));
+			m_Ant_Spawner_Script.Min_Spawn_Time = Convert.ToSingle(node_spawner.GetAttribute("min_spawner"), CultureInfo.InvariantCulture);
+			m_Ant_Spawner_Script.Max_Spawn_Time = Convert.ToSingle(node_spawner.GetAttribute("max_spawner"), CultureInfo.InvariantCulture);
 			
-			m_Ant_Spawner_Script.Min_Move_Time = Convert.ToSingle(node_spawner.GetAttribute("min_move"));
-			m_Ant_Spawner_Script.Max_Move_Time = Convert.ToSingle(node_spawner.GetAttribute("max_move"));
+			m_Ant_Spawner_Script.Min_Move_Time = Convert.ToSingle(node_spawner.GetAttribute("min_move"), CultureInfo.InvariantCulture);
+			m_Ant_Spawner_Script.Max_Move_Time = Convert.ToSingle(node_spawner.GetAttribute("max_move"), CultureInfo.InvariantCulture);
 			
-			m_Ant_Spawner_Script.Move_Speed = Convert.ToSingle(node_spawner.GetAttribute("move_speed"));
+			m_Ant_Spawner_Script.Move_Speed = Convert.ToSingle(node_spawner.GetAttribute("move_speed"), CultureInfo.InvariantCulture);
 		}
 		
 		//Cat Spawner
@@ -225,8 +226,8 @@ public class Desk_manager : cBasic
 			m_Cat_Spawner_Script.OnOff = Convert.ToBoolean(node_spawner.GetAttribute("onoff"));
 			m_Cat_Spawner_Script.Max_Cat = Convert.ToInt32(node_spawner.GetAttribute("max_num"));
 			
-			m_Cat_Spawner_Script.Min_Spawn_Time = Convert.ToSingle(node_spawner.GetAttribute("min_spawner"));
-			m_Cat_Spawner_Script.Max_Spawn_Time = Convert.ToSingle(node_spawner.GetAttribute("max_spawner"));
+			m_Cat_Spawner_Script.Min_Spawn_Time = Convert.ToSingle(node_spawner.GetAttribute("min_spawner"), CultureInfo.InvariantCulture);
+			m_Cat_Spawner_Script.Max_Spawn_Time = Convert.ToSingle(node_spawner.GetAttribute("max_spawner"), CultureInfo.InvariantCulture);
 		}
 		
 		//Satellite Spawner

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Xml;
 using UnityEngine;
@@ -205,8 +206,8 @@ public class cCash_Register : cBasic
 		
 		// The same revenue text feeds both the float goal and the decimal display value; a missing
 		// revenue node throws here.
-		m_fRevenue_Goal									= Convert.ToSingle( tWave.SelectSingleNode( "revenue" ).FirstChild.Value );
-		m_Factory_Wave.Revenue							= Convert.ToDecimal( tWave.SelectSingleNode( "revenue" ).FirstChild.Value );
+		m_fRevenue_Goal									= Convert.ToSingle( tWave.SelectSingleNode( "revenue" ).FirstChild.Value, CultureInfo.InvariantCulture );
+		m_Factory_Wave.Revenue							= Convert.ToDecimal( tWave.SelectSingleNode( "revenue" ).FirstChild.Value, CultureInfo.InvariantCulture );
 
 		#region Fly Setting
 		
@@ -216,10 +217,10 @@ public class cCash_Register : cBasic
 		{
 			m_FlySpawner_Script.OnOff						= Convert.ToBoolean( tChild.GetAttribute( "onoff" ) );
 			m_FlySpawner_Script.Max_Num						= Convert.ToInt32( tChild.GetAttribute( "max_num" ) );
-			m_FlySpawner_Script.Min_Spawn_Time				= Convert.ToSingle( tChild.GetAttribute( "min_spawner" ) );
-			m_FlySpawner_Script.Max_Spawn_Time				= Convert.ToSingle( tChild.GetAttribute( "max_spawner" ) );
-			m_FlySpawner_Script.Min_Attack_Time				= Convert.ToSingle( tChild.GetAttribute( "min_attack" ) );
-			m_FlySpawner_Script.Max_Attack_Time				= Convert.ToSingle( tChild.GetAttribute( "max_attack" ) );
+			m_FlySpawner_Script.Min_Spawn_Time				= Convert.ToSingle( tChild.GetAttribute( "min_spawner" ), CultureInfo.InvariantCulture );
+			m_FlySpawner_Script.Max_Spawn_Time				= Convert.ToSingle( tChild.GetAttribute( "max_spawner" ), CultureInfo.InvariantCulture );
+			m_FlySpawner_Script.Min_Attack_Time				= Convert.ToSingle( tChild.GetAttribute( "min_attack" ), CultureInfo.InvariantCulture );
+			m_FlySpawner_Script.Max_Attack_Time				= Convert.ToSingle( tChild.GetAttribute( "max_attack" ), CultureInfo.InvariantCulture );
 			
 			m_FlySpawner_Script.Random_Timer();
 		}
@@ -232,7 +233,7 @@ public class cCash_Register : cBasic
 		if( tChild != null )
 		{
 			m_Hook_Spawner_Script.OnOff						= Convert.ToBoolean( tChild.GetAttribute( "onoff" ) );
-			m_Hook_Spawner_Script.Speed						= Convert.ToSingle( tChild.GetAttribute( "speed" ) );
+			m_Hook_Spawner_Script.Speed						= Convert.ToSingle( tChild.GetAttribute( "speed" ), CultureInfo.InvariantCulture );
 			
 			//		飛魚	大雞雞		大豬		大老鼠			大便
 			int tFly		= Convert.ToInt32( tChild.GetAttribute( "fly" ) );
@@ -254,8 +255,8 @@ public class cCash_Register : cBasic
 		{
 			m_Buff_Spawner_Script.OnOff						= Convert.ToBoolean( tChild.GetAttribute( "onoff" ) );
 			m_Buff_Spawner_Script.Max_Buff					= Convert.ToInt32( tChild.GetAttribute( "max_num" ) );
-			m_Buff_Spawner_Script.Min_Spawn_Time			= Convert.ToSingle( tChild.GetAttribute( "min_spawner" ) );
-			m_Buff_Spawner_Script.Max_Spawn_Time			= Convert.ToSingle( tChild.GetAttribute( "max_spawner" ) );
+			m_Buff_Spawner_Script.Min_Spawn_Time			= Convert.ToSingle( tChild.GetAttribute( "min_spawner" ), CultureInfo.InvariantCulture );
+			m_Buff_Spawner_Script.Max_Spawn_Time			= Convert.ToSingle( tChild.GetAttribute( "max_spawner" ), CultureInfo.InvariantCulture );
 			
 			//		除味液		CO2			時間			生機
 			int tBFD		= Convert.ToInt32( tChild.GetAttribute( "BFD" ) );
@@ -275,8 +276,8 @@ public class cCash_Register : cBasic
 		{
 			m_Cat_Spawner_Script.OnOff							= Convert.ToBoolean( tChild.GetAttribute( "onoff" ) );
 			m_Cat_Spawner_Script.Max_Cat							= Convert.ToInt32( tChild.GetAttribute( "max_num" ) );
-			m_Cat_Spawner_Script.Min_Spawn_Time					= Convert.ToSingle( tChild.GetAttribute( "min_spawner" ) );
-			m_Cat_Spawner_Script.Max_Spawn_Time					= Convert.ToSingle( tChild.GetAttribute( "max_spawner" ) );
+			m_Cat_Spawner_Script.Min_Spawn_Time					= Convert.ToSingle( tChild.GetAttribute( "min_spawner" ), CultureInfo.InvariantCulture );
+			m_Cat_Spawner_Script.Max_Spawn_Time					= Convert.ToSingle( tChild.GetAttribute( "max_spawner" ), CultureInfo.InvariantCulture );
 			
 			m_Cat_Spawner_Script.Random_Timer();
 		}
@@ -290,8 +291,8 @@ public class cCash_Register : cBasic
 		{
 			m_Cock_Spawner_Script.OnOff							= Convert.ToBoolean( tChild.GetAttribute( "onoff" ) );
 			m_Cock_Spawner_Script.Max_Cock						= Convert.ToInt32( tChild.GetAttribute( "max_num" ) );
-			m_Cock_Spawner_Script.Min_Spawn_Time				= Convert.ToSingle( tChild.GetAttribute( "min_spawner" ) );
-			m_Cock_Spawner_Script.Max_Spawn_Time				= Convert.ToSingle( tChild.GetAttribute( "max_spawner" ) );
+			m_Cock_Spawner_Script.Min_Spawn_Time				= Convert.ToSingle( tChild.GetAttribute( "min_spawner" ), CultureInfo.InvariantCulture );
+			m_Cock_Spawner_Script.Max_Spawn_Time				= Convert.ToSingle( tChild.GetAttribute( "max_spawner" ), CultureInfo.InvariantCulture );
 			
 			m_Cock_Spawner_Script.Random_Timer();						
 		}
@@ -304,8 +305,8 @@ public class cCash_Register : cBasic
 		if( tChild != null )
 		{
 			m_Zhou_Spawner.OnOff					= Convert.ToBoolean( tChild.GetAttribute( "onoff" ) );
-			m_Zhou_Spawner.Min_Spawn_Time			= Convert.ToSingle( tChild.GetAttribute( "min_spawner" ) );
-			m_Zhou_Spawner.Max_Spawn_Time			= Convert.ToSingle( tChild.GetAttribute( "max_spawner" ) );
+			m_Zhou_Spawner.Min_Spawn_Time			= Convert.ToSingle( tChild.GetAttribute( "min_spawner" ), CultureInfo.InvariantCulture );
+			m_Zhou_Spawner.Max_Spawn_Time			= Convert.ToSingle( tChild.GetAttribute( "max_spawner" ), CultureInfo.InvariantCulture );
 			
 			m_Zhou_Spawner.Random_Timer();			
 		}

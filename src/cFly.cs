@@ -68,7 +68,7 @@ public class cFly : cHitable
         {
             // The starting speed is the second Comment entry of the first waypoint times Speed;
             // the first waypoint must carry that entry.
-            m_fFinal_Speed=System.Convert.ToSingle(Curve.Data_Array[0].Comment[1])*Speed;
+            m_fFinal_Speed=System.Convert.ToSingle(Curve.Data_Array[0].Comment[1],System.Globalization.CultureInfo.InvariantCulture)*Speed;
             transform.position=m_Ideal_Pos=Curve.Data_Array[0].Pos;
         }
     }
@@ -159,7 +159,7 @@ public class cFly : cHitable
 
         if(para.Length>=2)
         {
-            m_fFinal_Speed=System.Convert.ToSingle(para[1])*Speed;
+            m_fFinal_Speed=System.Convert.ToSingle(para[1],System.Globalization.CultureInfo.InvariantCulture)*Speed;
         }
 	}
 

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using MAG_Host;
 using UnityEngine;
@@ -253,5 +254,24 @@ public class DeskTests : Play
 		Assert.True(fly.HP <= 0);
 		Assert.Equal("100", Text("Text"));
 		Assert.True(Shown("Jump_Score(Clone): +100"));
+	}
+
+	[Fact]
+	public void A_Comma_Decimal_Culture_Reads_The_Wave_Sheet_And_The_Curve_Speeds_As_Written()
+	{
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		Start_Desk();
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		try
+		{
+			Game.Object_Named("Desk_manager").GetComponent<Desk_manager>().Wave_Index = 2;
+			cFly fly = Hovering_Fly();
+			FlySpawner spawner = Game.Object_Named("FlySpawner").GetComponent<FlySpawner>();
+			Assert.Equal(new[] { 0.5f, 1.5f, 0.5f, 1.5f }, new[] { spawner.Min_Spawn_Time, spawner.Max_Spawn_Time, spawner.Min_Attack_Time, spawner.Max_Attack_Time });
+			// At its firing point a fly slows to 0.2 of its speed and stays there for seconds.
+			Run("step 45");
+			Assert.True(fly.InAttackPos);
+		}
+		finally { CultureInfo.CurrentCulture = culture; }
 	}
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using MAG_Host;
 using UnityEngine;
@@ -152,6 +153,25 @@ public class FactoryTests : Play
 	}
 
 	// ---- rules the jobs rest on ----------------------------------------------------------------
+
+	[Fact]
+	public void A_Comma_Decimal_Culture_Reads_Fractional_Revenues_And_Speeds_As_Written()
+	{
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		try
+		{
+			cCash_Register register = Game.Object_Named("Cash_Register").GetComponent<cCash_Register>();
+			register.Factory_Doc = new TextAsset("Factory", "<factory><wave><revenue>12.5</revenue>"
+				+ "<hook onoff=\"true\" speed=\"2.5\" fly=\"0\" cock=\"0\" pig=\"0\" rat=\"1\" stool=\"0\"/></wave>"
+				+ "<wave><revenue>-1</revenue></wave></factory>");
+			Run("step 160");
+			Assert.Equal(2.5f, Game.Object_Named("Hook_Spawner").GetComponent<cHook_Spawner>().Speed);
+			cCash_Register.Cash += 12.5m;
+			Assert.Equal(2, register.Wave_Index);
+		}
+		finally { CultureInfo.CurrentCulture = culture; }
+	}
 
 	[Fact]
 	public void Endless_Wave_Never_Advances_And_Hook_Weights_Come_From_The_Wave()
