@@ -76,8 +76,9 @@ public class cFly : cHitable
     protected override void Update ()
 	{	
         base.Update ();
-        // A fly without a collider gets a box of 32 by 32 by 10 so it can still be hit.
-        if(collider==null)
+        // A living fly without a collider gets a box of 32 by 32 by 10 so it can still be hit; a
+        // dead one keeps falling without one.
+        if(collider==null&&HP>0f)
         {
             gameObject.AddComponent<BoxCollider>();
             BoxCollider bc=gameObject.GetComponent<BoxCollider>();

@@ -252,6 +252,7 @@ public class DeskTests : Play
 		Aim_And_Shoot(fly.transform.position);
 		Run("step 10");
 		Assert.True(fly.HP <= 0);
+		Assert.Null(fly.collider);
 		Assert.Equal("100", Text("Text"));
 		Assert.True(Shown("Jump_Score(Clone): +100"));
 	}
