@@ -45,6 +45,7 @@ public class DeskPestTests : Play
 		Start_Desk(4, 3);
 		Assert.Contains("Ant_Spawner", On);
 		Ant_Spawner spawner = Get<Ant_Spawner>("/Ant_Spawner");
+		Assert.Equal(new[] { 2f, 4f }, new[] { spawner.Min_Move_Time, spawner.Max_Move_Time });
 		spawner.OnOff = true;
 		spawner.Max_Ant = 1;
 		Assert.True(Step_Until(() => One<cCS_Ant>() != null));
