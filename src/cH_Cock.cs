@@ -71,7 +71,7 @@ public class cH_Cock : cHitable
 	protected override void Update ()
 	{
 		base.Update();	
-		if( m_bIsFrozen || m_bIsPaused) return;
+		if( m_bIsFrozen || m_bIsPaused || HP <= 0.0f ) return;
 		
 		// Update only counts down idle time and starts each phase; FixedUpdate runs the phase and
 		// ends it.

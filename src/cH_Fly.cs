@@ -62,7 +62,7 @@ public class cH_Fly : cHitable
 		}
 		
 		
-		if( m_bIsFrozen || m_bIsPaused ) return;
+		if( m_bIsFrozen || m_bIsPaused || HP <= 0.0f ) return;
 		
 		if( !m_bStruggling )
 		{
