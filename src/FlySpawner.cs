@@ -13,7 +13,7 @@ public class FlySpawner : cBasic
     public int Max_Num=5;
 
     /// <summary>
-    /// Values at or below zero mean the prefab's own attack times are kept.
+    /// Values at or below zero mean the prefab's own attack times and speed are kept.
     /// </summary>
     public float Min_Attack_Time=-1;
     public float Max_Attack_Time=-1;
@@ -70,6 +70,11 @@ public class FlySpawner : cBasic
         if(Max_Attack_Time>0f)
         {
             fly_script.Max_Attack_Time=Max_Attack_Time;
+        }
+
+        if(Min_Speed>0f&&Max_Speed>0f)
+        {
+            fly_script.Speed=Random.Range(Min_Speed,Max_Speed);
         }
     }
 

@@ -57,7 +57,7 @@ public class Satellite_Spawner : cBasic
 		
 		m_Satellite = (GameObject)GameObject.Instantiate(Satellite, this.transform.position, quat);
 		// Moves the satellite 7 units along its right axis, away from this spawner.
-		m_Satellite.transform.Translate(m_Satellite.transform.right * 7.0f);
+		m_Satellite.transform.Translate(m_Satellite.transform.right * 7.0f, Space.World);
 		m_Satellite.GetComponent<cSatellite>().Earth = transform;
 	}
 }

@@ -179,7 +179,7 @@ public class cCash_Register : cBasic
 	
 	/// <summary>
 	/// Applies the settings of the wave at Wave_Index and then advances the index. When no wave is
-	/// left it shows the end dialog and leaves the index as it is.
+	/// left it shows the end dialog, clears the goal and leaves the index as it is.
 	/// </summary>
 	private void Load_xml_and_Set()
 	{
@@ -198,6 +198,7 @@ public class cCash_Register : cBasic
 		// Running out of wave nodes is the game-over condition.
 		if( tFactory.SelectNodes( "wave" ).Count <= Wave_Index )
 		{
+			m_fRevenue_Goal								= 0;
 			End_Dialog_Script.Show( false );
 			return;
 		}

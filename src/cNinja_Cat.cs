@@ -134,12 +134,11 @@ public class cNinja_Cat : cHitable {
 		if (Dart) {
 			Vector3 Des_Pos = DalnetraTool.Get_Random_Pos(Camera.main.transform.position, 0.2f);
 			Vector3 Direction = (Des_Pos - m_Pipe_trans.position).normalized;
-			// Int overload of Random.Range returns only -1 or 0, giving a small set of
-			// unnormalised rotations for the dart's spin.
-			Quaternion Rotation = new Quaternion(UnityEngine.Random.Range(-1, 1), 
-				UnityEngine.Random.Range(-1, 1), 
-				UnityEngine.Random.Range(-1, 1), 
-				UnityEngine.Random.Range(-1, 1));
+			// Float parts from -1 to 1 give the dart a random rotation for its spin.
+			Quaternion Rotation = new Quaternion(UnityEngine.Random.Range(-1f, 1f), 
+				UnityEngine.Random.Range(-1f, 1f), 
+				UnityEngine.Random.Range(-1f, 1f), 
+				UnityEngine.Random.Range(-1f, 1f));
 		
 			GameObject temp = (GameObject)Instantiate(Dart, m_Pipe_trans.position, Rotation);
 
