@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 using System.Xml;
 using System.IO;
 
@@ -159,7 +160,7 @@ public class Kitchen_manager : cBasic
 		XmlElement node_wave = (XmlElement)node_root.SelectNodes("wave")[Wave_Index];
 		m_Wave_Text.Set_Text_Tag(node_wave.SelectSingleNode("text_tag").FirstChild.Value);
 		
-		m_fWave_Timer = Convert.ToSingle(node_wave.SelectSingleNode("time").FirstChild.Value);
+		m_fWave_Timer = Convert.ToSingle(node_wave.SelectSingleNode("time").FirstChild.Value, CultureInfo.InvariantCulture);
 		Update_Timer();
 		
 		//Fly Spawner
@@ -169,11 +170,11 @@ public class Kitchen_manager : cBasic
 			m_FlySpawner_Script.OnOff = Convert.ToBoolean(node_spawner.GetAttribute("onoff"));
 			m_FlySpawner_Script.Max_Num = Convert.ToInt32(node_spawner.GetAttribute("max_num"));
 			
-			m_FlySpawner_Script.Min_Spawn_Time = Convert.ToSingle(node_spawner.GetAttribute("min_spawner"));
-			m_FlySpawner_Script.Max_Spawn_Time = Convert.ToSingle(node_spawner.GetAttribute("max_spawner"));
+			m_FlySpawner_Script.Min_Spawn_Time = Convert.ToSingle(node_spawner.GetAttribute("min_spawner"), CultureInfo.InvariantCulture);
+			m_FlySpawner_Script.Max_Spawn_Time = Convert.ToSingle(node_spawner.GetAttribute("max_spawner"), CultureInfo.InvariantCulture);
 			
-			m_FlySpawner_Script.Min_Attack_Time = Convert.ToSingle(node_spawner.GetAttribute("min_attack"));
-			m_FlySpawner_Script.Max_Attack_Time = Convert.ToSingle(node_spawner.GetAttribute("max_attack"));
+			m_FlySpawner_Script.Min_Attack_Time = Convert.ToSingle(node_spawner.GetAttribute("min_attack"), CultureInfo.InvariantCulture);
+			m_FlySpawner_Script.Max_Attack_Time = Convert.ToSingle(node_spawner.GetAttribute("max_attack"), CultureInfo.InvariantCulture);
 			
 			// Re-roll so the new attack range takes effect now.
 			m_FlySpawner_Script.Random_Timer();
@@ -186,8 +187,8 @@ public class Kitchen_manager : cBasic
 			m_Cock_Spawner_Script.OnOff = Convert.ToBoolean(node_spawner.GetAttribute("onoff"));
 			m_Cock_Spawner_Script.Max_Cock = Convert.ToInt32(node_spawner.GetAttribute("max_num"));
 			
-			m_Cock_Spawner_Script.Min_Spawn_Time = Convert.ToSingle(node_spawner.GetAttribute("min_spawner"));
-			m_Cock_Spawner_Script.Max_Spawn_Time = Convert.ToSingle(node_spawner.GetAttribute("max_spawner"));
+			m_Cock_Spawner_Script.Min_Spawn_Time = Convert.ToSingle(node_spawner.GetAttribute("min_spawner"), CultureInfo.InvariantCulture);
+			m_Cock_Spawner_Script.Max_Spawn_Time = Convert.ToSingle(node_spawner.GetAttribute("max_spawner"), CultureInfo.InvariantCulture);
 			m_Cock_Spawner_Script.Random_Timer();
 
 		}
@@ -207,8 +208,8 @@ public class Kitchen_manager : cBasic
 			m_Buff_Spawner_Script.OnOff = Convert.ToBoolean(node_spawner.GetAttribute("onoff"));
 			m_Buff_Spawner_Script.Max_Buff = Convert.ToInt32(node_spawner.GetAttribute("max_num"));
 
-			m_Buff_Spawner_Script.Min_Spawn_Time = Convert.ToSingle(node_spawner.GetAttribute("min_spawner"));
-			m_Buff_Spawner_Script.Max_Spawn_Time = Convert.ToSingle(node_spawner.GetAttribute("max_spawner"));
+			m_Buff_Spawner_Script.Min_Spawn_Time = Convert.ToSingle(node_spawner.GetAttribute("min_spawner"), CultureInfo.InvariantCulture);
+			m_Buff_Spawner_Script.Max_Spawn_Time = Convert.ToSingle(node_spawner.GetAttribute("max_spawner"), CultureInfo.InvariantCulture);
 
 			int Heart = Convert.ToInt32(node_spawner.GetAttribute("Heart"));
 			int CO2 = Convert.ToInt32(node_spawner.GetAttribute("CO2"));
@@ -225,8 +226,8 @@ public class Kitchen_manager : cBasic
 			m_Drawer_Script.OnOff = Convert.ToBoolean(node_spawner.GetAttribute("onoff"));
 			
 			
-			m_Drawer_Script.Min_Attack_Time = Convert.ToSingle(node_spawner.GetAttribute("min_attack"));
-			m_Drawer_Script.Max_Attack_Time = Convert.ToSingle(node_spawner.GetAttribute("max_attack"));
+			m_Drawer_Script.Min_Attack_Time = Convert.ToSingle(node_spawner.GetAttribute("min_attack"), CultureInfo.InvariantCulture);
+			m_Drawer_Script.Max_Attack_Time = Convert.ToSingle(node_spawner.GetAttribute("max_attack"), CultureInfo.InvariantCulture);
 			
 			// Re-roll so the new drawer attack range takes effect now.
 			m_Drawer_Script.Random_Timer();
@@ -243,8 +244,8 @@ public class Kitchen_manager : cBasic
 		{
 			m_Volcano_Script.OnOff = Convert.ToBoolean(node_spawner.GetAttribute("onoff"));
 			
-			m_Volcano_Script.Min_Erupt_Cycle = Convert.ToSingle(node_spawner.GetAttribute("min_cycle"));
-			m_Volcano_Script.Max_Erupt_Cycle = Convert.ToSingle(node_spawner.GetAttribute("max_cycle"));
+			m_Volcano_Script.Min_Erupt_Cycle = Convert.ToSingle(node_spawner.GetAttribute("min_cycle"), CultureInfo.InvariantCulture);
+			m_Volcano_Script.Max_Erupt_Cycle = Convert.ToSingle(node_spawner.GetAttribute("max_cycle"), CultureInfo.InvariantCulture);
 			
 			m_Volcano_Script.Min_Erupt_Times = Convert.ToInt32(node_spawner.GetAttribute("min_times"));
 			m_Volcano_Script.Max_Erupt_Times = Convert.ToInt32(node_spawner.GetAttribute("max_times"));

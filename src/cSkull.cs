@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using System.Xml;
 public class cSkull : cBasic
@@ -560,7 +561,7 @@ public class cSkull : cBasic
 
         if (ml_ele.HasAttribute("lift_time") == true)
         {
-            m_TrashWords.DestroyTime(Convert.ToSingle(ml_ele.GetAttribute("lift_time")));
+            m_TrashWords.DestroyTime(Convert.ToSingle(ml_ele.GetAttribute("lift_time"), CultureInfo.InvariantCulture));
         }
         if (ml_ele.HasAttribute("text_color") == true)
         {
@@ -575,7 +576,7 @@ public class cSkull : cBasic
         if (ml_ele.HasAttribute("max_length") == true)
         {
             _bmp.Max_Length =
-                Convert.ToSingle(ml_ele.GetAttribute("max_length"));
+                Convert.ToSingle(ml_ele.GetAttribute("max_length"), CultureInfo.InvariantCulture);
         }
     }
 

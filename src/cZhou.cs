@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 
 /// <summary>
@@ -147,7 +148,7 @@ public class cZhou : cHitable
 
 		if( (string)para[ 0 ] == "angle" && para[ 1 ] != null )
 		{
-			Angle = Convert.ToSingle( para[ 1 ] );
+			Angle = Convert.ToSingle( para[ 1 ], CultureInfo.InvariantCulture );
 		}
 	}
 
