@@ -79,7 +79,7 @@ public class cRat : cHitable
     {
         base.FixedUpdate();
 
-        if (m_bIsFrozen || HP <= 0)
+        if (m_bIsPaused || m_bIsFrozen || HP <= 0)
             return;
 
         m_AI_MainPhase.FixUpdate(Time.fixedDeltaTime);
