@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Xml;
 using System.Collections.Generic;
 using System.IO;
+using System.Globalization;
 
 /// <summary>
 /// Parsed sprite-sheet data: one unit per child element of the root, indexed both by position and
@@ -82,10 +83,10 @@ public class cADV_PI {
 			if(element_Puzzle.HasAttribute("UV")){
 				
 				string[] uv_s = element_Puzzle.GetAttribute("UV").Split(new char[]{','});
-				PuzzleUnit[i].UV.x = System.Convert.ToSingle(uv_s[0]);
-				PuzzleUnit[i].UV.y = System.Convert.ToSingle(uv_s[1]);
-				PuzzleUnit[i].UV.z = System.Convert.ToSingle(uv_s[2]);
-				PuzzleUnit[i].UV.w = System.Convert.ToSingle(uv_s[3]);
+				PuzzleUnit[i].UV.x = System.Convert.ToSingle(uv_s[0], CultureInfo.InvariantCulture);
+				PuzzleUnit[i].UV.y = System.Convert.ToSingle(uv_s[1], CultureInfo.InvariantCulture);
+				PuzzleUnit[i].UV.z = System.Convert.ToSingle(uv_s[2], CultureInfo.InvariantCulture);
+				PuzzleUnit[i].UV.w = System.Convert.ToSingle(uv_s[3], CultureInfo.InvariantCulture);
 				
 			}
 			

@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic; 
 using System.Xml;
 using System.IO;
+using System.Globalization;
 
 // 1個控制點的資料
 public class cPointDataListData
@@ -83,7 +84,7 @@ public class cCueToStartCurvesWithTimeData
     public  int      Count;                       // 控制點的數目
     public  int      LOD;                         // LOD數, 判斷效能的問題，盡量維持給的數字，但是效果可能就不好
     public  int      Loop;                        // 0: 不做局部循環；1:作局部循環
-    public  cPointDataListData[] PointDataList;   // 是個 cPointDataListData的 array
+    public  cPointDataListData[] PointDataList = new cPointDataListData[0];   // 是個 cPointDataListData的 array
     
     cPointDataListData m_CurrentPointData ;
     cPointDataListData m_NextPointData ;
@@ -137,8 +138,8 @@ public class cCueToStartCurvesWithTimeData
         {
             // Looping subtracts the last point's time until currentTime falls inside the span;
             // e.g. StartTime 1, last Time 2, currentTime 6.5 ends at 2.5. A last Time of zero
-            // never ends this loop.
-            for (; currentTime > PointDataList[Count - 1].Time + StartTime; currentTime -= PointDataList[Count - 1].Time)
+            // leaves currentTime as it is, so the last point stays shown.
+            for (; PointDataList[Count - 1].Time > 0 && currentTime > PointDataList[Count - 1].Time + StartTime; currentTime -= PointDataList[Count - 1].Time)
             { /* do nothing */ }
         }
 
@@ -312,8 +313,10 @@ public class cSELTEZAData
         for(int i = 0; i < this.CTSCWT_Array.Length; i++)
         {
             clone.CTSCWT_Array[i] = this.CTSCWT_Array[i].Clone();
-            // Dictionary Add throws if two paths share a name.
-            clone.CTSCWT_Dic.Add( clone.CTSCWT_Array[i].Name, clone.CTSCWT_Array[i] );
+            // Dictionary Add throws if two paths share a name; a slot no path element filled has
+            // no name and, as in the parsed data, is not in the dictionary.
+            if( clone.CTSCWT_Array[i].Name != null )
+                clone.CTSCWT_Dic.Add( clone.CTSCWT_Array[i].Name, clone.CTSCWT_Array[i] );
         }
         return clone;
     }
@@ -410,10 +413,10 @@ public class cPI
             {
                 string[] uvxy = el2.GetAttribute( "UV" ).Split( ',' );
                 
-                PuzzleUnit[i].UV.x = Convert.ToSingle( uvxy[0] ) ;
-                PuzzleUnit[i].UV.y = Convert.ToSingle( uvxy[1] ) ;
-                PuzzleUnit[i].UV.z = Convert.ToSingle( uvxy[2] ) ;
-                PuzzleUnit[i].UV.w = Convert.ToSingle( uvxy[3] ) ;
+                PuzzleUnit[i].UV.x = Convert.ToSingle( uvxy[0], CultureInfo.InvariantCulture ) ;
+                PuzzleUnit[i].UV.y = Convert.ToSingle( uvxy[1], CultureInfo.InvariantCulture ) ;
+                PuzzleUnit[i].UV.z = Convert.ToSingle( uvxy[2], CultureInfo.InvariantCulture ) ;
+                PuzzleUnit[i].UV.w = Convert.ToSingle( uvxy[3], CultureInfo.InvariantCulture ) ;
             }
             if( el2.HasAttribute( "OffsetPos" ) )
             {
@@ -558,7 +561,7 @@ public class SELTEZAList
                 SELTEZAData[i].PlayCount = Convert.ToInt32( el2.GetAttribute( "PlayCount" ) );
 
             if( el2.HasAttribute( "TotalPlayTime" ) )
-                SELTEZAData[i].TotalPlaytime = Convert.ToSingle( el2.GetAttribute( "TotalPlayTime" ) );
+                SELTEZAData[i].TotalPlaytime = Convert.ToSingle( el2.GetAttribute( "TotalPlayTime" ), CultureInfo.InvariantCulture );
 
             SELTEZAData[i].CTSCWT_Array =  cSELTEZAData.InitCueToStartCurvesWithTimeArray( Convert.ToUInt32( 
                                                                                        SELTEZAData[i].PathCount) );
@@ -591,7 +594,7 @@ public class SELTEZAList
                     SELTEZAData[i].CTSCWT_Array[z].DestBlendingData = Convert.ToInt32 (el4.GetAttribute("DestBlendingData")) ;
  
                 if( el4.HasAttribute( "StartTime" ) )
-                    SELTEZAData[i].CTSCWT_Array[z].StartTime = Convert.ToSingle (el4.GetAttribute("StartTime")) ;
+                    SELTEZAData[i].CTSCWT_Array[z].StartTime = Convert.ToSingle (el4.GetAttribute("StartTime"), CultureInfo.InvariantCulture) ;
 
                 if( el4.HasAttribute( "Count" ) )
                     SELTEZAData[i].CTSCWT_Array[z].Count= Convert.ToInt32 (el4.GetAttribute("Count")) ;
@@ -620,38 +623,38 @@ public class SELTEZAList
                     {
                         string[] xy = el5.GetAttribute( "Position" ).Split( ',' );
 
-                        SELTEZAData[i].CTSCWT_Array[z].PointDataList[j].Position.x = Convert.ToSingle (xy[0]) ;
-                        SELTEZAData[i].CTSCWT_Array[z].PointDataList[j].Position.y = Convert.ToSingle (xy[1]) ;
-                        SELTEZAData[i].CTSCWT_Array[z].PointDataList[j].Position.z = Convert.ToSingle (xy[2]) ;
+                        SELTEZAData[i].CTSCWT_Array[z].PointDataList[j].Position.x = Convert.ToSingle (xy[0], CultureInfo.InvariantCulture) ;
+                        SELTEZAData[i].CTSCWT_Array[z].PointDataList[j].Position.y = Convert.ToSingle (xy[1], CultureInfo.InvariantCulture) ;
+                        SELTEZAData[i].CTSCWT_Array[z].PointDataList[j].Position.z = Convert.ToSingle (xy[2], CultureInfo.InvariantCulture) ;
                     }
 
                     if( el5.HasAttribute( "Time" ) )
-                        SELTEZAData[i].CTSCWT_Array[z].PointDataList[j].Time = Convert.ToSingle (el5.GetAttribute("Time")) ;
+                        SELTEZAData[i].CTSCWT_Array[z].PointDataList[j].Time = Convert.ToSingle (el5.GetAttribute("Time"), CultureInfo.InvariantCulture) ;
 
                     if( el5.HasAttribute( "Size" ) )
                     {
                         string[] xy = el5.GetAttribute( "Size" ).Split( ',' );
 
-                        SELTEZAData[i].CTSCWT_Array[z].PointDataList[j].Size.x = Convert.ToSingle (xy[0]) ;
-                        SELTEZAData[i].CTSCWT_Array[z].PointDataList[j].Size.y = Convert.ToSingle (xy[1]) ;
+                        SELTEZAData[i].CTSCWT_Array[z].PointDataList[j].Size.x = Convert.ToSingle (xy[0], CultureInfo.InvariantCulture) ;
+                        SELTEZAData[i].CTSCWT_Array[z].PointDataList[j].Size.y = Convert.ToSingle (xy[1], CultureInfo.InvariantCulture) ;
                     }
 
                     if( el5.HasAttribute( "Angle" ) )
-                        SELTEZAData[i].CTSCWT_Array[z].PointDataList[j].AngleZ = Convert.ToSingle (el5.GetAttribute("Angle")) ;
+                        SELTEZAData[i].CTSCWT_Array[z].PointDataList[j].AngleZ = Convert.ToSingle (el5.GetAttribute("Angle"), CultureInfo.InvariantCulture) ;
                 
                     if( el5.HasAttribute( "AngleX" ) )
-                        SELTEZAData[i].CTSCWT_Array[z].PointDataList[j].AngleX = Convert.ToSingle (el5.GetAttribute("AngleX")) ; 
+                        SELTEZAData[i].CTSCWT_Array[z].PointDataList[j].AngleX = Convert.ToSingle (el5.GetAttribute("AngleX"), CultureInfo.InvariantCulture) ; 
 
                     if( el5.HasAttribute( "AngleY" ) )
-                        SELTEZAData[i].CTSCWT_Array[z].PointDataList[j].AngleY = Convert.ToSingle (el5.GetAttribute("AngleY")) ; 
+                        SELTEZAData[i].CTSCWT_Array[z].PointDataList[j].AngleY = Convert.ToSingle (el5.GetAttribute("AngleY"), CultureInfo.InvariantCulture) ; 
                     if( el5.HasAttribute( "Color" ) )
                     {
                         string[] xyzw = el5.GetAttribute( "Color" ).Split( ',' );
 
-                        SELTEZAData[i].CTSCWT_Array[z].PointDataList[j].Color.x = Convert.ToSingle (xyzw[0]) ;
-                        SELTEZAData[i].CTSCWT_Array[z].PointDataList[j].Color.y = Convert.ToSingle (xyzw[1]) ;
-                        SELTEZAData[i].CTSCWT_Array[z].PointDataList[j].Color.z = Convert.ToSingle (xyzw[2]) ;
-                        SELTEZAData[i].CTSCWT_Array[z].PointDataList[j].Color.w = Convert.ToSingle (xyzw[3]) ;
+                        SELTEZAData[i].CTSCWT_Array[z].PointDataList[j].Color.x = Convert.ToSingle (xyzw[0], CultureInfo.InvariantCulture) ;
+                        SELTEZAData[i].CTSCWT_Array[z].PointDataList[j].Color.y = Convert.ToSingle (xyzw[1], CultureInfo.InvariantCulture) ;
+                        SELTEZAData[i].CTSCWT_Array[z].PointDataList[j].Color.z = Convert.ToSingle (xyzw[2], CultureInfo.InvariantCulture) ;
+                        SELTEZAData[i].CTSCWT_Array[z].PointDataList[j].Color.w = Convert.ToSingle (xyzw[3], CultureInfo.InvariantCulture) ;
                     }                    
 
                     if( el5.HasAttribute( "PIName" ) )

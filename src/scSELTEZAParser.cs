@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Globalization;
 using System.Xml;
 using Object = UnityEngine.Object;
 
@@ -77,7 +78,7 @@ public class cADV_CueToStartCurvesWithTimeData
 	public int LOD;														// 로드 - 점3개로 오차 줄임
 	public int Loop;													// 루프			// 반복
 
-	public cADV_PointDataListData[] PointDataList;						// 포인트의 Data들
+	public cADV_PointDataListData[] PointDataList = new cADV_PointDataListData[0];						// 포인트의 Data들
 	public cADV_PointDataListData MixPointData;
 
 	cADV_PointDataListData m_CurrentPointData;							// 현재 포인트 Data
@@ -134,8 +135,8 @@ public class cADV_CueToStartCurvesWithTimeData
 		{
 			// Looping subtracts the last point's Time until currentTime is back inside the range,
 			// e.g. last Time 2.0, StartTime 1.0, currentTime 6.5 gives 4.5 then 2.5; a last Time
-			// of 0 or less never ends this loop.
-			while (currentTime > PointDataList[Count - 1].Time + StartTime)
+			// of 0 or less leaves currentTime as it is, so the last point stays shown.
+			while (PointDataList[Count - 1].Time > 0 && currentTime > PointDataList[Count - 1].Time + StartTime)
 			{
 				currentTime -= PointDataList[Count - 1].Time;
 			}
@@ -242,8 +243,12 @@ public class cADV_SELTEZA_Data
 		for (int i = 0; i < this.CTSCWT_Array.Length; i++)
 		{
 			a.CTSCWT_Array[i] = this.CTSCWT_Array[i].Clone();
-			// Dictionary.Add throws on a duplicate or null track Name.
-			a.CTSCWT_Dic.Add(a.CTSCWT_Array[i].Name, a.CTSCWT_Array[i]);
+			// Dictionary.Add throws on a duplicate track Name; a slot no track element filled has no
+			// Name and, as in the parsed data, is not in the dictionary.
+			if (a.CTSCWT_Array[i].Name != null)
+			{
+				a.CTSCWT_Dic.Add(a.CTSCWT_Array[i].Name, a.CTSCWT_Array[i]);
+			}
 		}
 
 		return a;
@@ -332,8 +337,8 @@ public class cADV_SELTEZA_List
 			{
 				SELTEZAData[c].Name = r.GetAttribute("Name");
 			}
-			// An unnamed or repeated motion is skipped without reading its tracks, and r is not
-			// advanced, so the next pass reads the same element again.
+			// An unnamed or repeated motion is skipped without reading its tracks, and the next
+			// pass reads the next element.
 			if (SELTEZAData[c].Name != null &&
 				!SELTEZA_Dic.ContainsKey(SELTEZAData[c].Name) )
 			{
@@ -341,6 +346,7 @@ public class cADV_SELTEZA_List
 			}
 			else
 			{
+				r = (XmlElement)r.NextSibling;
 				continue;
 			}
 
@@ -354,7 +360,7 @@ public class cADV_SELTEZA_List
 			}
 			if (r.HasAttribute("TotalPlayTime"))
 			{
-				SELTEZAData[c].TotalPlaytime = Convert.ToSingle(r.GetAttribute("TotalPlayTime"));
+				SELTEZAData[c].TotalPlaytime = Convert.ToSingle(r.GetAttribute("TotalPlayTime"), CultureInfo.InvariantCulture);
 			}
 
 
@@ -387,7 +393,7 @@ public class cADV_SELTEZA_List
 				}
 				if (pPointData.HasAttribute("StartTime"))
 				{
-					SELTEZAData[c].CTSCWT_Array[ii].StartTime = Convert.ToSingle(pPointData.GetAttribute("StartTime"));
+					SELTEZAData[c].CTSCWT_Array[ii].StartTime = Convert.ToSingle(pPointData.GetAttribute("StartTime"), CultureInfo.InvariantCulture);
 				}
 				if (pPointData.HasAttribute("Count"))
 				{
@@ -422,39 +428,39 @@ public class cADV_SELTEZA_List
 						// Position needs three comma-separated numbers; Size needs two and Color
 						// four.
 						string[] position = e.GetAttribute("Position").Split(',');
-						SELTEZAData[c].CTSCWT_Array[ii].PointDataList[iii].Position.x = Convert.ToSingle(position[0]);
-						SELTEZAData[c].CTSCWT_Array[ii].PointDataList[iii].Position.y = Convert.ToSingle(position[1]);
-						SELTEZAData[c].CTSCWT_Array[ii].PointDataList[iii].Position.z = Convert.ToSingle(position[2]);
+						SELTEZAData[c].CTSCWT_Array[ii].PointDataList[iii].Position.x = Convert.ToSingle(position[0], CultureInfo.InvariantCulture);
+						SELTEZAData[c].CTSCWT_Array[ii].PointDataList[iii].Position.y = Convert.ToSingle(position[1], CultureInfo.InvariantCulture);
+						SELTEZAData[c].CTSCWT_Array[ii].PointDataList[iii].Position.z = Convert.ToSingle(position[2], CultureInfo.InvariantCulture);
 					}
 					if (e.HasAttribute("Time"))
 					{
-						SELTEZAData[c].CTSCWT_Array[ii].PointDataList[iii].Time = Convert.ToSingle(e.GetAttribute("Time"));
+						SELTEZAData[c].CTSCWT_Array[ii].PointDataList[iii].Time = Convert.ToSingle(e.GetAttribute("Time"), CultureInfo.InvariantCulture);
 					}
 					if (e.HasAttribute("Size"))
 					{
 						string[] size = e.GetAttribute("Size").Split(',');
-						SELTEZAData[c].CTSCWT_Array[ii].PointDataList[iii].Size.x = Convert.ToSingle(size[0]);
-						SELTEZAData[c].CTSCWT_Array[ii].PointDataList[iii].Size.y = Convert.ToSingle(size[1]);
+						SELTEZAData[c].CTSCWT_Array[ii].PointDataList[iii].Size.x = Convert.ToSingle(size[0], CultureInfo.InvariantCulture);
+						SELTEZAData[c].CTSCWT_Array[ii].PointDataList[iii].Size.y = Convert.ToSingle(size[1], CultureInfo.InvariantCulture);
 					}
 					if (e.HasAttribute("Angle"))
 					{
-						SELTEZAData[c].CTSCWT_Array[ii].PointDataList[iii].AngleZ = Convert.ToSingle(e.GetAttribute("Angle"));
+						SELTEZAData[c].CTSCWT_Array[ii].PointDataList[iii].AngleZ = Convert.ToSingle(e.GetAttribute("Angle"), CultureInfo.InvariantCulture);
 					}
 					if (e.HasAttribute("AngleX"))
 					{
-						SELTEZAData[c].CTSCWT_Array[ii].PointDataList[iii].AngleX = Convert.ToSingle(e.GetAttribute("AngleX"));
+						SELTEZAData[c].CTSCWT_Array[ii].PointDataList[iii].AngleX = Convert.ToSingle(e.GetAttribute("AngleX"), CultureInfo.InvariantCulture);
 					}
 					if (e.HasAttribute("AngleY"))
 					{
-						SELTEZAData[c].CTSCWT_Array[ii].PointDataList[iii].AngleY = Convert.ToSingle(e.GetAttribute("AngleY"));
+						SELTEZAData[c].CTSCWT_Array[ii].PointDataList[iii].AngleY = Convert.ToSingle(e.GetAttribute("AngleY"), CultureInfo.InvariantCulture);
 					}
 					if (e.HasAttribute("Color"))
 					{
 						string[] color = e.GetAttribute("Color").Split(',');
-						SELTEZAData[c].CTSCWT_Array[ii].PointDataList[iii].Color.x = Convert.ToSingle(color[0]);
-						SELTEZAData[c].CTSCWT_Array[ii].PointDataList[iii].Color.y = Convert.ToSingle(color[1]);
-						SELTEZAData[c].CTSCWT_Array[ii].PointDataList[iii].Color.z = Convert.ToSingle(color[2]);
-						SELTEZAData[c].CTSCWT_Array[ii].PointDataList[iii].Color.w = Convert.ToSingle(color[3]);
+						SELTEZAData[c].CTSCWT_Array[ii].PointDataList[iii].Color.x = Convert.ToSingle(color[0], CultureInfo.InvariantCulture);
+						SELTEZAData[c].CTSCWT_Array[ii].PointDataList[iii].Color.y = Convert.ToSingle(color[1], CultureInfo.InvariantCulture);
+						SELTEZAData[c].CTSCWT_Array[ii].PointDataList[iii].Color.z = Convert.ToSingle(color[2], CultureInfo.InvariantCulture);
+						SELTEZAData[c].CTSCWT_Array[ii].PointDataList[iii].Color.w = Convert.ToSingle(color[3], CultureInfo.InvariantCulture);
 					}
 					if (e.HasAttribute("PIName"))
 					{
