@@ -74,6 +74,10 @@ public class cADV_SELTEZA_Player : MonoBehaviour
 	void OnDestroy(){
 		if(Application.isPlaying){
 			Destroy(m_Mesh);
+			// A cloned player's material is its own.
+			if(Clone){
+				Destroy(m_Mat);
+			}
 		}
 	}
 	#endregion

@@ -80,7 +80,7 @@ public class cSELTEZA_Player : cBasic
         {
             Load_And_Init();
             Matrix4x4 trans = Matrix4x4.TRS( transform.position, transform.rotation, transform.lossyScale );
-            m_SELTEZAData.SetCurrentTime( CurrentTime, trans, XColor, gameObject.layer );
+            if (m_SELTEZAData != null) m_SELTEZAData.SetCurrentTime( CurrentTime, trans, XColor, gameObject.layer );
         }
 
         // IsPlaying is re-derived every frame and is true only while the timer is active.
@@ -131,13 +131,15 @@ public class cSELTEZA_Player : cBasic
         }
     }
     /// <summary>
-    /// Sets the current time manually.
+    /// Sets the current time manually and shows that frame.
     /// And force to stop update by timer.
     /// </summary>
     /// <param name="time">Time.</param>
     public void SetCurrentTime( float time )
     {
         Stop();
+        CurrentTime = time;
+        m_bVisible = true;
 
         if (m_SELTEZAData != null && m_bVisible == true)
         {
@@ -152,8 +154,9 @@ public class cSELTEZA_Player : cBasic
         if (!ListDic.ContainsKey(SELTEZA_File))
         {
             SELTEZAList List = new SELTEZAList();
-            // A failed load adds no entry, and the lookups below expect one.
+            // A failed load adds no entry and leaves the player without data.
             if (List.Load(SELTEZA_File, PI_File, Image, SELTEZA_Material) == true) { ListDic.Add(SELTEZA_File, List); }
+            else return;
         }
 
         //Reload if layer editor

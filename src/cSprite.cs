@@ -110,6 +110,7 @@ public class cSprite : MonoBehaviour
         if( !ML_Texture_Dic.ContainsKey( language ) ) return;
 
         Texture = ML_Texture_Dic[ language ];
+        Init_Render();
     }
     void OnDestroy()
     {
