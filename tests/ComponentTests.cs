@@ -252,6 +252,7 @@ public class ComponentTests : Play
 		Assert.Same(sign_en, sign.mainTexture);
 		GM.GameLanguage = SystemLanguage.ChineseTraditional;
 		Assert.Same(zh, sprite.Texture);
+		Assert.Same(zh, sprite.renderer.material.GetTexture("MainTex"));
 		Assert.Same(sign_zh, sign.mainTexture);
 		GM.GameLanguage = SystemLanguage.French;
 		Assert.Same(zh, sprite.Texture);

@@ -1,7 +1,9 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using System.Threading.Tasks;
 using System.Xml;
 using Facebook;
 using MAG_Host;
@@ -11,6 +13,49 @@ using Xunit;
 public class ToolTests : Play
 {
 	static GameObject[] Named(string name) { return UnityEngine.Object.FindObjectsOfType<GameObject>().Where(g => g.name == name).ToArray(); }
+
+	/// <summary>A SELTEZA file of the given motions over Test_PI.xml's pieces.</summary>
+	static TextAsset SELTEZA_File(params string[] motions)
+	{
+		return new TextAsset("T_SELTEZA.xml", "<SELTEZA Name=\"T\" Count=\"" + motions.Length + "\" PICount=\"1\" ImageName=\"Test_PI.png\">" + string.Concat(motions) + "</SELTEZA>");
+	}
+
+	/// <summary>A motion of half a second (no Name attribute when name is null) with paths tracks announced.</summary>
+	static string Motion(string name, int paths, params string[] tracks)
+	{
+		return "<CUTSCENE" + (name == null ? "" : " Name=\"" + name + "\"") + " PathCount=\"" + paths + "\" TotalPlayTime=\"0.5\">" + string.Concat(tracks) + "</CUTSCENE>";
+	}
+
+	/// <summary>A track of the body piece standing still at each of the times.</summary>
+	static string Track(int loop, params string[] times)
+	{
+		string s = "<CueToStartCurvesWithTime Name=\"body\" BehaviorUpdate=\"1\" StartTime=\"0\" Count=\"" + times.Length + "\" Loop=\"" + loop + "\">";
+		foreach (string t in times) s += "<PointData Position=\"0,0,0\" Time=\"" + t + "\" Size=\"64,64\" Color=\"1,1,1,1\" PIName=\"Test_PI\" ImageName=\"body\" />";
+		return s + "</CueToStartCurvesWithTime>";
+	}
+
+	static cSELTEZA_Player Old_Player(TextAsset file, string motion, bool clone)
+	{
+		cSELTEZA_Player p = new GameObject(motion).AddComponent<cSELTEZA_Player>();
+		p.SELTEZA_File = file;
+		p.PI_File = Kit.Asset("Test_PI.xml");
+		p.Image = new Texture2D(128, 64);
+		p.SELTEZA_Material = new Material(Shader.Find("SELTEZA"));
+		p.SELTEZA_Name = motion;
+		p.Clone = clone;
+		p.Auto_Play = true;
+		return p;
+	}
+
+	static cADV_SELTEZA_Player Player(TextAsset file, string motion, bool clone)
+	{
+		cADV_SELTEZA_Player p = Kit.SELTEZA(new GameObject(motion), "Pump");
+		p.SELTEZA_File = file;
+		p.PI_File = Kit.Asset("Test_PI.xml");
+		p.SELTEZA_Name = motion;
+		p.Clone = clone;
+		return p;
+	}
 
 	[Fact]
 	public void Test_Scene_Lays_Out_Its_Grids_Spawns_On_The_Ground_And_Restarts()
@@ -62,18 +107,80 @@ public class ToolTests : Play
 		jumper.SetPlay(0, 1, 1, false, 0);
 		Run("step");
 		Assert.True(jumper.IsEnd);
+		jumper.SetCurrentTime(1.5f);
+		Run("step 3");
+		Assert.False(jumper.IsPlaying);
+		Assert.Equal(1.5f, jumper.CurrentTime); // held there, not played on
 
-		cSELTEZA_Player unknown = null;
+		cSELTEZA_Player unknown = null, no_image = null;
 		Built(() =>
 		{
 			unknown = new GameObject("Unknown").AddComponent<cSELTEZA_Player>();
 			unknown.SELTEZA_File = walker.SELTEZA_File;
 			unknown.SELTEZA_Name = "fly";
 			unknown.Auto_Play = true;
+			no_image = Old_Player(new TextAsset("No_Image_SELTEZA.xml", walker.SELTEZA_File.text), "walk", false);
+			no_image.Image = null; // the file does not load
 		});
 		Run("step 5");
 		Assert.False(unknown.IsPlaying);
 		Assert.Equal(0, unknown.CurrentTime);
+		Assert.False(no_image.IsPlaying);
+		Assert.Empty(PlayerLoop.Exceptions);
+	}
+
+	[Fact]
+	public void SELTEZA_Players_Skip_Bad_Motions_Leave_Missing_Paths_Empty_And_Hold_Still_Loops()
+	{
+		Start("Empty");
+		TextAsset file = SELTEZA_File(
+			Motion("Still", 1, Track(1, "0")),     // one looped point: nothing to loop over
+			Motion(null, 1, Track(0, "0", "1")),   // no name: skipped
+			Motion("Still", 1, Track(0, "0", "1")), // a repeated name: skipped
+			Motion("Short", 2, Track(0, "0", "1"))); // two paths announced, one given
+		cSELTEZA_Player[] old = new cSELTEZA_Player[3];
+		cADV_SELTEZA_Player[] adv = new cADV_SELTEZA_Player[3];
+		Built(() =>
+		{
+			old[0] = Old_Player(file, "Still", false);
+			old[1] = Old_Player(file, "Short", false);
+			old[2] = Old_Player(file, "Short", true);
+			adv[0] = Player(file, "Still", false);
+			adv[1] = Player(file, "Short", false);
+			adv[2] = Player(file, "Short", true);
+		});
+		Assert.True(Task.Run(() => Run("step 10")).Wait(30000), "a frame hangs");
+		Assert.Empty(PlayerLoop.Exceptions);
+		Assert.All(old, p => Assert.True(p.IsPlaying));
+		Assert.All(adv, p => Assert.Equal(4, p.GetComponent<MeshFilter>().mesh.vertices.Length)); // one piece shown each
+	}
+
+	[Fact]
+	public void SELTEZA_Files_Read_Their_Dotted_Decimals_Under_A_Comma_Culture()
+	{
+		Start("Empty");
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		try
+		{
+			CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+			cADV_SELTEZA_Player pump = null;
+			cSELTEZA_Player half = null;
+			Built(() =>
+			{
+				pump = Kit.SELTEZA(new GameObject("Pump"), "Pump");
+				half = Old_Player(SELTEZA_File(Motion("Half", 1, Track(0, "0", "0.5"))), "Half", false);
+			});
+			pump.OuterSetCurrentTime(0.5f);
+			Mesh mesh = pump.GetComponent<MeshFilter>().mesh;
+			Assert.Equal(new Vector2(0.9375f, 0.4375f), mesh.uv[2]); // the body's UV="0,0,0.9375,0.5625"
+			Assert.Equal(36, mesh.vertices[4].y, 3); // the handle at its point of Time="0.5": y 12, 48 high
+			Run("step 20");
+			Assert.True(half.IsEnd); // TotalPlayTime="0.5"
+		}
+		finally
+		{
+			CultureInfo.CurrentCulture = culture;
+		}
 	}
 
 	[Fact]
