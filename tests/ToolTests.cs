@@ -34,16 +34,13 @@ public class ToolTests : Play
 		return s + "</CueToStartCurvesWithTime>";
 	}
 
+	/// <summary>A copy of Test3D's jumper (the old player, playing in a loop) playing the motion of the file.</summary>
 	static cSELTEZA_Player Old_Player(TextAsset file, string motion, bool clone)
 	{
-		cSELTEZA_Player p = new GameObject(motion).AddComponent<cSELTEZA_Player>();
+		cSELTEZA_Player p = UnityEngine.Object.Instantiate(One<Adder>().CloneSELTEZA).GetComponent<cSELTEZA_Player>();
 		p.SELTEZA_File = file;
-		p.PI_File = Kit.Asset("Test_PI.xml");
-		p.Image = new Texture2D(128, 64);
-		p.SELTEZA_Material = new Material(Shader.Find("SELTEZA"));
 		p.SELTEZA_Name = motion;
 		p.Clone = clone;
-		p.Auto_Play = true;
 		return p;
 	}
 
@@ -132,7 +129,7 @@ public class ToolTests : Play
 	[Fact]
 	public void SELTEZA_Players_Skip_Bad_Motions_Leave_Missing_Paths_Empty_And_Hold_Still_Loops()
 	{
-		Start("Empty");
+		Start("Test3D");
 		TextAsset file = SELTEZA_File(
 			Motion("Still", 1, Track(1, "0")),     // one looped point: nothing to loop over
 			Motion(null, 1, Track(0, "0", "1")),   // no name: skipped
@@ -158,7 +155,7 @@ public class ToolTests : Play
 	[Fact]
 	public void SELTEZA_Files_Read_Their_Dotted_Decimals_Under_A_Comma_Culture()
 	{
-		Start("Empty");
+		Start("Test3D");
 		CultureInfo culture = CultureInfo.CurrentCulture;
 		try
 		{
@@ -169,6 +166,7 @@ public class ToolTests : Play
 			{
 				pump = Kit.SELTEZA(new GameObject("Pump"), "Pump");
 				half = Old_Player(SELTEZA_File(Motion("Half", 1, Track(0, "0", "0.5"))), "Half", false);
+				half.Loop = false;
 			});
 			pump.OuterSetCurrentTime(0.5f);
 			Mesh mesh = pump.GetComponent<MeshFilter>().mesh;
