@@ -17,9 +17,6 @@ public class ButtonManager : MonoBehaviour {
 
 	cBaseButton m_Mouse_Left_Assigned;
 	cBaseButton[] m_Touch_Assigned;
-	// The camera and mask through which each finger's button took the press, for its release.
-	Camera[] m_Touch_Camera;
-	LayerMask[] m_Touch_Mask;
 
 
 	// Use this for initialization
@@ -27,8 +24,6 @@ public class ButtonManager : MonoBehaviour {
 		m_Mouse_Left_Assigned = null;
 		// Indexed directly by fingerId, so only finger ids 0 to 9 fit.
 		m_Touch_Assigned = new cBaseButton[10];
-		m_Touch_Camera = new Camera[10];
-		m_Touch_Mask = new LayerMask[10];
 
 		// Without a Non_UI_Camera, the second pass casts through the UI camera with the non-UI
 		// mask.
@@ -48,19 +43,19 @@ public class ButtonManager : MonoBehaviour {
 				// A new press on a finger that still holds a button releases that button first, so
 				// it does not stay pushed.
 				if(m_Touch_Assigned[Touch_ID])
-					m_Touch_Assigned[Touch_ID].ButtonUp( touch_array[ii].position, m_Touch_Camera[Touch_ID], m_Touch_Mask[Touch_ID]);
+					m_Touch_Assigned[Touch_ID].ButtonUp( touch_array[ii].position, m_Touch_Assigned[Touch_ID].Press_Camera, m_Touch_Assigned[Touch_ID].Press_Mask);
 				m_Touch_Assigned[Touch_ID] = null;
 
 
 				// Priority order: UI buttons, then non-UI buttons, then background buttons through
 				// the UI camera. The first button that accepts the press owns the finger until
 				// release.
-				m_Touch_Assigned[Touch_ID] = Button_Down( Touch_ID, touch_array[ii].position, UI_Camera, UI_Button_Mask);
+				m_Touch_Assigned[Touch_ID] = Button_Down( touch_array[ii].position, UI_Camera, UI_Button_Mask);
 				if(m_Touch_Assigned[Touch_ID]==null)
-					m_Touch_Assigned[Touch_ID] = Button_Down( Touch_ID, touch_array[ii].position, Non_UI_Camera, Non_UI_Button_Mask);
+					m_Touch_Assigned[Touch_ID] = Button_Down( touch_array[ii].position, Non_UI_Camera, Non_UI_Button_Mask);
 
 				if(m_Touch_Assigned[Touch_ID]==null)
-					m_Touch_Assigned[Touch_ID] = Button_Down( Touch_ID, touch_array[ii].position, UI_Camera, BackGround_Button_Mask);
+					m_Touch_Assigned[Touch_ID] = Button_Down( touch_array[ii].position, UI_Camera, BackGround_Button_Mask);
 				continue;
 			}
 
@@ -77,7 +72,7 @@ public class ButtonManager : MonoBehaviour {
 			{
 				// Release is tested through the camera and mask that took the press.
 				if(m_Touch_Assigned[Touch_ID])
-					m_Touch_Assigned[Touch_ID].ButtonUp( touch_array[ii].position, m_Touch_Camera[Touch_ID], m_Touch_Mask[Touch_ID]);
+					m_Touch_Assigned[Touch_ID].ButtonUp( touch_array[ii].position, m_Touch_Assigned[Touch_ID].Press_Camera, m_Touch_Assigned[Touch_ID].Press_Mask);
 				
 				m_Touch_Assigned[Touch_ID] = null;
 				continue;
@@ -89,7 +84,7 @@ public class ButtonManager : MonoBehaviour {
 	}
 
 
-	cBaseButton Button_Down( int touch_id, Vector3 pos, Camera camera, LayerMask mask)
+	cBaseButton Button_Down( Vector3 pos, Camera camera, LayerMask mask)
 	{
 		if(camera==null) return null;
 
@@ -104,9 +99,6 @@ public class ButtonManager : MonoBehaviour {
 
 		if(new_button!=null)
 		{
-			// A later pass that gives the press to a button records over a refused one.
-			m_Touch_Camera[touch_id] = camera;
-			m_Touch_Mask[touch_id] = mask;
 			// ButtonDown returns null when the button refuses the press, so Update falls through
 			// to the next layer.
 			return new_button.ButtonDown( pos, hit, camera, mask);

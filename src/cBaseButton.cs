@@ -30,6 +30,9 @@ public class cBaseButton : cBasic {
 
 	protected Camera m_Camera;
 	protected LayerMask m_LayerMask;
+	// The camera and mask through which ButtonDown took the press, for its release.
+	public Camera Press_Camera{ get{ return m_Camera;}}
+	public LayerMask Press_Mask{ get{ return m_LayerMask;}}
 
 
 	//控制button移动的变量
