@@ -1,5 +1,4 @@
 using System;
-using System.Globalization;
 using System.Linq;
 using MAG_Host;
 using UnityEngine;
@@ -260,10 +259,8 @@ public class DeskTests : Play
 	[Fact]
 	public void A_Comma_Decimal_Culture_Reads_The_Wave_Sheet_And_The_Curve_Speeds_As_Written()
 	{
-		CultureInfo culture = CultureInfo.CurrentCulture;
 		Start_Desk();
-		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
-		try
+		In_Comma_Culture(() =>
 		{
 			Game.Object_Named("Desk_manager").GetComponent<Desk_manager>().Wave_Index = 2;
 			cFly fly = Hovering_Fly();
@@ -272,7 +269,6 @@ public class DeskTests : Play
 			// At its firing point a fly slows to 0.2 of its speed and stays there for seconds.
 			Run("step 45");
 			Assert.True(fly.InAttackPos);
-		}
-		finally { CultureInfo.CurrentCulture = culture; }
+		});
 	}
 }

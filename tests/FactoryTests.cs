@@ -1,5 +1,4 @@
 using System;
-using System.Globalization;
 using System.Linq;
 using MAG_Host;
 using UnityEngine;
@@ -157,9 +156,7 @@ public class FactoryTests : Play
 	[Fact]
 	public void A_Comma_Decimal_Culture_Reads_Fractional_Revenues_And_Speeds_As_Written()
 	{
-		CultureInfo culture = CultureInfo.CurrentCulture;
-		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
-		try
+		In_Comma_Culture(() =>
 		{
 			cCash_Register register = Game.Object_Named("Cash_Register").GetComponent<cCash_Register>();
 			register.Factory_Doc = new TextAsset("Factory", "<factory><wave><revenue>12.5</revenue>"
@@ -169,8 +166,7 @@ public class FactoryTests : Play
 			Assert.Equal(2.5f, Game.Object_Named("Hook_Spawner").GetComponent<cHook_Spawner>().Speed);
 			cCash_Register.Cash += 12.5m;
 			Assert.Equal(2, register.Wave_Index);
-		}
-		finally { CultureInfo.CurrentCulture = culture; }
+		});
 	}
 
 	[Fact]

@@ -1,6 +1,7 @@
 // Test helpers: each test starts the game fresh with its own save folder and drives it with the
 // host's typed commands.
 using System;
+using System.Globalization;
 using System.IO;
 using System.Xml;
 using MAG_Host;
@@ -46,6 +47,15 @@ public abstract class Play : IDisposable
 	{
 		Directory.CreateDirectory(Path.GetDirectoryName(Settings_Path));
 		File.WriteAllText(Settings_Path, "<root>" + elements + "</root>");
+	}
+
+	/// <summary>Runs the body as a device whose culture writes decimals with a comma (de-DE) would, then restores the culture.</summary>
+	protected static void In_Comma_Culture(Action body)
+	{
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		try { body(); }
+		finally { CultureInfo.CurrentCulture = culture; }
 	}
 
 	protected static bool Printed(string line) { return Game.Output.Contains(line); }

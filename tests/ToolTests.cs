@@ -1,5 +1,4 @@
 using System;
-using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -156,10 +155,8 @@ public class ToolTests : Play
 	public void SELTEZA_Files_Read_Their_Dotted_Decimals_Under_A_Comma_Culture()
 	{
 		Start("Test3D");
-		CultureInfo culture = CultureInfo.CurrentCulture;
-		try
+		In_Comma_Culture(() =>
 		{
-			CultureInfo.CurrentCulture = new CultureInfo("de-DE");
 			cADV_SELTEZA_Player pump = null;
 			cSELTEZA_Player half = null;
 			Built(() =>
@@ -174,11 +171,7 @@ public class ToolTests : Play
 			Assert.Equal(36, mesh.vertices[4].y, 3); // the handle at its point of Time="0.5": y 12, 48 high
 			Run("step 20");
 			Assert.True(half.IsEnd); // TotalPlayTime="0.5"
-		}
-		finally
-		{
-			CultureInfo.CurrentCulture = culture;
-		}
+		});
 	}
 
 	[Fact]
