@@ -68,8 +68,9 @@ public class BuffManager : cBasic
 	// -----------------------------------------------------------
 	private void CO2( Vector3 pos )
 	{
-		// Only one buff of each kind is kept. The old object is destroyed, but its list entry
-		// stays until Update sees it as null.
+		// Only one buff of each kind is kept. The old one leaves the list at once and its object
+		// is destroyed, so ShowPos needs no slot for it.
+		Buff_List.Remove( m_CO2_Buff );
 		if ( m_CO2_Buff != null )
 			Destroy( m_CO2_Buff.gameObject );
 		
@@ -86,6 +87,7 @@ public class BuffManager : cBasic
 	// ----------------------------------------------------------
 	private void Bullet( GameObject bullet, Material mat, Vector3 pos )
 	{
+		Buff_List.Remove( m_Bullet_Buff );
 		if ( m_Bullet_Buff != null )
 			Destroy( m_Bullet_Buff.gameObject );
 
@@ -106,6 +108,7 @@ public class BuffManager : cBasic
 	// ----------------------------------------------------------
 	private void Slow( Vector3 pos )
 	{
+		Buff_List.Remove( m_Freeze_Buff );
 		if ( m_Freeze_Buff != null )
 			Destroy( m_Freeze_Buff.gameObject );
 
@@ -133,6 +136,7 @@ public class BuffManager : cBasic
 	// -----------------------------------------------------------
 	private void Shield( Vector3 pos )
 	{
+		Buff_List.Remove( m_Shield_Buff );
 		if ( m_Shield_Buff != null )
 			Destroy( m_Shield_Buff.gameObject );
 		
@@ -149,6 +153,7 @@ public class BuffManager : cBasic
 	// ----------------------------------------------------------
 	private void Gatling( Vector3 pos )
 	{
+		Buff_List.Remove( m_Gatling_Buff );
 		if ( m_Gatling_Buff != null )
 			Destroy( m_Gatling_Buff.gameObject );
 		
@@ -166,7 +171,7 @@ public class BuffManager : cBasic
 	private void ArrangePos()
 	{
 		// Buff i goes to ShowPos[i], so ShowPos needs at least as many slots as list entries at
-		// once, including replaced ones that are not yet dropped.
+		// once.
 		for ( int i=0; i<Buff_List.Count; i++ )
 		{
 			// A buff destroyed in the same frame as one just dropped is still listed until Update

@@ -182,6 +182,18 @@ public class SpaceTests : Play
 		Assert.NotNull(Find("Freeze_Buff(Clone)"));
 		Assert.NotEmpty(All<cLine_AI>());
 		Assert.All(All<cLine_AI>(), e => Assert.True(e.IsFrozen));
+
+		// Pick-ups taken in one step, as the gatling can: each replaces its kind, and the icons keep to the slots.
+		BuffManager.GetGatling(Vector3.zero);
+		BuffManager.GetShield(Vector3.zero);
+		Run("step");
+		BuffManager.GetShield(Vector3.zero);
+		BuffManager.GetShield(Vector3.zero);
+		Run("step 30");
+		Assert.Single(All<cShield_Buff>());
+		Assert.Equal(333, cShield_Buff.Shield_Buff.Capacity);
+		List<Vector3> slots = Find("BuffManager").GetComponent<BuffManager>().ShowPos.Select(t => t.position).ToList();
+		Assert.Equal(3, All<cBuff>().Select(b => slots.IndexOf(b.transform.position)).Where(i => i >= 0).Distinct().Count());
 	}
 
 	// ---- rules the jobs rest on ----------------------------------------------------------------
