@@ -165,12 +165,12 @@ public class cCrosshair : cBasic
 
 		// Random.Range with floats gives each component from -1 to 1, so the rotation is
 		// unnormalized but not all zero.
-		Quaternion byunyuk = new Quaternion(Random.Range(-1f, 1f), Random.Range(-1f, 1f), Random.Range(-1f, 1f), Random.Range(-1f, 1f));
+		Quaternion randomRotation = new Quaternion(Random.Range(-1f, 1f), Random.Range(-1f, 1f), Random.Range(-1f, 1f), Random.Range(-1f, 1f));
 
-		cProjectile byunh = ((GameObject)Instantiate
-							(Current_Bullet, Camera.main.transform.position, byunyuk)).GetComponent<cProjectile>();
+		cProjectile projectile = ((GameObject)Instantiate
+							(Current_Bullet, Camera.main.transform.position, randomRotation)).GetComponent<cProjectile>();
 		// With AP 9 and a factor of 100, the speed is 30.
-		byunh.Set_Velocity(m_Dir * Mathf.Sqrt(m_iAP * Bullet_Speed_Factor));
+		projectile.Set_Velocity(m_Dir * Mathf.Sqrt(m_iAP * Bullet_Speed_Factor));
 
 
 		if (Current_Bullet == Default_Bullet)
@@ -196,17 +196,17 @@ public class cCrosshair : cBasic
 			}
 
 
-			byunh.DestroyTime(5);
+			projectile.DestroyTime(5);
 
 
 
 			if (MAG_GM.Game_Difficulty == MAG_GM.Difficulty_Enum.Amoeba)
 			{
-				byunh.transform.localScale = Vector3.one * 2;
+				projectile.transform.localScale = Vector3.one * 2;
 			}
 			else if (MAG_GM.Game_Difficulty == MAG_GM.Difficulty_Enum.Homo_sapiens)
 			{
-				byunh.transform.localScale = Vector3.one * 1;
+				projectile.transform.localScale = Vector3.one * 1;
 			}
 
 
@@ -220,7 +220,7 @@ public class cCrosshair : cBasic
 			audio.Play();
 
 
-			byunh.DestroyTime(3);
+			projectile.DestroyTime(3);
 		}
 
 		
@@ -290,12 +290,12 @@ public class cCrosshair : cBasic
 
 			m_Dir = (m_TargetPos - Camera.main.transform.position).normalized;
 
-			Quaternion byunyuk = new Quaternion
+			Quaternion randomRotation = new Quaternion
 					(Random.Range(-1f, 1f), Random.Range(-1f, 1f), Random.Range(-1f, 1f), Random.Range(-1f, 1f));
 
-			GameObject alvino_obj = (GameObject)Instantiate
-							(SP_Prefab, Camera.main.transform.position, byunyuk);
-			alvino_obj.rigidbody.velocity = m_Dir * 10;
+			GameObject spObj = (GameObject)Instantiate
+							(SP_Prefab, Camera.main.transform.position, randomRotation);
+			spObj.rigidbody.velocity = m_Dir * 10;
 		}
 	}
 
