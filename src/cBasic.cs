@@ -319,14 +319,14 @@ public class cBasic : MonoBehaviour
             m_iFreeze_Record &= ~flag;
         }
         
-        bool b = m_iFreeze_Record > 0;
+        bool frozen = m_iFreeze_Record > 0;
         // Only a real change of state reaches the effect toggles, so repeated freezes do not
         // overwrite the saved speeds and velocities.
-        if (m_bIsFrozen == b)
+        if (m_bIsFrozen == frozen)
         {
             return;
         }
-        m_bIsFrozen = b;
+        m_bIsFrozen = frozen;
 
         if (EffectPhysics)
         {
@@ -335,12 +335,12 @@ public class cBasic : MonoBehaviour
 
         if (EffectAnimation)
         {
-            On_Off_All_Animation(!b);
+            On_Off_All_Animation(!frozen);
         }
 
         if (EffectAudio)
         {
-            On_Off_Audio(!b);
+            On_Off_Audio(!frozen);
         }
     }
 
