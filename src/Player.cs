@@ -81,9 +81,9 @@ public class Player : cBasic
             // Damage is scaled to 40% on Amoeba and 60% on Homo_sapiens and truncated toward zero,
             // e.g. -25 becomes -10 on Amoeba.
             if (MAG_GM.Game_Difficulty == MAG_GM.Difficulty_Enum.Amoeba)
-                num = (int)((float)num * 0.4f);
+                num = (int)(num * 0.4f);
             else if (MAG_GM.Game_Difficulty == MAG_GM.Difficulty_Enum.Homo_sapiens)
-                num = (int)((float)num * 0.6f);
+                num = (int)(num * 0.6f);
         }
 
         // HP is clamped to 0..1000 after the change, so overheal is lost and the bar percent stays
@@ -99,7 +99,7 @@ public class Player : cBasic
             m_iHP = 0;
 
         // update Health bar UI
-        MAGHealthBar.Set_Percent((float)m_iHP / 1000f);
+        MAGHealthBar.Set_Percent(m_iHP / 1000f);
 
         // Die !
         if (m_iHP <= 0)

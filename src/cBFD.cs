@@ -19,7 +19,7 @@ public class cBFD : cProjectile
         if (m_bHaveShout == false && audio.enabled)
         {
             // Only the first hit plays a shout; later hits never play another.
-            audio.clip = (AudioClip)DalnetraTool.PickOne(HitSound_Array);
+            audio.clip = DalnetraTool.PickOne(HitSound_Array);
             audio.Play();
             m_bHaveShout = true;
         } // if

@@ -41,7 +41,7 @@ public class cHitable : cBasic
         if (hit_obj != null)
         {
             // Any non-null hit object must carry a cProjectile, otherwise this dereferences null.
-            damage = (hit_obj.GetComponent<cProjectile>() as cProjectile).Count_Damage();
+            damage = hit_obj.GetComponent<cProjectile>().Count_Damage();
         }
 
 

@@ -44,11 +44,11 @@ public class cScore : MonoBehaviour
 	{
 		if( MAG_GM.Game_Difficulty == MAG_GM.Difficulty_Enum.Amoeba )
 		{
-			score = (int)( (float)score * 0.3f );
+			score = (int)( score * 0.3f );
 		}
 		else if( MAG_GM.Game_Difficulty == MAG_GM.Difficulty_Enum.Homo_sapiens )
 		{
-			score = (int)( (float)score * 0.5f );
+			score = (int)( score * 0.5f );
 		}
 		
 		m_iScore += score;
@@ -67,11 +67,11 @@ public class cScore : MonoBehaviour
 
 		if( MAG_GM.Game_Difficulty == MAG_GM.Difficulty_Enum.Amoeba )
 		{
-			score = (int)( (float)score * 0.3f );
+			score = (int)( score * 0.3f );
 		}
 		else if( MAG_GM.Game_Difficulty == MAG_GM.Difficulty_Enum.Homo_sapiens )
 		{
-			score = (int)( (float)score * 0.5f );
+			score = (int)( score * 0.5f );
 		}
 
 		if( m_Jump_Score == null )
