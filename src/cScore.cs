@@ -108,7 +108,6 @@ public class cScore : MonoBehaviour
 			jumpScore.transform.localScale = new Vector3( scale, scale, scale );
 		}
 
-		cBMP_Text tmpScoreBMP = jumpScore.GetComponent< cBMP_Text >();
-		tmpScoreBMP.Text = "+" + score.ToString();
+		jumpScore.GetComponent< cBMP_Text >().Text = "+" + score.ToString();
 	}
 }
