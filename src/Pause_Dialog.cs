@@ -61,11 +61,11 @@ public class Pause_Dialog : MonoBehaviour
 			GM.PauseGame(true);
 			transform.localPosition = new Vector3(0, 0, 250);
 
-			((Component)m_Sensitivity_Num).GetComponent<cBMP_Text>().Text =
+			m_Sensitivity_Num.GetComponent<cBMP_Text>().Text =
 					MAG_GM.Aim_Sight_Speed.ToString("0.0");
-			((Component)m_Sound_Num).GetComponent<cBMP_Text>().Text =
+			m_Sound_Num.GetComponent<cBMP_Text>().Text =
 					GM.SoundVolume.ToString("0.0");
-			((Component)m_BGM_Num).GetComponent<cBMP_Text>().Text =
+			m_BGM_Num.GetComponent<cBMP_Text>().Text =
 					GM.BGM_Volume.ToString("0.0");
 		}
 		else if (GM.GamePushed)
@@ -170,7 +170,7 @@ public class Pause_Dialog : MonoBehaviour
 		{
 			MAG_GM.Aim_Sight_Speed = 4.98f;
 		}
-		((Component)m_Sensitivity_Num).GetComponent<cBMP_Text>().Text =
+		m_Sensitivity_Num.GetComponent<cBMP_Text>().Text =
 				MAG_GM.Aim_Sight_Speed.ToString("0.0");
 		MAG_GM.SaveGameSettings();
 	}
@@ -181,7 +181,7 @@ public class Pause_Dialog : MonoBehaviour
 		{
 			MAG_GM.Aim_Sight_Speed = 1.68f;
 		}
-		((Component)m_Sensitivity_Num).GetComponent<cBMP_Text>().Text =
+		m_Sensitivity_Num.GetComponent<cBMP_Text>().Text =
 				MAG_GM.Aim_Sight_Speed.ToString("0.0");
 		MAG_GM.SaveGameSettings();
 	}
