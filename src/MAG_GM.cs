@@ -29,10 +29,10 @@ public class MAG_GM : GM {
 	public static float G_Sensor_Factor = 1;
 	public static readonly Vector3 Default_Pump_Button_Pos = new Vector3(513, -18, 500);
 	public static readonly Vector3 Default_Shot_Button_Pos = new Vector3(420, -219, 500);
-	public static float Pump_Button_PosX = 513;
-	public static float Pump_Button_PosY = -18;
-	public static float Shot_Button_PosX = 420;
-	public static float Shot_Button_PosY = -219;
+	public static float Pump_Button_PosX = Default_Pump_Button_Pos.x;
+	public static float Pump_Button_PosY = Default_Pump_Button_Pos.y;
+	public static float Shot_Button_PosX = Default_Shot_Button_Pos.x;
+	public static float Shot_Button_PosY = Default_Shot_Button_Pos.y;
 
 
 
