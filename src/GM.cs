@@ -17,7 +17,7 @@ public class GM : MonoBehaviour
     public int     Target_FPS = 30 ;            // 目標 FPS 
     protected bool m_bDestroy = false ;       // 是否已摧毀
 
-    public static bool GamePushed = false ;              // 遊戲是否Pause
+    public static bool GamePaused = false ;              // 遊戲是否Pause
     public static bool All_Freezed = false ;             // 遊戲是否全部 Freeze
 
     public static     float            GameSpeed ;        // 遊戲速度
@@ -55,7 +55,7 @@ public class GM : MonoBehaviour
 
         // Static flags outlive scenes, so they are cleared here to start every scene unpaused and
         // unfrozen.
-        GamePushed   = false ;
+        GamePaused   = false ;
         All_Freezed  = false ;
 
         // 判斷當前遊戲物件裡是否存在有GM, 如果存在則自殺
@@ -103,7 +103,7 @@ public class GM : MonoBehaviour
         //讓遊戲增加PAUSE方式
         if( Input.GetKeyDown( KeyCode.Pause  )  )
         {
-            PauseGame(!GamePushed) ;
+            PauseGame(!GamePaused) ;
         }
 
         //全域freeze -- 2016/11/29 加這個是用來給 UI 編輯程式使用, 勿去除
@@ -126,8 +126,8 @@ public class GM : MonoBehaviour
     /// </summary>
     public static void PauseGame( bool pause )
     {
-        GamePushed = pause ;
-        if( GamePushed )
+        GamePaused = pause ;
+        if( GamePaused )
         {
             Time.timeScale = 0 ;
         }
@@ -137,7 +137,7 @@ public class GM : MonoBehaviour
         }
         // Listeners are told after the time scale has changed, so they can read the new state.
         if( PauseEvent != null )
-            PauseEvent( GamePushed ) ;
+            PauseEvent( GamePaused ) ;
     }
 
     public static void Freeze_All( bool freeze )

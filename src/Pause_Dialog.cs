@@ -56,7 +56,7 @@ public class Pause_Dialog : MonoBehaviour
 	/// </summary>
 	void Pause_Game()
 	{
-		if (!GM.GamePushed)
+		if (!GM.GamePaused)
 		{
 			GM.PauseGame(true);
 			transform.localPosition = new Vector3(0, 0, 250);
@@ -68,7 +68,7 @@ public class Pause_Dialog : MonoBehaviour
 			m_BGM_Num.GetComponent<cBMP_Text>().Text =
 					GM.BGM_Volume.ToString("0.0");
 		}
-		else if (GM.GamePushed)
+		else if (GM.GamePaused)
 		{
 			GM.PauseGame(false);
 			transform.localPosition = new Vector3(0, 3000, 250);

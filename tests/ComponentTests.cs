@@ -293,7 +293,7 @@ public class ComponentTests : Play
 		// A pause from a fixed step keeps the cloth off past the steps still run in it.
 		pauser.Pause_Now = true;
 		Run("step");
-		Assert.True(GM.GamePushed);
+		Assert.True(GM.GamePaused);
 		Assert.False(cloth.enabled);
 		GM.PauseGame(false);
 		Run("step");

@@ -72,7 +72,7 @@ public class KitchenTests : Play
 		Assert.True(Step_Until(() => Text("WaveTimer") == "00:00"));
 		Clear_Pests();
 		Assert.True(Step_Until(() => Text("Dead_Text") == "Level clear!", 200));
-		Assert.True(GM.GamePushed);
+		Assert.True(GM.GamePaused);
 	}
 
 	[Fact]
