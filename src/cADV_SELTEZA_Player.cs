@@ -97,8 +97,8 @@ public class cADV_SELTEZA_Player : MonoBehaviour
 			gameObject.AddComponent("MeshRenderer");
 		}
 		
-		m_MeshFilter = (MeshFilter)gameObject.GetComponent<MeshFilter>();
-		m_MeshRenderer = (MeshRenderer)gameObject.GetComponent<MeshRenderer>();
+		m_MeshFilter = gameObject.GetComponent<MeshFilter>();
+		m_MeshRenderer = gameObject.GetComponent<MeshRenderer>();
 		m_MeshRenderer.castShadows = false;
 		m_MeshRenderer.receiveShadows = false;
 		
