@@ -9,7 +9,7 @@ public class cG_Test : MonoBehaviour
 	private float m_fTop_Limit = 0.3f;
 	private float m_fLower_Limit = -0.3f;
 
-	private int xxx = 0;
+	private int m_iPush_Count = 0;
 	//===============
 	private void Start()
 	{
@@ -29,7 +29,7 @@ public class cG_Test : MonoBehaviour
 		{
 			m_bOnOff = true;
 
-			xxx ++;
+			m_iPush_Count ++;
 		}
 		else if(Vector3.Dot(Input.acceleration - m_Last_Acceleration, Vector3.back) <= m_fLower_Limit && m_bOnOff == true)
 		{
@@ -39,7 +39,7 @@ public class cG_Test : MonoBehaviour
 		EasyString.GetStringByName("UP").ShowString = "Up : " + m_fTop_Limit.ToString("0.00");
 		EasyString.GetStringByName("low").ShowString = "Low : " + m_fLower_Limit.ToString("0.00");
 
-		EasyString.GetStringByName("xxx").ShowString = xxx.ToString();
+		EasyString.GetStringByName("xxx").ShowString = m_iPush_Count.ToString();
 
 		// Stored last so the next step compares against this one.
 		m_Last_Acceleration = Input.acceleration;
