@@ -30,20 +30,20 @@ public class UI_Text_Spawner : MonoBehaviour
 			string tag, string text, float lifeTime, Color color)
 	{
 		GameObject temp = (GameObject)Instantiate(m_Trash_Word_Prefab);
-		cTrashWord	byunyuk = temp.GetComponent<cTrashWord>();
+		cTrashWord	trash_word = temp.GetComponent<cTrashWord>();
 
-		byunyuk.Bind_Trans = bind_trans;
+		trash_word.Bind_Trans = bind_trans;
 
 		// A tag takes priority over literal text; with both empty, the prefab's text is kept.
 		if (!string.IsNullOrEmpty(tag))
-			byunyuk.GetComponent<cBMP_Text>().Set_Text_Tag(tag);
+			trash_word.GetComponent<cBMP_Text>().Set_Text_Tag(tag);
 		else if (!string.IsNullOrEmpty(text))
-			byunyuk.GetComponent<cBMP_Text>().Text = text;
+			trash_word.GetComponent<cBMP_Text>().Text = text;
 
-		byunyuk.GetComponent<cBMP_Text>().TextColor = color;
+		trash_word.GetComponent<cBMP_Text>().TextColor = color;
 
-		byunyuk.DestroyTime(lifeTime);
-		return byunyuk;
+		trash_word.DestroyTime(lifeTime);
+		return trash_word;
 	}
 
 	public static cBMP_Text SpawnDamageText(Vector3 pos)
