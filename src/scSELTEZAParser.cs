@@ -370,48 +370,48 @@ public class cADV_SELTEZA_List
 			XmlNodeList nodeList = r.SelectNodes("CueToStartCurvesWithTime");
 			for (int ii = 0; ii < nodeList.Count; ii++)
 			{
-				XmlElement pPointData = (XmlElement)nodeList[ii];
-				if (pPointData.HasAttribute("Name"))
+				XmlElement trackElement = (XmlElement)nodeList[ii];
+				if (trackElement.HasAttribute("Name"))
 				{
-					SELTEZAData[c].CTSCWT_Array[ii].Name = pPointData.GetAttribute("Name");
+					SELTEZAData[c].CTSCWT_Array[ii].Name = trackElement.GetAttribute("Name");
 				}
-				if (pPointData.HasAttribute("BehaviorUpdate"))
+				if (trackElement.HasAttribute("BehaviorUpdate"))
 				{
-					SELTEZAData[c].CTSCWT_Array[ii].BehaviorUpdate = Convert.ToInt32(pPointData.GetAttribute("BehaviorUpdate"));
+					SELTEZAData[c].CTSCWT_Array[ii].BehaviorUpdate = Convert.ToInt32(trackElement.GetAttribute("BehaviorUpdate"));
 				}
-				if (pPointData.HasAttribute("Blending"))
+				if (trackElement.HasAttribute("Blending"))
 				{
-					SELTEZAData[c].CTSCWT_Array[ii].Blending = Convert.ToInt32(pPointData.GetAttribute("Blending"));
+					SELTEZAData[c].CTSCWT_Array[ii].Blending = Convert.ToInt32(trackElement.GetAttribute("Blending"));
 				}
-				if (pPointData.HasAttribute("SrcBlendingData"))
+				if (trackElement.HasAttribute("SrcBlendingData"))
 				{
-					SELTEZAData[c].CTSCWT_Array[ii].SrcBlendingData = Convert.ToInt32(pPointData.GetAttribute("SrcBlendingData"));
+					SELTEZAData[c].CTSCWT_Array[ii].SrcBlendingData = Convert.ToInt32(trackElement.GetAttribute("SrcBlendingData"));
 				}
-				if (pPointData.HasAttribute("DestBlendingData"))
+				if (trackElement.HasAttribute("DestBlendingData"))
 				{
-					SELTEZAData[c].CTSCWT_Array[ii].DestBlendingData = Convert.ToInt32(pPointData.GetAttribute("DestBlendingData"));
+					SELTEZAData[c].CTSCWT_Array[ii].DestBlendingData = Convert.ToInt32(trackElement.GetAttribute("DestBlendingData"));
 				}
-				if (pPointData.HasAttribute("StartTime"))
+				if (trackElement.HasAttribute("StartTime"))
 				{
-					SELTEZAData[c].CTSCWT_Array[ii].StartTime = Convert.ToSingle(pPointData.GetAttribute("StartTime"), CultureInfo.InvariantCulture);
+					SELTEZAData[c].CTSCWT_Array[ii].StartTime = Convert.ToSingle(trackElement.GetAttribute("StartTime"), CultureInfo.InvariantCulture);
 				}
-				if (pPointData.HasAttribute("Count"))
+				if (trackElement.HasAttribute("Count"))
 				{
-					SELTEZAData[c].CTSCWT_Array[ii].Count = Convert.ToInt32(pPointData.GetAttribute("Count"));
+					SELTEZAData[c].CTSCWT_Array[ii].Count = Convert.ToInt32(trackElement.GetAttribute("Count"));
 				}
-				if (pPointData.HasAttribute("LOD"))
+				if (trackElement.HasAttribute("LOD"))
 				{
-					SELTEZAData[c].CTSCWT_Array[ii].LOD = Convert.ToInt32(pPointData.GetAttribute("LOD"));
+					SELTEZAData[c].CTSCWT_Array[ii].LOD = Convert.ToInt32(trackElement.GetAttribute("LOD"));
 				}
-				if (pPointData.HasAttribute("Loop"))
+				if (trackElement.HasAttribute("Loop"))
 				{
-					SELTEZAData[c].CTSCWT_Array[ii].Loop = Convert.ToInt32(pPointData.GetAttribute("Loop"));
+					SELTEZAData[c].CTSCWT_Array[ii].Loop = Convert.ToInt32(trackElement.GetAttribute("Loop"));
 				}
 
 				// The point array is sized by Count, and Count elements must follow in order,
 				// since each one is read as the next sibling.
 				SELTEZAData[c].CTSCWT_Array[ii].PointDataList = new cADV_PointDataListData[SELTEZAData[c].CTSCWT_Array[ii].Count];
-				XmlElement e = (XmlElement)pPointData.FirstChild;
+				XmlElement e = (XmlElement)trackElement.FirstChild;
 				for (int iii = 0; iii < SELTEZAData[c].CTSCWT_Array[ii].PointDataList.Length; iii++)
 				{
 					if (SELTEZAData[c].CTSCWT_Array[ii].PointDataList[iii] == null)
