@@ -98,9 +98,9 @@ public class cSprite : MonoBehaviour
             // Enum.Parse throws on an unknown name, and Add throws on a repeated language.
             char[] Separator = new char[] { '@' };
             string[] temp_str = name.Split( Separator );
-            SystemLanguage temp_S = (SystemLanguage)System.Enum.Parse( typeof( SystemLanguage ), temp_str[ 1 ] );
+            SystemLanguage language = (SystemLanguage)System.Enum.Parse( typeof( SystemLanguage ), temp_str[ 1 ] );
 
-            ML_Texture_Dic.Add(temp_S, ML_Texture_Array[i]);
+            ML_Texture_Dic.Add(language, ML_Texture_Array[i]);
         }
     }
     private void SetLanguage( SystemLanguage language )
