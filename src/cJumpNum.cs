@@ -60,8 +60,8 @@ public class cJumpNum : cBasic
             // 10 reach the cap after 5 s.
             if ( m_fSuckSpeed > Max_Suck_Speed ) m_fSuckSpeed = Max_Suck_Speed;
             //Dir
-            Vector3 DesAngle = ( Suck_Trans.position - transform.position ).normalized;
-            transform.Translate( m_fSuckSpeed * DesAngle * Time.fixedDeltaTime, Space.World );
+            Vector3 DesDir = ( Suck_Trans.position - transform.position ).normalized;
+            transform.Translate( m_fSuckSpeed * DesDir * Time.fixedDeltaTime, Space.World );
 
             float dis;
             if( DalnetraTool.Have_Arrived( transform.position, Suck_Trans.position, Touch_Dis, out dis ) )
