@@ -149,12 +149,12 @@ public class cRat : cHitable
     public class cRat_AI : cBasePhase
     {
         public enum PhaseEnum { none, Walk_Phase, Run_Phase, Wait_Phase }
-        protected cRat m_Rate_Script;
+        protected cRat m_Rat_Script;
 
-        public cRat_AI(cRat rate_Script)
+        public cRat_AI(cRat rat_script)
             : base()
         {
-            m_Rate_Script = rate_Script;
+            m_Rat_Script = rat_script;
 
         }
     }
@@ -164,16 +164,16 @@ public class cRat : cHitable
         cRat_Walk_Phase m_Walk_Phase;
         cRat_Wait_Phase m_Wait_Phase;
 
-        public cRat_Main_Phase(cRat rate_script)
-            : base(rate_script)
+        public cRat_Main_Phase(cRat rat_script)
+            : base(rat_script)
         {
-            m_Walk_Phase = new cRat_Walk_Phase(rate_script);
+            m_Walk_Phase = new cRat_Walk_Phase(rat_script);
             AddSubPhase((int)PhaseEnum.Walk_Phase, m_Walk_Phase);
             // Walk and Wait hand over to each other, so the rat alternates between them for as
             // long as it lives.
             m_Walk_Phase.Next_Phase_Key = (int)PhaseEnum.Wait_Phase;
 
-            m_Wait_Phase = new cRat_Wait_Phase(rate_script);
+            m_Wait_Phase = new cRat_Wait_Phase(rat_script);
             AddSubPhase((int)PhaseEnum.Wait_Phase, m_Wait_Phase);
             m_Wait_Phase.Next_Phase_Key = (int)PhaseEnum.Walk_Phase;
 
@@ -207,8 +207,8 @@ public class cRat : cHitable
 
             // UpdateHead runs once per visit; the m_bUpdateHeadDone guard is reset by Init when
             // the phase ends, so each wait draws a new duration and clip.
-            m_fWait_Timer = Random.Range(m_Rate_Script.Min_Wait_Time, m_Rate_Script.Max_Wait_Time);
-            m_Rate_Script.m_Mesh_Trans.animation.CrossFade(DalnetraTool.PickOne(m_Rate_Script.Wait_Clip).name);
+            m_fWait_Timer = Random.Range(m_Rat_Script.Min_Wait_Time, m_Rat_Script.Max_Wait_Time);
+            m_Rat_Script.m_Mesh_Trans.animation.CrossFade(DalnetraTool.PickOne(m_Rat_Script.Wait_Clip).name);
 
             base.UpdateHead();
         }
@@ -246,12 +246,12 @@ public class cRat : cHitable
             if (m_bUpdateHeadDone)
                 return;
 
-            m_Walk_Time = Random.Range(m_Rate_Script.Min_Walk_Time, m_Rate_Script.Max_Walk_Time);
+            m_Walk_Time = Random.Range(m_Rat_Script.Min_Walk_Time, m_Rat_Script.Max_Walk_Time);
 
-            AnimationState anim = m_Rate_Script.m_Mesh_Trans.animation["walk"];
+            AnimationState anim = m_Rat_Script.m_Mesh_Trans.animation["walk"];
             // Speed is reset to 1 so the walk clip plays at normal rate.
             anim.speed = 1f;
-            m_Rate_Script.m_Mesh_Trans.animation.Play("walk");
+            m_Rat_Script.m_Mesh_Trans.animation.Play("walk");
             
             base.UpdateHead();
         }
@@ -264,15 +264,15 @@ public class cRat : cHitable
 
             // Time.fixedDeltaTime is passed here rather than the fixedDeltaTime parameter; the
             // rat's position and facing are taken straight from the curve.
-            cBezier_Curve_Maker.Move_Alone_Curve(m_Rate_Script.Curve.Data_Array,
-                                                m_Rate_Script.Walk_Speed,
-                                                ref m_Rate_Script.m_iWP_Index,
-                                                ref m_Rate_Script.m_Ideal_Pos, ref m_Rate_Script.m_Ideal_Forward, ref m_Rate_Script.m_Ideal_Up,
+            cBezier_Curve_Maker.Move_Alone_Curve(m_Rat_Script.Curve.Data_Array,
+                                                m_Rat_Script.Walk_Speed,
+                                                ref m_Rat_Script.m_iWP_Index,
+                                                ref m_Rat_Script.m_Ideal_Pos, ref m_Rat_Script.m_Ideal_Forward, ref m_Rat_Script.m_Ideal_Up,
                                                 Time.fixedDeltaTime,
-                                                m_Rate_Script.HandleCommet);
+                                                m_Rat_Script.HandleCommet);
 
-            m_Rate_Script.transform.rotation = Quaternion.LookRotation(m_Rate_Script.m_Ideal_Forward, m_Rate_Script.m_Ideal_Up);
-            m_Rate_Script.transform.position = m_Rate_Script.m_Ideal_Pos;
+            m_Rat_Script.transform.rotation = Quaternion.LookRotation(m_Rat_Script.m_Ideal_Forward, m_Rat_Script.m_Ideal_Up);
+            m_Rat_Script.transform.position = m_Rat_Script.m_Ideal_Pos;
 
 
             if (m_Walk_Time <= 0f)
