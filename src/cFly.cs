@@ -250,9 +250,9 @@ public class cFly : cHitable
     public override void Freeze (int flag, bool freeze)
     {
         base.Freeze(flag,freeze);
-        // Freeze type 2 moves a living fly to LostOne and brings it back to Hitable on thaw; dead
+        // The buff freeze moves a living fly to LostOne and brings it back to Hitable on thaw; dead
         // flies keep the DeadOne layer.
-        if(flag==2)
+        if(flag==MAG_GM.Buff_Freeze_Flag)
         {
             if(freeze&&HP>0f)
             {

@@ -89,8 +89,8 @@ public class cMissile_Base : cBasic
     {
         base.Freeze(flag, freeze);
 
-        // Freeze flag 4 destroys a missile that is still waiting on the base.
-        if(flag == 4&&m_ICBM!=null)
+        // The wave freeze destroys a missile that is still waiting on the base.
+        if(flag == MAG_GM.Wave_Freeze_Flag&&m_ICBM!=null)
         {
             Destroy(m_ICBM);
         }
