@@ -14,7 +14,7 @@ public class cMissile_Base : cBasic
     private int m_iCycle_Before_Launch;
 
     public float Missile_Speed = 0;
-    public float Missile_Ture_Speed = 0;
+    public float Missile_Turn_Speed = 0;
 
     public float Chance = 100;
 
@@ -77,8 +77,8 @@ public class cMissile_Base : cBasic
             m_ICBM.GetComponent<cICBM>().LiftOff();
             if(Missile_Speed>0)
             m_ICBM.GetComponent<cICBM>().MaxSpeed = Missile_Speed;
-            if(Missile_Ture_Speed>0)
-            m_ICBM.GetComponent<cICBM>().TurnSpeed = Missile_Ture_Speed;
+            if(Missile_Turn_Speed>0)
+            m_ICBM.GetComponent<cICBM>().TurnSpeed = Missile_Turn_Speed;
             m_ICBM = null;
         }
 
