@@ -6,7 +6,7 @@ public class Earth : cBasic
 	public static float RotateAngle; // Home 需要知道 Earth 有沒有轉一圈, 同時為 static 型態, 可以不用拉線設定
 	public float Rotate_Speed = 3f; // 地球公轉速度(繞 Y 制軸)
 
-	private Quaternion m_Origibal_Rotate; // 地球的原始方位
+	private Quaternion m_Original_Rotate; // 地球的原始方位
 
 	// ===========================================================================
 	protected override void Awake() 
@@ -14,7 +14,7 @@ public class Earth : cBasic
 		base.Awake();
 
 		RotateAngle = 0f;
-		m_Origibal_Rotate = transform.rotation;
+		m_Original_Rotate = transform.rotation;
 	} // Awake() 結束
 	// ---------------------------------------------------------------
 	protected override void FixedUpdate()
@@ -33,7 +33,7 @@ public class Earth : cBasic
 			RotateAngle += 360f;
 			// Each full turn reapplies the leftover angle to the stored starting rotation, so
 			// rounding error from small steps does not build up.
-			transform.rotation = m_Origibal_Rotate;
+			transform.rotation = m_Original_Rotate;
 			transform.Rotate( Vector3.up, RotateAngle, Space.Self );
 		}
 	} // FixedUpdate() 結束
