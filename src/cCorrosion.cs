@@ -9,7 +9,7 @@ public class cCorrosion : cBasic {
 	
 	public Transform			Bind_Obj_Trans;
 	
-	private ParticleSystem		m_Staem, m_Bubble;
+	private ParticleSystem		m_Steam, m_Bubble;
 		
 	#region MonoBehaviour Function
 	
@@ -17,7 +17,7 @@ public class cCorrosion : cBasic {
 	{
 		base.Awake();
 		
-		m_Staem 	= DalnetraTool.GetChildComponent<ParticleSystem>( gameObject, "steam" );
+		m_Steam 	= DalnetraTool.GetChildComponent<ParticleSystem>( gameObject, "steam" );
 		m_Bubble 	= DalnetraTool.GetChildComponent<ParticleSystem>( gameObject, "BubblePop" );
 	}
 	
@@ -32,13 +32,13 @@ public class cCorrosion : cBasic {
 			// size of 23.2 gives a rate of 2.
 			float rate 				= Mathf.Pow(size_Avg / Stander, 0.5f);
 			
-			m_Staem.startSize 		*= rate;
-			m_Staem.transform.localScale = new Vector3( rate, rate, rate );
+			m_Steam.startSize 		*= rate;
+			m_Steam.transform.localScale = new Vector3( rate, rate, rate );
 			m_Bubble.startSize 		*= rate;
 			m_Bubble.transform.localScale = new Vector3( rate, rate, rate );
 		}
 		
-		m_Staem.Play();
+		m_Steam.Play();
 		m_Bubble.Play();
 	}
 
