@@ -8,12 +8,12 @@ public class cWire : MonoBehaviour
 {
 	public Transform[] Point_Array;
 	
-	private LineRenderer m_LindRenderer;
+	private LineRenderer m_LineRenderer;
 	
 	//===============
 	private void Awake()
 	{
-		m_LindRenderer = GetComponent<LineRenderer>();
+		m_LineRenderer = GetComponent<LineRenderer>();
 	}
 	
 	private void Update()
@@ -21,24 +21,24 @@ public class cWire : MonoBehaviour
 		if(!Application.isPlaying && Point_Array != null)
 		{
 			// Only edit mode resizes the vertex list to match the array each frame.
-			m_LindRenderer.SetVertexCount(Point_Array.Length);
+			m_LineRenderer.SetVertexCount(Point_Array.Length);
 		}
 
 		// Fewer than two points make no line, so the renderer is switched off.
 		if(Point_Array != null && Point_Array.Length > 1)
 		{
-			if(m_LindRenderer.enabled == false)
-				m_LindRenderer.enabled = true; 
+			if(m_LineRenderer.enabled == false)
+				m_LineRenderer.enabled = true; 
 			
 			for(int index=0; index<Point_Array.Length; index++)
 			{
-				m_LindRenderer.SetPosition(index, Point_Array[index].position);
+				m_LineRenderer.SetPosition(index, Point_Array[index].position);
 			}
 		}
 		else
 		{
-			if(m_LindRenderer.enabled == true)
-				m_LindRenderer.enabled = false; 
+			if(m_LineRenderer.enabled == true)
+				m_LineRenderer.enabled = false; 
 		}
 	}
 }
