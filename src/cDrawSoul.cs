@@ -24,7 +24,7 @@ public class cDrawSoul : cBasic
         base.Awake();
         m_bAlive = true;
 
-        audio.clip = (AudioClip)DalnetraTool.PickOne(Soul_Clip);
+        audio.clip = DalnetraTool.PickOne(Soul_Clip);
         audio.Play();
     }
 

@@ -69,7 +69,7 @@ public class cRat_Spawner : cBasic
         cRat rat = m_Rat_Array[index].GetComponent<cRat>();
 
         // The curve is picked at random, separate from the slot index.
-        rat.Curve = (cBezier_Curve_Maker)DalnetraTool.PickOne(m_Curve_Array);
+        rat.Curve = DalnetraTool.PickOne(m_Curve_Array);
     }
 
 } // class
