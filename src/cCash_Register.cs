@@ -162,7 +162,7 @@ public class cCash_Register : cBasic
 				m_Cash_Register.m_Num.Text = m_Cash_Register.m_mCash.ToString("N");
 			else
 			{	
-				decimal tVal = m_Cash_Register.m_mCash / (decimal)1000;
+				decimal tVal = m_Cash_Register.m_mCash / 1000;
 				m_Cash_Register.m_Num.Text = tVal.ToString("N") + " K";
 			}
 		}
