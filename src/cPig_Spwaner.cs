@@ -39,8 +39,8 @@ public class cPig_Spwaner : cBasic {
 		m_Pig_Head_Script.Die_Trans = Die_Trans;
 		m_Pig_Head_Script.WP = WP;
 		m_Pig_Head_Script.Faneru_Nav = Faneru_Nav;
-		// Sub-phase 1 is set after all transforms are assigned, since the head's AI uses them.
-		m_Pig_Head_Script.AI_MainPhase.Set_CurrentSubPhase( 1 );
+		// The fall phase is set after all transforms are assigned, since the head's AI uses them.
+		m_Pig_Head_Script.AI_MainPhase.Set_CurrentSubPhase( (int)cPig_Head.cPigAI.PhaseEnum.Fall_Phase );
 	}
 	
 	
@@ -48,7 +48,7 @@ public class cPig_Spwaner : cBasic {
 		
 		// Does nothing if Spwan has not run yet.
 		if (m_Pig_Head_Script) {
-			m_Pig_Head_Script.AI_MainPhase.Set_CurrentSubPhase( 2 );
+			m_Pig_Head_Script.AI_MainPhase.Set_CurrentSubPhase( (int)cPig_Head.cPigAI.PhaseEnum.Sleep_Phase );
 			
 			FreezeSomething(MAG_GM.Pig_Freeze_Flag, true);
 			

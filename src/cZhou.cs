@@ -106,7 +106,7 @@ public class cZhou : cHitable
 	/// </summary>
 	public void Attack()
 	{
-		m_AI_MainPhase.Set_CurrentSubPhase( 2 );
+		m_AI_MainPhase.Set_CurrentSubPhase( (int)cZhou_AI.PhaseEnum.Jump );
 	}
 
 	protected override void HandleDamage( int damage )
@@ -261,11 +261,11 @@ public class cZhou : cHitable
 		public cZhou_Main( cZhou zhou_script ) : base ( zhou_script )
 		{
 			m_Walk_Phase = new cZhou_Walk_phase( zhou_script );
-			m_Walk_Phase.Next_Phase_Key = 2;
+			m_Walk_Phase.Next_Phase_Key = (int)PhaseEnum.Jump;
 			AddSubPhase( (int)PhaseEnum.Walk, m_Walk_Phase );
 
 			m_Jump_Phase = new cZhou_Jump_Phase( zhou_script );
-			m_Jump_Phase.Next_Phase_Key = 3;
+			m_Jump_Phase.Next_Phase_Key = (int)PhaseEnum.Landing;
 			AddSubPhase( (int)PhaseEnum.Jump, m_Jump_Phase );
 
 			m_Landing_Phase = new cZhou_Landing_Phase( zhou_script );

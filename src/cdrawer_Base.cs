@@ -38,8 +38,8 @@ public class cDrawer_Base : cBasic
 			{
 				cCock cock = ( (GameObject)Instantiate( Cock, crt_Array[ i ].Data_Array[ 0 ].Pos, Quaternion.identity ) ).GetComponent< cCock >();
 				cock.Curve = crt_Array[ i ];
-				// Starts each cock in sub-phase 6.
-				cock.AI_MainPhase.Set_CurrentSubPhase( 6 );
+				// Starts each cock in its fly phase.
+				cock.AI_MainPhase.Set_CurrentSubPhase( (int)cCock.cCock_AI.PhaseEnum.Fly_Phase );
 			}
 		}
 		else
