@@ -938,7 +938,6 @@ public class cPig_Head : cBasic
 		base.Awake ();
 		//静态变量的初始化
 		Pig_Amt++;
-		GameObject Pig_FlySpawner = GameObject.Find("Pig_FlySpawner");
 		m_Root = DalnetraTool.GetChildComponent<cPig_Root>(this.gameObject,"root");
 		m_Eye_R = DalnetraTool.GetChildComponent<cEye_Right>(this.gameObject,"eye_r");
 		m_Eye_L = DalnetraTool.GetChildComponent<cEye_Left>(gameObject,"eye_l");

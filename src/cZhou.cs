@@ -127,8 +127,7 @@ public class cZhou : cHitable
 			m_Weapon_Trans.GetComponent< cBasic >().enabled = true;
 			m_Weapon_Trans.GetComponent< cBasic >().DestroyTime( 5 );
 
-			GameObject die_Exp = (GameObject)Instantiate( Die_Exp, m_Spine_Trans.position, Quaternion.identity );
-			Rigidbody[] tmp = die_Exp.GetComponentsInChildren< Rigidbody >();
+			Instantiate( Die_Exp, m_Spine_Trans.position, Quaternion.identity );
 
 			Show_Score_Num( DeathScore );
 
