@@ -52,7 +52,7 @@ public class cPig_Spwaner : cBasic {
 			
 			FreezeSomething(MAG_GM.Pig_Freeze_Flag, true);
 			
-			// Counts the pig as a hostile, which holds back the next wave in cSpace_Manager until
+			// Counts the pig as a hostile, which holds back the next wave in Kitchen_manager until
 			// the count drops to zero.
 			cHitable.Hostile_Num ++;
 		}
