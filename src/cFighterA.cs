@@ -35,7 +35,7 @@ public class cFighterA : cLine_AI {
 
 
     protected cFA_Main_Phase m_AI_MainPhase;
-    private cFA_Patrol_Phase m_With_Phase;
+    private cFA_Patrol_Phase m_Patrol_Phase;
     private cFA_Nav_Phase m_Nav_Phase;
     private cFA_Attack_Phase m_Attack_Phase;
     private cFA_Ready_Phase m_Ready_Phase;
@@ -167,8 +167,8 @@ public class cFighterA : cLine_AI {
     protected virtual void Set_Main_Phase() {
         m_AI_MainPhase = new cFA_Main_Phase(this);
 
-        m_With_Phase = new cFA_Patrol_Phase(this);
-        m_AI_MainPhase.AddSubPhase((int)PhaseEnum.Patrol, m_With_Phase);
+        m_Patrol_Phase = new cFA_Patrol_Phase(this);
+        m_AI_MainPhase.AddSubPhase((int)PhaseEnum.Patrol, m_Patrol_Phase);
 
         m_Nav_Phase = new cFA_Nav_Phase(this);
         m_AI_MainPhase.AddSubPhase((int)PhaseEnum.Nav_Phase, m_Nav_Phase);
