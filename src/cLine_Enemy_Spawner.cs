@@ -99,14 +99,14 @@ public class cLine_Enemy_Spawner : cBasic
 		if(Enemy_Prefab)
 		{
 			// Enemies start at the first curve point, so Data_Array must not be empty.
-			GameObject want_delete = (GameObject)GameObject.Instantiate(Enemy_Prefab, m_Data_Array[0].Pos, Quaternion.identity);
+			GameObject enemy = (GameObject)GameObject.Instantiate(Enemy_Prefab, m_Data_Array[0].Pos, Quaternion.identity);
 			
-			cLine_AI line_ai_script = want_delete.GetComponent <cLine_AI>();
+			cLine_AI line_ai_script = enemy.GetComponent <cLine_AI>();
 			line_ai_script.Spawner_Script = this;
 			
 			line_ai_script.WP_Array = m_Data_Array;
 			
-			want_delete.transform.parent = transform;
+			enemy.transform.parent = transform;
 
 			
 			// Enemies past the end of BattlePos_Trans get no battle position.

@@ -48,8 +48,8 @@ public class cSpace_Clock : cTarget_Timer
 		// 00:00 的文字表現
 		string sec = DalnetraTool.IntToSpecificDig( (int)m_fTimer, 2 );
 		// Shows hundredths of the fractional part, e.g. 12.345 displays as "12:34".
-		string milli_sec = DalnetraTool.IntToSpecificDig( (int)((m_fTimer - (int)m_fTimer)*100), 2 );
-		m_Text.Text = sec + ":" + milli_sec;
+		string centi_sec = DalnetraTool.IntToSpecificDig( (int)((m_fTimer - (int)m_fTimer)*100), 2 );
+		m_Text.Text = sec + ":" + centi_sec;
 
 
 	} // Update() 結束

@@ -163,10 +163,10 @@ public class cSpace_Manager : cBasic {
 		// Below 100 it shows seconds and hundredths, e.g. 12.345 becomes "12:34"; from 100 up only
 		// whole seconds.
 		if ( m_fWave_Timer < 100 ) {
-			string min = DalnetraTool.IntToSpecificDig( (int)m_fWave_Timer, 2 );
-			string sec = DalnetraTool.IntToSpecificDig( (int)( (m_fWave_Timer-(int)m_fWave_Timer)*100 ), 2 );
+			string sec = DalnetraTool.IntToSpecificDig( (int)m_fWave_Timer, 2 );
+			string centi_sec = DalnetraTool.IntToSpecificDig( (int)( (m_fWave_Timer-(int)m_fWave_Timer)*100 ), 2 );
 			
-			m_Wave_Timer_Text.Text = min + ":" + sec;
+			m_Wave_Timer_Text.Text = sec + ":" + centi_sec;
 		} else {
 			m_Wave_Timer_Text.Text = ( (int)m_fWave_Timer ).ToString();
 		}
