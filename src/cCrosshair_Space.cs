@@ -124,7 +124,7 @@ public class cCrosshair_Space : cCrosshair
 
 		Quaternion rot = Quaternion.LookRotation(m_Dir, Vector3.up);
 
-		cProjectile byunh = ((GameObject)Instantiate
+		cProjectile projectile = ((GameObject)Instantiate
 							(Current_Bullet, m_Gun_Pos_Trans.position, rot)).GetComponent<cProjectile>();
 		
 		
@@ -133,11 +133,11 @@ public class cCrosshair_Space : cCrosshair
 		{
 			// Damage scales linearly from ×1 at AP 0 to ×2 at AP 9. Damage 10 at AP 9 gives 20,
 			// truncated to an int.
-			float power_increase_ratio = Mathf.Lerp(1, 2, (float)m_iAP / 9.0f);
+			float power_increase_ratio = Mathf.Lerp(1, 2, m_iAP / 9.0f);
 
-			byunh.Set_Velocity(m_Dir * Bullet_Speed_Factor);
-			byunh.GetComponent<cPlayerLaser>().Damage =
-					(int)(byunh.GetComponent<cPlayerLaser>().Damage * power_increase_ratio);
+			projectile.Set_Velocity(m_Dir * Bullet_Speed_Factor);
+			projectile.GetComponent<cPlayerLaser>().Damage =
+					(int)(projectile.GetComponent<cPlayerLaser>().Damage * power_increase_ratio);
 
 		
 			m_fDefault_Timer = 1 / Max_Shooting_Rate;
@@ -159,7 +159,7 @@ public class cCrosshair_Space : cCrosshair
 			}
 
 
-			byunh.DestroyTime(2);
+			projectile.DestroyTime(2);
 
 		}
 		else
@@ -170,7 +170,7 @@ public class cCrosshair_Space : cCrosshair
 			audio.Play();
 
 
-			byunh.DestroyTime(3);
+			projectile.DestroyTime(3);
 		}
 
 		Decrease_AP();
