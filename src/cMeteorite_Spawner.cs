@@ -97,10 +97,10 @@ public class cMeteorite_Spawner : cBasic {
 
 			create_pos = Quaternion.Euler(0, 0, Random.Range(-180, 180)) * transform.right * Random.Range(0, Mine_Radius) + transform.position;
 
-			cTarget_Timer time = Buff_Spawner.Free_Spawn(create_pos);
-			time.rigidbody.velocity = transform.forward * Mine_Speed;
-			time.transform.parent = m_Meteorite_Yard.transform;
-			time.LifeTime = 100f;
+			cTarget_Timer pickup = Buff_Spawner.Free_Spawn(create_pos);
+			pickup.rigidbody.velocity = transform.forward * Mine_Speed;
+			pickup.transform.parent = m_Meteorite_Yard.transform;
+			pickup.LifeTime = 100f;
 
 		} else {
 
